@@ -125,11 +125,11 @@ public class BtnScript : MonoBehaviour
         {
             Global.Enums.GameType gameType;
 
-            // Chapter 0 is IteratedSession, chapter 1 PaymentsSession, and every later chapter
-            // HuntingSession.
+            // Chapter 0 is Seassion, chapter 1 RecordGame, and every later chapter
+            // HeadsUp.
             if (index == 3) //session
             {
-                gameType = (i == 0 ? Global.Enums.GameType.IteratedSession : i == 1 ? Global.Enums.GameType.PaymentsSession : Global.Enums.GameType.HuntingSession);
+                gameType = (i == 0 ? Global.Enums.GameType.Seassion : i == 1 ? Global.Enums.GameType.RecordGame : Global.Enums.GameType.HeadsUp);
             }
             else if((index==2) && (i==0))
             gameType = Global.Enums.GameType.HandCombinations;

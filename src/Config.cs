@@ -264,6 +264,7 @@ public static class Config
             Ukey ky = new Ukey();
             // Config.FILES_PATH already ends in '/', so the key path contains a double slash.
             ky.init(Config.FILES_PATH + "/" + keyName);
+            key = ky.key;
 
 
             // Convert.ToDateTime uses the current culture, so the day and month order depends on

@@ -3,14 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Global.Enums;
+using static Global.Enums;
 using PokerBot;
 using UnityEngine;
 using UnityEngine.UI;
 using Facebook.Unity;
 using UnityEngine.SceneManagement;
-using IMS;
-using Stores;
 using Action = Global.Enums.Action;
 
 /// <summary>
@@ -288,7 +286,7 @@ public class GMscript : MonoBehaviour
 				replayBtn.SetActive(false);
 				potOddsMngr.startRun(PotOddType.Turn);
 			}
-			else if(Config.gameType == GameType.HandsComb){
+			else if(Config.gameType == GameType.HandCombinations){
 				replayBtn.SetActive(false);
 				hideElementsForQuiz();
 				potOddsMngr.startRun(PotOddType.HandsComb);
@@ -1946,7 +1944,7 @@ public class GMscript : MonoBehaviour
 		}
 		else if(bs.subject == 2)//2 = lesson
 		{
-			if(Config.gameType == GameType.HandsComb)
+			if(Config.gameType == GameType.HandCombinations)
 			{
 				bs.chapter = 0;
 			}

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System;
 using System.Linq;
-using SimpleJSON;
 using UnityEngine.SceneManagement;
 using System.IO;
 using Facebook.Unity;
@@ -423,7 +422,7 @@ public class IMSmenuScript : MonoBehaviour
         else
             if (ItemId.IndexOf("session", StringComparison.OrdinalIgnoreCase) >= 0)
         {
-            // Only chapter 2 of subject 3 opens, which BtnScript maps to HuntingSession.
+            // Only chapter 2 of subject 3 opens, which BtnScript maps to HeadsUp.
             changeLock(3, 2, false);
             xmp.save();
             xmp.rebuild();
@@ -447,7 +446,7 @@ public class IMSmenuScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Subjects are the top-level children of type XMTYPE_CHILD in tree order; their positions are
+    /// Subjects are the top-level children of type subject in tree order; their positions are
     /// the subject indexes used throughout this class.
     /// </summary>
     private static List<string> allSubjects(XmlMenuParser xmp)
@@ -455,7 +454,7 @@ public class IMSmenuScript : MonoBehaviour
         List<string> rez = new List<string>();
         foreach (XMElement sbj in xmp.tree.chileds)
         {
-            if ((int)(sbj.type) == (int)(XMTypes.XMTYPE_CHILD))
+            if ((int)(sbj.type) == (int)(XMElement.XMtype.subject))
             {
                 XMsubject xms = (XMsubject)sbj;
                 rez.Add(xms.name);
@@ -477,7 +476,7 @@ public class IMSmenuScript : MonoBehaviour
             string subjTxt = subjects[subjectIndex];
             foreach (XMElement subj in xmp.tree.chileds)
             {
-                if ((int)(subj.type) == (int)(XMTypes.XMTYPE_CHILD))
+                if ((int)(subj.type) == (int)(XMElement.XMtype.subject))
                 {
                     XMsubject xms = (XMsubject)subj;
                     if (xms.name == subjTxt)
@@ -558,7 +557,7 @@ public class IMSmenuScript : MonoBehaviour
         List<XMsubject> rez = new List<XMsubject>();
         foreach (XMElement sbj in xmp.tree.chileds)
         {
-            if ((int)(sbj.type) == (int)(XMTypes.XMTYPE_CHILD))
+            if ((int)(sbj.type) == (int)(XMElement.XMtype.subject))
             {
                 rez.Add((XMsubject)sbj);
             }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Global;
-using AssemblyCSharp;
 
 public class PlayerGui
 {

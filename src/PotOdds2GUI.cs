@@ -191,10 +191,10 @@ public class PotOdds2GUI
             gm.actionS.Add(it);
             gm.actionS.Add(dc);
 
-            XPlayer_action pl = new XPlayer_action(0, oi.p1.totalBet, oi.p1.totalBet, oi.pot - oi.p2.totalBet, oi.p1.money, false, Global.Enums.Action.Raise);
+            XPlayer_action pl = new XPlayer_action(0, oi.p1.totalBet, oi.p1.totalBet, oi.pot - oi.p2.totalBet, oi.p1.money, false, Global.Enums.Action.Raise, -1);
             gm.actionS.Add(pl);
 
-            XPlayer_action plop = new XPlayer_action(4, oi.p2.totalBet, oi.pot, oi.p2.totalBet, 0, false, Global.Enums.Action.Raise);
+            XPlayer_action plop = new XPlayer_action(4, oi.p2.totalBet, oi.pot, oi.p2.totalBet, 0, false, Global.Enums.Action.Raise, -1);
             gm.actionS.Add(plop);
 
             XPotOdds pot = new XPotOdds(oi.coach, oi.options.optionsToString(false));
@@ -240,10 +240,10 @@ public class PotOdds2GUI
                 gm.actionS.Add(com);
             }
 
-            XPlayer_action pl = new XPlayer_action(0, oi.p1.totalBet, oi.pot - oi.p2.totalBet, oi.p1.totalBet, oi.p1.money, false, Global.Enums.Action.Raise);
+            XPlayer_action pl = new XPlayer_action(0, oi.p1.totalBet, oi.pot - oi.p2.totalBet, oi.p1.totalBet, oi.p1.money, false, Global.Enums.Action.Raise, -1);
             gm.actionS.Add(pl);
 
-            XPlayer_action plop = new XPlayer_action(4, oi.p2.totalBet, oi.pot, oi.p2.totalBet, 0, false, Global.Enums.Action.Raise);
+            XPlayer_action plop = new XPlayer_action(4, oi.p2.totalBet, oi.pot, oi.p2.totalBet, 0, false, Global.Enums.Action.Raise, -1);
             gm.actionS.Add(plop);
 
             XPotOdds pot = new XPotOdds(oi.coach, oi.options.optionsToString(false));
@@ -251,7 +251,7 @@ public class PotOdds2GUI
             firstTry = true;
             handsCnt++;
         }
-        else if(potType == Global.Enums.PotOddType.HandCombination)
+        else if(potType == Global.Enums.PotOddType.HandsComb)
         {
             OddsReqIF oddsReq;
             oddsReq = new OddsCoachingEngine.HandCombintion();
@@ -377,7 +377,7 @@ public class PotOdds2GUI
                 nextOk = false;
             }
 
-            if(handsCnt <= Config.QuizCnt || (Config.gameType == Global.Enums.GameType.HandType && handsCnt <=Config.QuizCnt*3))
+            if(handsCnt <= Config.QuizCnt || (Config.gameType == Global.Enums.GameType.HandCombinations && handsCnt <=Config.QuizCnt*3))
             {
                 oneRound();
             }

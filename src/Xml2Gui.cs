@@ -62,7 +62,7 @@ public class Xml2Gui : IUserCallBack
 
             foreach (XOption ch in options.chileds)
             {
-                if (decision == Enums.Action.Fall && ch.kind == "Fall" ||
+                if (decision == Enums.Action.Fold && ch.kind == "Fall" ||
                     (decision == Enums.Action.Call || decision == Enums.Action.Check) && ch.kind == "Check_Call")
                 {
                     if (ch.coach != string.Empty)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Global;
 using PokerBot;
 using PokerBot.Game;
-using PokerBot.Players;
 using PokerBot.Strategy;
 
 namespace Coaching
@@ -464,8 +463,8 @@ namespace Coaching
          }
 
 			PokerBot.Game.Hand hand = new Hand();
-         hand.add_card(dlrPtr.getPlayerById(userAction.p_index).holeCards[0]);
-         hand.add_card(dlrPtr.getPlayerById(userAction.p_index).holeCards[1]);
+         hand.add_card(dlrPtr.getPlayerById(userAction.p_index).holeCards[0], false);
+         hand.add_card(dlrPtr.getPlayerById(userAction.p_index).holeCards[1], false);
 			
          CoachingRslt rslt = null;
          

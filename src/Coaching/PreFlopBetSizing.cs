@@ -4,7 +4,6 @@ using Global;
 using PokerBot;
 using PokerBot.Strategy;
 using PokerBot.Game;
-using PokerBot.Players;
 
 namespace Coaching
 {
@@ -282,8 +281,8 @@ namespace Coaching
             CoachingRslt rslt = new CoachingRslt(String.Empty, 0);
             Hand hand = new Hand();
             // Reads the user's cards through get_user_index(), not userAction.p_index.
-            hand.add_card(dlrPtr.getPlayerById(dlrPtr.get_user_index()).holeCards[0]);
-            hand.add_card(dlrPtr.getPlayerById(dlrPtr.get_user_index()).holeCards[1]);
+            hand.add_card(dlrPtr.getPlayerById(dlrPtr.get_user_index()).holeCards[0], false);
+            hand.add_card(dlrPtr.getPlayerById(dlrPtr.get_user_index()).holeCards[1], false);
 
             // 1) hand strangth
             HandStrength hs = holeVal(hand.card0, hand.card1);

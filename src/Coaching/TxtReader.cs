@@ -1,5 +1,4 @@
 using UnityEngine;
-using DynamicText;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;

@@ -1403,27 +1403,27 @@ namespace PokerBot
             }
             else if (size == 2)
             {
-                return (index == 0) ? Enums.Position.FIRST : Enums.Position.THIRD;
+                return (index == 0) ? Enums.Position.FIRST : Enums.Position.LAST;
             }
             else if (size == 3)
             {
-                return (index == 0) ? Enums.Position.FIRST : (index == 2) ? Enums.Position.THIRD : Enums.Position.SECOND;
+                return (index == 0) ? Enums.Position.FIRST : (index == 2) ? Enums.Position.LAST : Enums.Position.MIDDLE;
             }
             else if (size == 4)
             {
-                return (index == 0) ? Enums.Position.FIRST : (index < 3) ? Enums.Position.SECOND : Enums.Position.THIRD;
+                return (index == 0) ? Enums.Position.FIRST : (index < 3) ? Enums.Position.MIDDLE : Enums.Position.LAST;
             }
             else if (size == 5)
             {
-                return (index < 2) ? Enums.Position.FIRST : (index < 4) ? Enums.Position.SECOND : Enums.Position.THIRD;
+                return (index < 2) ? Enums.Position.FIRST : (index < 4) ? Enums.Position.MIDDLE : Enums.Position.LAST;
             }
             else if (size == 6)
             {
-                return (index < 2) ? Enums.Position.FIRST : (index < 5) ? Enums.Position.SECOND : Enums.Position.THIRD;
+                return (index < 2) ? Enums.Position.FIRST : (index < 5) ? Enums.Position.MIDDLE : Enums.Position.LAST;
             }
             else
             {
-                return (index < 4) ? Enums.Position.FIRST : (index < 6) ? Enums.Position.SECOND : Enums.Position.THIRD;
+                return (index < 4) ? Enums.Position.FIRST : (index < 6) ? Enums.Position.MIDDLE : Enums.Position.LAST;
             }
         } // getPosition(int id)
 

@@ -41,7 +41,7 @@ namespace PokerBot.Strategy
             { GMscript.print("Error report == null"); }
 
             // Preflop actions never count; only flop, turn and river actions update the scores.
-            if (dlrPtr.getStreet() == Enums.Street.Pref)
+            if (dlrPtr.getStreet() == Enums.Street.PREFLOP)
                 return;
             // Per-street counters restart when a street ends; raises and agrresion carry over
             // across streets.
@@ -669,7 +669,7 @@ namespace PokerBot.Strategy
                     DrawType ans = new PostFlopRec().rec(goodguy.hole_cards, goodguy.commons_crds);
                     // Counts as a win when the flop leaves a strong draw or one of the listed made
                     // hands; the rest count as losses.
-                    if (ans.outs >= 12 || ans.pairType == PairType.high || ans.pairType == PairType.bottom || ans.towPairsType ==  TowPairsType.topPairGoodKicker ||ans.towPairsType == TowPairsType.bottom ||ans.towPairsType == TowPairsType.low ||ans.threeType == ThreeType.topPairBadKicker ||ans.threeType == ThreeType.Trips || ans.handVal > 3)
+                    if (ans.outs >= 12 || ans.pairType == PairType.high || ans.pairType == PairType.over || ans.towPairsType ==  TowPairsType.topPairGoodKicker ||ans.towPairsType == TowPairsType.high ||ans.towPairsType == TowPairsType.low ||ans.threeType == ThreeType.Set ||ans.threeType == ThreeType.Trips || ans.handVal > 3)
                     {
                         results[0].win++;
                     }

@@ -165,9 +165,9 @@ namespace PokerBot.Strategy{
 			} else {
 				int num = this.numOfovers (common, hole);
 				if (num == 2) {
-					ret.overType = OverType.over2;
+					ret.overType = OverType.two;
 				} else if (num == 1) {
-					ret.overType = OverType.over1;
+					ret.overType = OverType.one;
 				}else{
 					ret.overType =OverType.None;
 				}
@@ -256,7 +256,7 @@ namespace PokerBot.Strategy{
 				}
 				// Example: hole K and Q on a 10-8-3 board give 2; K and 5 on a Q-8-3 board give 0.
 				int val = over0 && over1 ? 2 : (over0 || over1 ? 1 : 0);
-				ret.overType = val == 2 ? OverType.over2 : (val == 1 ? OverType.over1 : OverType.None);
+				ret.overType = val == 2 ? OverType.two : (val == 1 ? OverType.one : OverType.None);
 			}
 			// Under 8 outs without a nice hand counts as nothing; a middle pair never does.
 			if(ret.outs<8 && !ret.niceHand && ret.pairType!=PairType.middle){

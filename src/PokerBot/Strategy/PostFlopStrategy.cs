@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using PokerBot.Game;
 using PokerBot.Strategy;
-using Global.Enums;
+using static Global.Enums;
 
 
 using Action = Global.Enums.Action;

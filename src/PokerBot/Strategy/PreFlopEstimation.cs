@@ -3,7 +3,7 @@ using System.Linq;
 
 using PokerBot.Game;
 using PokerBot.Strategy;
-using Global.Enums;
+using static Global.Enums;
 
 
 using Action = Global.Enums.Action;
@@ -40,7 +40,7 @@ namespace PokerBot.Strategy {
                 return;
             }
 
-            if (report.reportKind == DealerReportKind.NewGame) {
+            if (report.reportKind == DealerReportKind.INIT) {
                 agrresion = 0;
                 raises = 0;
             }

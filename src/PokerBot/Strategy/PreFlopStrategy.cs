@@ -1,4 +1,4 @@
-using PokerBot.Coaching;
+using Coaching;
 using System;
 
 namespace PokerBot.Strategy

@@ -231,7 +231,7 @@ namespace PokerBot.Strategy
     {
 
       ////////////initialize all helping variables for a new hand
-      if (report.reportKind == Global.Enums.DealerReportKind.NewHand)
+      if (report.reportKind == Global.Enums.DealerReportKind.INIT)
       {
         HANDS++;
         PFaction = false;

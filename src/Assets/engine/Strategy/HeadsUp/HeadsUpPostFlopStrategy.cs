@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Global.Enums;
+using static Global.Enums;
 using PokerBot;
 using PokerBot.Game;
 using PokerBot.Strategy;

@@ -324,7 +324,7 @@ namespace Assets.engine.Strategy.HeadsUp
                     nit_player = true;
             }
             double bet;
-            if (dealerPtr.getStreet() == Global.Enums.Street.PRE_FLOP)//pre flop
+            if (dealerPtr.getStreet() == Global.Enums.Street.PREFLOP)//pre flop
             {
                 bet = preFS.decision(toCall, minRaise);
             }
