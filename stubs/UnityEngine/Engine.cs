@@ -22,6 +22,7 @@ namespace UnityEngine
         static readonly Dictionary<string, AsyncOperation> pendingLoads = new Dictionary<string, AsyncOperation>();
         static readonly List<KeyValuePair<string, LoadSceneMode>> loadOrder = new List<KeyValuePair<string, LoadSceneMode>>();
         static string building;
+        static string running;
         static string activeScene = "";
 
         internal static float time;
@@ -84,8 +85,10 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in Behaviours())
             {
                 if (!Live(mb)) continue;
+                running = mb.gameObject.scene;
                 foreach (Coroutine co in mb.coroutines.ToList())
                     if (!co.done && co.Ready()) co.Step();
+                running = null;
             }
             foreach (MonoBehaviour mb in Behaviours())
                 if (mb.started && Live(mb)) Call(mb, "LateUpdate", null);
@@ -114,10 +117,21 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> LiveObjects()
         {
-            return objects.Where(g => !g.destroyed).ToList();
+            return objects.Where(g => !g.destroyed && g.scene != null).ToList();
         }
 
-        internal static string SceneForNewObject() { return building ?? activeScene; }
+        // A new object belongs to the scene being built, else to the scene of the script that makes it.
+        internal static string SceneForNewObject() { return building ?? running ?? activeScene; }
+
+        /// <summary>Takes an object out of the scenes: a prefab, copied by Instantiate, never awake itself.</summary>
+        public static void MakePrefab(GameObject go)
+        {
+            foreach (GameObject g in Hierarchy(go))
+            {
+                g.scene = null;
+                toAwake.RemoveAll(c => c.gameObject == g);
+            }
+        }
 
         internal static void MoveToScene(GameObject go, string scene)
         {
@@ -192,6 +206,8 @@ namespace UnityEngine
             if (m == null) return null;
             object[] args = m.GetParameters().Length == 0 ? null : new[] { arg };
             object result;
+            string was = running;
+            running = c.gameObject?.scene ?? running;
             try
             {
                 result = m.Invoke(c, args);
@@ -200,6 +216,10 @@ namespace UnityEngine
             {
                 Debug.LogException(e.InnerException);
                 return null;
+            }
+            finally
+            {
+                running = was;
             }
             if (result is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
             return result;
@@ -255,7 +275,7 @@ namespace UnityEngine
             GameObject src = original is GameObject g ? g : ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
             string was = building;
-            building = building ?? activeScene;
+            building = SceneForNewObject();
             GameObject copy = CopyTree(src, map);
             building = was;
             if (parent != null) copy.transform.SetParent(parent, false);
@@ -317,7 +337,7 @@ namespace UnityEngine
             if (found != null) return found;
             GameObject parent = parts.Length > 1 ? Find(string.Join("/", parts.Take(parts.Length - 1))) : null;
             string was = building;
-            building = building ?? activeScene;
+            building = SceneForNewObject();
             GameObject created = new GameObject(parts[parts.Length - 1]);
             building = was;
             if (parent != null) created.transform.SetParent(parent.transform, false);

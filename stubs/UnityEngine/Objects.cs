@@ -452,7 +452,18 @@ namespace UnityEngine
             while (!done && stack.Count > 0)
             {
                 IEnumerator top = stack.Peek();
-                if (!top.MoveNext())
+                bool more;
+                try
+                {
+                    more = top.MoveNext();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                    stack.Clear();
+                    break;
+                }
+                if (!more)
                 {
                     stack.Pop();
                     continue;

@@ -46,9 +46,21 @@ namespace UnityEngine.UI
         public bool isOn;
     }
 
+    public class SliderEvent
+    {
+        readonly System.Collections.Generic.List<System.Action<float>> calls = new System.Collections.Generic.List<System.Action<float>>();
+
+        public void AddListener(System.Action<float> call) { calls.Add(call); }
+
+        public void Invoke(float v) { foreach (var c in calls.ToArray()) c(v); }
+    }
+
     public class Slider : Selectable
     {
         float current;
+
+        /// <summary>The Inspector's On Value Changed list.</summary>
+        public SliderEvent onValueChanged = new SliderEvent();
 
         public float minValue;
         public float maxValue = 1;
@@ -60,14 +72,29 @@ namespace UnityEngine.UI
             set
             {
                 float v = Mathf.Clamp(value, minValue, maxValue);
-                current = wholeNumbers ? Mathf.Round(v) : v;
+                v = wholeNumbers ? Mathf.Round(v) : v;
+                if (v == current) return;
+                current = v;
+                onValueChanged.Invoke(v);
             }
         }
     }
 
     public class InputField : Selectable
     {
-        public string text = "";
+        string current = "";
+
+        // The typed text shows in the field's Text component too.
+        public string text
+        {
+            get { return current; }
+            set
+            {
+                current = value ?? "";
+                if (textComponent != null) textComponent.text = current;
+            }
+        }
+
         public int characterLimit;
         public Text textComponent;
         public Graphic placeholder;
