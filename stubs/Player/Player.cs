@@ -187,6 +187,15 @@ public static class Player
         return best;
     }
 
+    // Shown unless a canvas above it or its own renderer is switched off.
+    static bool Visible(GameObject go)
+    {
+        for (Transform t = go.transform; t != null; t = t.parent)
+            if (t.gameObject.GetComponents<Canvas>().Any(c => !c.enabled))
+                return false;
+        return !go.GetComponents<Renderer>().Any(r => !r.enabled);
+    }
+
     static void Show()
     {
         foreach (string scene in Engine.LoadedScenes)
@@ -195,7 +204,7 @@ public static class Player
             foreach (GameObject go in Engine.ObjectsOf(scene).Where(g => g.activeInHierarchy))
             {
                 string scripts = string.Join(",", go.GetComponents<MonoBehaviour>().Where(c => c.GetType().Assembly != typeof(Engine).Assembly).Select(c => c.GetType().Name));
-                string text = TextOf(go);
+                string text = Visible(go) ? TextOf(go) : null;
                 if (scripts.Length == 0 && string.IsNullOrEmpty(text))
                     continue;
                 Console.WriteLine("  " + PathOf(go) + (scripts.Length > 0 ? " [" + scripts + "]" : "") + (string.IsNullOrEmpty(text) ? "" : " \"" + text.Replace("\n", "\\n") + "\""));
