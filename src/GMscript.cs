@@ -1504,8 +1504,8 @@ public class GMscript : MonoBehaviour
 			sum -= green*10;
 		}
 		if(sum >= 5){
-			green = Mathf.Floor(sum/5);
-			sum -= green*5;
+			green++;
+			sum -= 5;
 		}
 		if(sum > 0){
 			red = sum;

@@ -355,7 +355,7 @@ public class PlayerGui
             {
                 GMptr.chipsAnimation((float)(sum-TotalBetInStreet) , this.chip, this.betButton, this);
             }
-            TotalBetInStreet += sum;            
+            TotalBetInStreet = sum;            
         }
     }
 

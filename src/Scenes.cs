@@ -52,6 +52,14 @@ public static class Scenes
         return t;
     }
 
+    /// <summary>An input field; the script reads the Text it types into.</summary>
+    static Text Field(string name, GameObject parent)
+    {
+        InputField field = Obj(name, parent).AddComponent<InputField>();
+        field.textComponent = Label("Text", field.gameObject);
+        return field.textComponent;
+    }
+
     static GameObject Dialog(string root)
     {
         GameObject r = Obj(root);
@@ -152,26 +160,11 @@ public static class Scenes
         camera.AddComponent<CamMovment>();
         camera.AddComponent<camScriptMain>().cam = cam;
 
-        GameObject gmObject = Obj("GM", main);
-        gmObject.AddComponent<AudioSource>();
-        GMscript gm = gmObject.AddComponent<GMscript>();
-        gm.cam = camera;
-        gm.preFlopCoach = Resources.Load<TextAsset>("coach/preFlopCoach");
-        gm.preFlopTable = Resources.Load<TextAsset>("coach/preFlopTable");
-        gm.flopCoach = Resources.Load<TextAsset>("coach/flopCoach");
-        gm.flopTable = Resources.Load<TextAsset>("coach/flopTable");
-        gm.turnCoach = Resources.Load<TextAsset>("coach/turnCoach");
-        gm.turnTable = Resources.Load<TextAsset>("coach/turnTable");
-        gm.riverCoach = Resources.Load<TextAsset>("coach/riverCoach");
-        gm.riverTable = Resources.Load<TextAsset>("coach/riverTable");
-        gm.pfBetSizeCoach = Resources.Load<TextAsset>("coach/pfBetSizeCoach");
-        gm.pfBetSizeTable = Resources.Load<TextAsset>("coach/pfBetSizeTable");
-
         GameObject root = Obj("MainRoot", main);
-        gm.contCB = Obj("ContCB", root);
-        gm.agrBar = Obj("AgrBar", root);
+        GameObject contCB = Obj("ContCB", root);
+        GameObject agrBar = Obj("AgrBar", root);
         for (int i = 1; i <= 13; i++)
-            Obj("b" + i, gm.agrBar).AddComponent<SpriteRenderer>();
+            Obj("b" + i, agrBar).AddComponent<SpriteRenderer>();
         Obj("AgrLvl", root);
         Obj("CanvasBg", root).AddComponent<SpriteRenderer>();
         Obj("WaitBG", root).AddComponent<SpriteRenderer>();
@@ -272,6 +265,24 @@ public static class Scenes
         GameObject general = Canvas("general", root);
         Button(general, "SkipBtn", "skipBtn", "Skip");
         Obj("ProgressSlider", general).AddComponent<Slider>();
+
+        // The table's script comes last, so its Start runs after the buttons' Start has hidden their canvases.
+        GameObject gmObject = Obj("GM", main);
+        gmObject.AddComponent<AudioSource>();
+        GMscript gm = gmObject.AddComponent<GMscript>();
+        gm.cam = camera;
+        gm.preFlopCoach = Resources.Load<TextAsset>("coach/preFlopCoach");
+        gm.preFlopTable = Resources.Load<TextAsset>("coach/preFlopTable");
+        gm.flopCoach = Resources.Load<TextAsset>("coach/flopCoach");
+        gm.flopTable = Resources.Load<TextAsset>("coach/flopTable");
+        gm.turnCoach = Resources.Load<TextAsset>("coach/turnCoach");
+        gm.turnTable = Resources.Load<TextAsset>("coach/turnTable");
+        gm.riverCoach = Resources.Load<TextAsset>("coach/riverCoach");
+        gm.riverTable = Resources.Load<TextAsset>("coach/riverTable");
+        gm.pfBetSizeCoach = Resources.Load<TextAsset>("coach/pfBetSizeCoach");
+        gm.pfBetSizeTable = Resources.Load<TextAsset>("coach/pfBetSizeTable");
+        gm.contCB = contCB;
+        gm.agrBar = agrBar;
     }
 
     static GameObject Canvas(string name, GameObject parent)
@@ -309,6 +320,7 @@ public static class Scenes
             button.AddComponent<Button>();
             Label("Text", button);
         }
+        Engine.Absent("Buy4");   // BuyMenuScript reads rows Buy0, Buy1, ... until one is missing
         root.AddComponent<BuyMenuScript>().root = root;
     }
 
@@ -335,11 +347,11 @@ public static class Scenes
         GameObject root = Dialog("Root");
         GameObject all = Obj("All", root);
         Assets.menu.Feedback fb = root.AddComponent<Assets.menu.Feedback>();
-        fb.input1 = Label("Input1", all);
-        fb.input2 = Label("Input2", all);
-        fb.input3 = Label("Input3", all);
-        fb.input4 = Label("Input4", all);
-        fb.input5 = Label("Input5", all);
+        fb.input1 = Field("Input1", all);
+        fb.input2 = Field("Input2", all);
+        fb.input3 = Field("Input3", all);
+        fb.input4 = Field("Input4", all);
+        fb.input5 = Field("Input5", all);
         fb.evenSystem = Obj("EventSystem", root);
         TextMesh thanks = Obj("ThankYou", root).AddComponent<TextMesh>();
         thanks.text = "Thank you!";

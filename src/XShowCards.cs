@@ -31,12 +31,10 @@ public class XShowCards : XElement {
                 {
                     switch (child.Name)
                     {
-                        // The list is built again for each "player" child, so after parsing it
-                        // holds only the last player read.
                         case "player":
                             XPlayer player = new XPlayer(child);
                             player.parse();
-                            players = new List<XPlayer>();
+                            if (players == null) players = new List<XPlayer>();
                             players.Add(player);
                             break;
                     }

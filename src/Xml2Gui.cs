@@ -65,7 +65,7 @@ public class Xml2Gui : IUserCallBack
                 if (decision == Enums.Action.Fold && ch.kind == "Fall" ||
                     (decision == Enums.Action.Call || decision == Enums.Action.Check) && ch.kind == "Check_Call")
                 {
-                    if (ch.coach != string.Empty)
+                    if (!string.IsNullOrEmpty(ch.coach))
                     {
                         XCoach xc = new XCoach(string.Empty, false, 1);
                         xc.text = ch.coach;
@@ -80,7 +80,7 @@ public class Xml2Gui : IUserCallBack
                 }
                 else if (ch.AllIn && allIn || (!every_bet_allin && bet >= ch.minBet && bet <= ch.maxBet && bet > 0))
                 {
-                    if (ch.coach != string.Empty)
+                    if (!string.IsNullOrEmpty(ch.coach))
                     {
                         XCoach xc = new XCoach(string.Empty, false, 1);
                         xc.text = ch.coach;

@@ -7,6 +7,7 @@ namespace PokerBot
     /// Bet limits for one decision: the largest and smallest allowed bet and the amount needed to
     /// call.
     /// </summary>
+    [Serializable]
     public class BetInfo{
 
         public double maxBet;

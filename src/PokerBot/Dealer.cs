@@ -642,15 +642,16 @@ namespace PokerBot
                     {
                         SidePot sidePot = sidePots[i];
                         bool gotPot = false;
+                        int share = winners.Count(w => sidePot.hasId(w.id));
                         foreach (PlayerInfo p in winners)
                         {
                             if (sidePot.hasId(p.id))
                             {
-                                // A pot is divided evenly among all tied winners, even those not
-                                // eligible for it. Example: a pot of 90 with three tied winners
-                                // gives 30 to each eligible winner.
-                                WinningInfo winInfo = new WinningInfo(p.id, sidePot.sum / winners.Count, sidePot.sum / winners.Count + p.reserve, mainPot, true, false);
-                                p.reserve = (sidePot.sum / winners.Count) + p.reserve; ;
+                                // A pot is divided evenly among the tied winners eligible for it.
+                                // Example: a pot of 90 with three tied winners of whom two are
+                                // eligible gives 45 to each of the two.
+                                WinningInfo winInfo = new WinningInfo(p.id, sidePot.sum / share, sidePot.sum / share + p.reserve, mainPot, true, false);
+                                p.reserve = (sidePot.sum / share) + p.reserve; ;
                                 winInfoL.Add(winInfo);
                                 gotPot = true;
                             }
@@ -1068,8 +1069,8 @@ namespace PokerBot
                 }
                 foreach (PlayerInfo b in this.playingPlayers)
                 {
-                    if (b.state != Enums.PlayerState.AllIn)
-                        b.totalBet += p.totalBet / playersCount;
+                    if (b.state != Enums.PlayerState.AllIn || playersCount == 0)
+                        b.totalBet += p.totalBet / (playersCount == 0 ? this.playingPlayers.Count : playersCount);
                 }
             }
             // Call

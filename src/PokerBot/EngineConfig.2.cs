@@ -881,13 +881,13 @@ namespace PokerBot
 				{
 					oi.options.optionsL[0].correct = true;
 					oi.options.optionsL[0].coach = message3;
-					oi.options.optionsL[1].coach = message4;
+					oi.options.optionsL[1].coach = message3;
 				}else
 				{
 					oi.options.optionsL[1].correct = true;
 
 					oi.options.optionsL[1].coach = message2;
-					oi.options.optionsL[0].coach = message1;
+					oi.options.optionsL[0].coach = message4;
 				}
 			}
 		}

@@ -152,6 +152,7 @@ class ScoreServer
             case "NewEntery":
                 if (lines.Length < 7)
                     return string.Empty;
+                Console.WriteLine("Entry " + lines[4] + " " + lines[5] + " " + lines[6]);
                 return NewEntry(lines[4], lines[5], lines[6]);
             case "CheckRecord":
                 lock (gate)

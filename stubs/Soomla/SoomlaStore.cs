@@ -1,8 +1,8 @@
 // Stands in for the Soomla store runtime (Soomla.Store): SoomlaStore, StoreInventory and StoreEvents,
 // used by src/SoomlaStore.cs when Config.useSoomla. Billing stand-in: it initialises with the store
 // assets the code gives, owns nothing, answers every purchase unpaid (OnMarketPurchaseCancelled) and
-// restores nothing. Only a test's own call to SoomlaTestHook.DeliverPurchase makes a purchase succeed;
-// nothing in the game or player calls it.
+// restores nothing but what a test has paid for. Only a test's own call to SoomlaTestHook.DeliverPurchase
+// makes a purchase succeed; nothing in the game or player calls it.
 using System;
 using System.Collections.Generic;
 

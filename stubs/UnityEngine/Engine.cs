@@ -21,6 +21,7 @@ namespace UnityEngine
         static readonly List<string> scenes = new List<string>();
         static readonly Dictionary<string, AsyncOperation> pendingLoads = new Dictionary<string, AsyncOperation>();
         static readonly List<KeyValuePair<string, LoadSceneMode>> loadOrder = new List<KeyValuePair<string, LoadSceneMode>>();
+        static readonly Dictionary<string, string> absent = new Dictionary<string, string>();
         static string building;
         static string running;
         static string activeScene = "";
@@ -48,6 +49,7 @@ namespace UnityEngine
             scenes.Clear();
             pendingLoads.Clear();
             loadOrder.Clear();
+            absent.Clear();
             building = null;
             activeScene = "";
             time = 0;
@@ -328,6 +330,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Scene composition: the scene being built holds no object of this name, so while it is loaded
+        /// Find answers null for the name (as the engine does) instead of creating an empty object.
+        /// </summary>
+        public static void Absent(string name) { absent[name] = building; }
+
         /// <summary>Finds an object by name or path; one nothing holds is created empty.</summary>
         internal static GameObject Find(string path)
         {
@@ -335,6 +343,8 @@ namespace UnityEngine
             var live = LiveObjects().Where(x => x.scene == "" || scenes.Contains(x.scene) || x.scene == DontDestroyScene).ToList();
             GameObject found = FindIn(live, parts, true) ?? FindIn(live, parts, false);
             if (found != null) return found;
+            string absentIn;
+            if (absent.TryGetValue(path, out absentIn) && scenes.Contains(absentIn)) return null;
             GameObject parent = parts.Length > 1 ? Find(string.Join("/", parts.Take(parts.Length - 1))) : null;
             string was = building;
             building = SceneForNewObject();

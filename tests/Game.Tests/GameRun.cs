@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Loader;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,12 +17,19 @@ public abstract class GameRun : DataFolder
         Fresh(typeof(Config).Assembly.GetType("PokerBot.EngineConfig"));
     }
 
+    // The runtime runs a type initializer once only (invoking it again does nothing), so the start
+    // values are read from a fresh copy of the game's assembly.
     static void Fresh(Type t)
     {
+        AssemblyLoadContext context = new AssemblyLoadContext(null, true);
+        Type fresh = context.LoadFromAssemblyPath(t.Assembly.Location).GetType(t.FullName);
         foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
             if (!f.IsLiteral && !f.IsInitOnly)
-                f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-        t.TypeInitializer?.Invoke(null, null);
+            {
+                object v = fresh.GetField(f.Name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null);
+                f.SetValue(null, v != null && v.GetType().IsEnum ? Enum.ToObject(f.FieldType, Convert.ToInt64(v)) : v);
+            }
+        context.Unload();
     }
 
     /// <summary>Starts the game from its first scene and runs frames until the next scene is up.</summary>
