@@ -56,6 +56,7 @@ public class Engine2Gui : IUserCallBack
 	{
 		this.hands = hands;
 		handCnt = 0;
+		gm.backToMenu = false;// a lesson walked past its <Trainer> has set it
 		coach = new ICoacing[4];
 		foreach(Coach c in coaches)
 			coach[(int)c - 1] = c == Coach.PreFlop ? new PreFlop(gm.preFlopCoach, gm.preFlopTable)
@@ -68,7 +69,7 @@ public class Engine2Gui : IUserCallBack
 
 	public void OptionCallBack(double bet, Action decision, bool replay, bool allIn)
 	{
-		if(replay)
+		if(replay || bi == null)// nothing asked
 			return;
 		gm.engAnswer();
 		if(bet < 0)// fold
@@ -86,6 +87,7 @@ public class Engine2Gui : IUserCallBack
 				gm.updateLevelAndStat(r.point);
 			}
 		}
+		bi = null;
 		user.actionStack.Push(ua);
 		gm.actionS.Add(dealer.next());
 		pump();
@@ -157,7 +159,10 @@ public class Engine2Gui : IUserCallBack
 				gm.run_game(true);
 			}
 			else if(Config.gameType == GameType.XML)
+			{
+				gm.backToMenu = true;// the menu, unless trainerDone finds a next lesson
 				gm.actionS.Add(new XtrainerDone());
+			}
 			return false;
 		}
 		XInitTable it = new XInitTable(dealerId, user.id, small, big);
