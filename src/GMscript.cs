@@ -690,6 +690,8 @@ public class GMscript : MonoBehaviour
 					{
 						xmlFile = xmlFiles[xmlFileIndex+1];
 						Debug.Log(xmlFile.name);
+						backToMenu = false;
+						callBack = xml2gui;
 						xml2gui.parse_file_and_run(xmlFile.val,xml_start_chap);
 						xmlFileIndex++;
 					}

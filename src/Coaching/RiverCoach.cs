@@ -303,7 +303,7 @@ namespace Coaching {
             HandStrength hs = ((pairType.handVal <= 1 && pairType.pairType != PairType.None && pairType.pairType != PairType.high && pairType.pairType != PairType.middle)) ? HandStrength.Nothing
                     : (pairType.handVal == 1 && pairType.pairType == PairType.middle || (pairType.pairType == PairType.high && pairType.kicker != PokerBot.Strategy.Kicker.high && pairType.kicker != PokerBot.Strategy.Kicker.med) || pairType.towPairsType == TowPairsType.bad) ? HandStrength.Middle
                     : (pairType.niceHand && pairType.handVal == 1 || (pairType.towPairsType == TowPairsType.topPairGoodKicker || pairType.towPairsType == TowPairsType.topPairBadKicker)) ? HandStrength.TopPair
-                    : (pairType.niceHand && (pairType.towPairsType == TowPairsType.low || pairType.pairType == PairType.None || (pairType.threeType == ThreeType.Trips && pairType.kicker == PokerBot.Strategy.Kicker.low))) ? HandStrength.Over2Pair
+                    : (pairType.niceHand && (pairType.towPairsType == TowPairsType.low || pairType.pairType == PairType.None && pairType.handVal == 2 || (pairType.threeType == ThreeType.Trips && pairType.kicker == PokerBot.Strategy.Kicker.low))) ? HandStrength.Over2Pair
                     : (pairType.niceHand && (pairType.towPairsType == TowPairsType.None || pairType.handVal >= 3)) ? HandStrength.Monster
                     : HandStrength.Nothing;
             // Monster is refined by a simulated loss rate against every other active player: below

@@ -108,7 +108,7 @@ namespace Coaching
                                       || draw.towPairsType == TowPairsType.topPairBadKicker ? HandStrength.TopPairBadKicker
                                       : ((draw.handVal == 1) && (draw.pairType == PairType.high)
                                       && hand.best_five[4].value >= 12 && draw.kicker == Kicker.high) || draw.towPairsType == TowPairsType.topPairGoodKicker ? HandStrength.SolidTopPair
-                                      : (draw.pairType == PairType.None || (draw.handVal >= 2
+                                      : ((draw.handVal >= 2
                                         && draw.towPairsType != TowPairsType.bad && draw.niceHand)) ? HandStrength.Monster : HandStrength.Nothing;
 
             // A hand that fell through to Nothing still counts as a draw with eight or more outs.

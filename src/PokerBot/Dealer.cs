@@ -1036,7 +1036,8 @@ namespace PokerBot
             // The total bet is raised before the bet is classified, so it also grows when a bet
             // falls into one of the error branches.
             p.totalBet += bet;
-            double tot = p.totalBetInStreet + bet;
+            // A call of the exact amount owed reaches lastBet, however the sum rounds.
+            double tot = bet == lastBet - p.totalBetInStreet ? lastBet : p.totalBetInStreet + bet;
 
             ActionReport action = null;
 

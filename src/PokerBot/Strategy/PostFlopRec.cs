@@ -343,7 +343,7 @@ namespace PokerBot.Strategy{
 			} else {//numOfCradsInTwo == 1
 				// With one hole card in the pairs, val is taken as the other hole card, read as
 				// the kicker.
-				int val = hand.card0 == hand.best_five [4] || hand.card0 == hand.best_five [2] ? hand.card1.value : hand.card0.value;
+				int val = hand.card0.value == hand.best_five [4].value || hand.card0.value == hand.best_five [2].value ? hand.card1.value : hand.card0.value;
 				if (val < hand.best_five [1].value) {
 					ret.towPairsType = TowPairsType.bad;
 				} else if (val >= 12) {
