@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 8-11, 20 and 21: the engine's tables (Engine2Gui) as the player reaches them from the menu.
+/// The deals are those of a build with EngineConfig.RandomSeed off: every run deals the same hands.
+/// </summary>
+public class EngineGameTests : TableRun
+{
+    readonly List<XInitTable> tables = new List<XInitTable>();
+    readonly List<string> advice = new List<string>();
+
+    public EngineGameTests()
+    {
+        Type config = typeof(Config).Assembly.GetType("PokerBot.EngineConfig");
+        config.GetField("RandomSeed").SetValue(null, false);
+        config.GetField("prvRseed").SetValue(null, false);
+    }
+
+    bool CoachButtonShown { get { return Gm.coach.coachBtn.GetComponent<Renderer>().enabled; } }
+
+    /// <summary>The coach's advice on the user's move: its button comes up, a click on it shows the text.</summary>
+    string Advice()
+    {
+        Until(() => CoachButtonShown, 30);
+        Do("click cbutton");
+        return NextCoach();
+    }
+
+    /// <summary>Plays on, making the move at each prompt and tapping past the rest, until done; keeps the hands dealt.</summary>
+    void PlayUntil(Func<bool> done, params string[] move)
+    {
+        Until(() =>
+        {
+            tables.AddRange(Gm.actionScopy.Concat(Gm.actionS).OfType<XInitTable>().Except(tables));
+            if (done())
+                return true;
+            if (CoachShown)
+            {
+                advice.Add(NextCoach().Replace("\n", ""));      // the coach wraps its lines
+                CloseCoach();
+            }
+            else if (BetPanelShown)
+                Do(move.Length == 0 ? new[] { "call Fold BtnClick.OnClick" } : move);
+            else
+                Do("tap");
+            return false;
+        }, 20000);
+    }
+
+    [Fact]
+    public void ATrainerStepPlaysEngineHandsJudgedByTheCoachesThenTheNextLessonJudgesAgain()
+    {
+        OpenTab(0);
+        Play("Continuation bets");                                  // Unit3: a chapter, then <Trainer> of 3 hands
+        ToOptions();
+        Raise(6);
+        Assert.StartsWith("Right. A small continuation bet", NextCoach());
+        Assert.Equal("Score: 2", Score);
+        PlayUntil(() => advice.Any(a => a.StartsWith("The button raises")), "call Call BtnClick.OnClick");   // Unit4 begins
+        Assert.Equal(3, tables.Count(t => t.chileds.Count == 8));  // the trainer's hands, at the full table
+        Assert.Contains("Now play a few hands against the table. The coach judges your moves on every street.", advice);
+        Assert.Contains("Limping with T-8o just loses money; fold it.", advice);           // pre-flop
+        Assert.Contains("You have nothing and no draw; fold to the bet.", advice);          // flop
+        Assert.Contains("Your hand can't even beat a bluff; fold to the river bet.", advice); // river
+        Assert.Equal("Score: 0", Score);                           // each advice cost a point
+
+        ToOptions();
+        Do("call Call BtnClick.OnClick");                           // the lesson, not the engine, takes the answer
+        Assert.StartsWith("Right. You pay 8 to win 19", NextCoach());
+        Assert.Equal("Score: 2", Score);
+    }
+
+    [Fact]
+    public void ASessionCoachesTheUsersMovesAndPlaysAChapterOfLukeEverySixHands()
+    {
+        OpenTab(2);
+        Play("Seassion");
+        ToOptions();
+        Assert.Equal("Call", Label("Players/p3/Action"));           // the bots have acted
+        Assert.Equal("Fold", Label("Players/p7/Action"));
+        Do("call Call BtnClick.OnClick");
+        Assert.StartsWith("Limping with T-8o just loses money;", Advice());
+        CloseCoach();
+        Until(() => Label("Players/p0/Action") == "Call");
+        Assert.Equal("44.5$", Label("Players/p0/MoneyLeft"));
+
+        PlayUntil(() => CoachShown);
+        Assert.Equal(6, Config.GameRound);
+        Assert.StartsWith("You raise ace-jack of diamonds", NextCoach());   // Luke, chapter 1
+        ToOptions();
+        Raise(10);
+        Assert.StartsWith("Right. A medium bet", NextCoach());
+        PlayUntil(() => Config.GameRound == 7);                            // engine hands again
+        Config.serial.load();
+        Assert.Equal(6, Config.serial.get_level().GameRound);
+    }
+
+    static int LitSegments { get { return Enumerable.Range(1, 13).Count(i => GameObject.Find("AgrBar/b" + i).GetComponent<SpriteRenderer>().sprite.name != "b1"); } }
+
+    [Fact]
+    public void ARecordGameSavesTheMoneyAndStatsAfterEachHandAndLightsTheAggressionBar()
+    {
+        OpenTab(2);
+        Play("RecordGame");
+        Assert.False(GameObject.Find("Score").activeSelf);
+        Assert.True(GameObject.Find("AgrLvl").activeSelf);
+        PlayUntil(() => tables.Count == 2 && BetPanelShown, "call Call BtnClick.OnClick");
+        Assert.Empty(advice);                                       // no coach in record games
+        Assert.False(CoachButtonShown);
+        Config.serial.load();
+        Assert.Equal(12.5, Config.serial.get_level().money);        // 45 at the start, called down and lost
+        Assert.Equal(12.5, ((XPlayer)tables[1].chileds[0]).p_money);
+        Assert.Equal(1, Config.serial.get_statistic().VPIP);
+
+        Assert.Equal(0, LitSegments);
+        Do("call AllIn BtnClick.OnClick", "call Bet BtnClick.OnClick", "call Bet BtnClick.OnClick");
+        Until(() => Label("Players/p0/Action") == "Raise");
+        Assert.Equal(0.125f, GMscript.agrBarVal);                   // an overbet of 25 big blinds: 0.25, half of it shown
+        Assert.Equal(2, LitSegments);                               // of 13
+    }
+
+    [Fact]
+    public void HeadsUpDoublesTheBlindsUntilOneSideIsBrokeThenSavesTheResultAndOffersAnotherMatch()
+    {
+        Config.HeadsUpsStartMoney = 10;
+        Config.HeadsUpRaiseBlinds = 2;
+        OpenTab(2);
+        Play("HeadsUp");
+        ToOptions();
+        Assert.Equal(" You 0 : 0", Score);
+        Assert.False(GameObject.Find("Players/p2").activeSelf);
+        PlayUntil(() => Script<HaedsUpMsg>() != null);              // folding each time it is asked
+        Assert.Equal(8, tables.Count);
+        for (int i = 0; i < tables.Count; i++)                      // 0.25/0.5 doubled every second hand
+        {
+            XPlayer[] seats = tables[i].chileds.Cast<XPlayer>().ToArray();
+            Assert.Equal(2, seats.Length);
+            Assert.Equal(20, seats.Sum(p => p.p_money));
+            Assert.Equal((0.25, 0.5), (tables[i].smallBlind / (1 << i / 2), tables[i].bigBlind / (1 << i / 2)));
+        }
+        Assert.Equal("You Lose :(", TextOf("Root/Head"));
+        Config.serial.load();
+        Assert.Equal((0, 1), (Config.serial.get_level().HeadsUpScoreWins, Config.serial.get_level().HeadsUpScoreLose));
+
+        Do("call Root HaedsUpMsg.onClick yes");
+        tables.Clear();
+        ToOptions();
+        Assert.Equal(" You 0 : 1", Score);
+        Assert.Equal("9.75$", Label("Players/p0/MoneyLeft"));      // a new match: 10 less the small blind
+        PlayUntil(() => Script<HaedsUpMsg>() != null, "call Call BtnClick.OnClick");
+        Do("call Root HaedsUpMsg.onClick no", "frames 3");
+        Assert.True(MenuShown);
+    }
+}
