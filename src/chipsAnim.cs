@@ -14,10 +14,6 @@ public class chipsAnim : MonoBehaviour
 
     private GMscript gm;
 
-    private bool win;
-
-    private string debugName;
-
     private Vector3 target, target2;
 
     private float delay, delay2;
@@ -25,14 +21,12 @@ public class chipsAnim : MonoBehaviour
     private bool moving, second, holding;
 
     /// <summary>
-    /// twoStage tells that play2 will add the second move; win marks chips going to a winner.
+    /// twoStage tells that play2 will add the second move; win and debugName change nothing here.
     /// </summary>
     public void play(Vector3 target, float delay, GMscript gm, bool win, bool twoStage, string debugName)
     {
         release();
         this.gm = gm;
-        this.win = win;
-        this.debugName = debugName;
         this.target = target;
         this.delay = delay;
         second = false;

@@ -227,11 +227,6 @@ namespace UnityEngine
             return result;
         }
 
-        internal static IEnumerator Later(float t, System.Action a)
-        {
-            yield return new WaitForSeconds(t);
-            a();
-        }
 
         internal static void Destroy(Object o, float t)
         {

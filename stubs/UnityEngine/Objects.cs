@@ -297,11 +297,6 @@ namespace UnityEngine
             return co;
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
 
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 
@@ -312,12 +307,7 @@ namespace UnityEngine
 
         public void StopAllCoroutines() { foreach (Coroutine co in coroutines) co.done = true; }
 
-        public void Invoke(string methodName, float time)
-        {
-            StartCoroutine(Engine.Later(time, () => Engine.Call(this, methodName, null)));
-        }
 
-        public void CancelInvoke() { }
     }
 
     public class Transform : Component, IEnumerable
@@ -368,12 +358,6 @@ namespace UnityEngine
         }
 
         public Vector3 lossyScale { get { return localScale; } }
-
-        public Vector3 up { get { return new Vector3(0, 1, 0); } }
-
-        public Vector3 right { get { return new Vector3(1, 0, 0); } }
-
-        public Vector3 forward { get { return new Vector3(0, 0, 1); } }
 
         public Transform Find(string path)
         {

@@ -15,10 +15,6 @@ namespace UnityEngine
 
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
-        public static Vector2 zero { get { return new Vector2(0, 0); } }
-
-        public static Vector2 one { get { return new Vector2(1, 1); } }
-
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
@@ -56,17 +52,10 @@ namespace UnityEngine
 
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 
-        public Vector3 normalized { get { float m = magnitude; return m > 0 ? this / m : zero; } }
-
         public void Set(float nx, float ny, float nz) { x = nx; y = ny; z = nz; }
 
-        public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
+        public Vector3 normalized { get { float m = magnitude; return m > 0 ? this / m : zero; } }
 
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return a + (b - a) * t;
-        }
 
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta)
         {
@@ -141,17 +130,7 @@ namespace UnityEngine
 
         public static Color white { get { return new Color(1, 1, 1); } }
 
-        public static Color red { get { return new Color(1, 0, 0); } }
-
         public static Color green { get { return new Color(0, 1, 0); } }
-
-        public static Color blue { get { return new Color(0, 0, 1); } }
-
-        public static Color yellow { get { return new Color(1, 0.92f, 0.016f); } }
-
-        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
-
-        public static Color grey { get { return gray; } }
 
         public static Color clear { get { return new Color(0, 0, 0, 0); } }
 
@@ -201,9 +180,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
-        public const float Infinity = float.PositiveInfinity;
-
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
 
         public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
@@ -214,33 +190,10 @@ namespace UnityEngine
 
         public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 
-        public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-
-        public static float Abs(float f) { return Math.Abs(f); }
-
-        public static int Abs(int f) { return Math.Abs(f); }
-
-        public static float Min(float a, float b) { return Math.Min(a, b); }
-
-        public static int Min(int a, int b) { return Math.Min(a, b); }
-
-        public static float Max(float a, float b) { return Math.Max(a, b); }
-
-        public static int Max(int a, int b) { return Math.Max(a, b); }
-
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-
-        public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 
         public static float Clamp01(float v) { return Clamp(v, 0, 1); }
 
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-
-        public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-
-        public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-
-        public static float Sign(float f) { return f >= 0 ? 1 : -1; }
     }
 
     public static class Debug
@@ -310,8 +263,6 @@ namespace UnityEngine
         public static bool anyKey { get { return down.Count > 0; } }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-
-        public static bool GetKey(KeyCode key) { return down.Contains(key); }
 
         public static bool GetKeyUp(KeyCode key) { return down.Contains(key); }
 
@@ -454,8 +405,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1;
-        public bool mute, loop, playOnAwake;
         bool playing;
 
         public bool isPlaying { get { return playing; } }
@@ -473,8 +422,6 @@ namespace UnityEngine
 
     public class AudioListener : Behaviour
     {
-        public static float volume = 1;
-        public static bool pause;
     }
 
     public class Collider2D : Behaviour
@@ -487,10 +434,7 @@ namespace UnityEngine
         public bool OverlapPoint(Vector2 p) { return bounds.Contains(new Vector3(p.x, p.y, transform.position.z)); }
     }
 
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 size = Vector2.one;
-    }
+    public class BoxCollider2D : Collider2D { }
 
     public class Camera : Behaviour
     {
@@ -558,11 +502,6 @@ namespace UnityEngine
             state.normalizedTime = normalizedTime;
         }
 
-        public void Play(string stateName) { Play(stateName.GetHashCode(), 0, 0); }
-
-        public void SetTrigger(string name) { }
-
-        public void SetBool(string name, bool value) { }
     }
 
     public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
@@ -706,18 +645,6 @@ namespace UnityEngine
 
     public class HideInInspector : Attribute { }
 
-    public class HeaderAttribute : PropertyAttribute
-    {
-        public HeaderAttribute(string header) { }
-    }
 
-    public class TooltipAttribute : PropertyAttribute
-    {
-        public TooltipAttribute(string tooltip) { }
-    }
 
-    public class RangeAttribute : PropertyAttribute
-    {
-        public RangeAttribute(float min, float max) { }
-    }
 }
