@@ -233,6 +233,8 @@ public class GMscript : MonoBehaviour
 		disCoach = !Config.serial.get_settings().couchOn;
 	}
 	void gameRun(){
+		Config.userStat.loadStateFromFile();
+		changeAgrBar(Config.userStat.agrBarVal);
 		if(Config.gameType != GameType.XML){
 			coach.setCoachImage(0);
 			// The big blind is set by table size. The small blind is set to half of it later in
@@ -325,8 +327,6 @@ public class GMscript : MonoBehaviour
 		 skipRoundBtn.SetActive(false);
 
 
-		Config.userStat.loadStateFromFile();
-		changeAgrBar(Config.userStat.agrBarVal);
 		PokerBot.EngineConfig.Small = (PokerBot.EngineConfig.Big/2);
 		if(PokerBot.EngineConfig.RandomSeed){
 			System.Random rs = new System.Random();
@@ -1007,9 +1007,10 @@ public class GMscript : MonoBehaviour
 
 	void initTable(XInitTable info){
 		bool forceRecordSend = false;
-		// In record games, once the hand count is a positive multiple of 100, the rounded
-		// BB-per-100 figure is sent. It is sent only when it is above 0.
-		if((Config.gameType == GameType.RecordGame)&& ((Config.userStat.get_HANDS() % 100) == 0) && (Config.userStat.get_HANDS() > 0 || forceRecordSend)){
+		// In record games, once the finished hands (the count less the hand being started) are a
+		// positive multiple of 100, the rounded BB-per-100 figure is sent. It is sent only when it
+		// is above 0.
+		if((Config.gameType == GameType.RecordGame)&& ((Config.userStat.get_HANDS() % 100) == 1) && (Config.userStat.get_HANDS() > 1 || forceRecordSend)){
 			double tmpRes = Convert.ToDouble((Mathf.Round((float)(Config.userStat.get_BBP100()))));
 			if(forceRecordSend)
 				tmpRes = Config.ServerMinRecord + 22;

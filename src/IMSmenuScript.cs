@@ -705,6 +705,9 @@ public class IMSmenuScript : MonoBehaviour
                 fi.Delete(); // this deletes the file          
         }
         Config.serial.claerAll();
+        TextAsset txt_resource = (TextAsset)Resources.Load("Text/ver");
+        Config.serial.get_settings().version = txt_resource.text;
+        Config.serial.save();
         restorePurch();
     }
 

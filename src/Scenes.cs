@@ -168,6 +168,7 @@ public static class Scenes
         Obj("AgrLvl", root);
         Obj("CanvasBg", root).AddComponent<SpriteRenderer>();
         Obj("WaitBG", root).AddComponent<SpriteRenderer>();
+        Obj("UserSprite", root, "userSprite").AddComponent<SpriteRenderer>();
         Obj("menuColider", root).AddComponent<BoxCollider2D>();
         Obj("ChaptertTxt", root).AddComponent<TextMesh>();
         Obj("Hand", root).AddComponent<TextMesh>();

@@ -300,11 +300,11 @@ namespace Coaching {
 
             // The tests run in order and the first that holds wins; a hand that fits none is rated
             // Nothing.
-            HandStrength hs = ((pairType.handVal <= 1 && pairType.pairType != PairType.None && pairType.pairType != PairType.high && pairType.pairType != PairType.middle)) ? HandStrength.Nothing
+            HandStrength hs = ((pairType.handVal <= 1 && pairType.pairType != PairType.over && pairType.pairType != PairType.high && pairType.pairType != PairType.middle)) ? HandStrength.Nothing
                     : (pairType.handVal == 1 && pairType.pairType == PairType.middle || (pairType.pairType == PairType.high && pairType.kicker != PokerBot.Strategy.Kicker.high && pairType.kicker != PokerBot.Strategy.Kicker.med) || pairType.towPairsType == TowPairsType.bad) ? HandStrength.Middle
                     : (pairType.niceHand && pairType.handVal == 1 || (pairType.towPairsType == TowPairsType.topPairGoodKicker || pairType.towPairsType == TowPairsType.topPairBadKicker)) ? HandStrength.TopPair
-                    : (pairType.niceHand && (pairType.towPairsType == TowPairsType.low || pairType.pairType == PairType.None && pairType.handVal == 2 || (pairType.threeType == ThreeType.Trips && pairType.kicker == PokerBot.Strategy.Kicker.low))) ? HandStrength.Over2Pair
-                    : (pairType.niceHand && (pairType.towPairsType == TowPairsType.None || pairType.handVal >= 3)) ? HandStrength.Monster
+                    : (pairType.niceHand && (pairType.towPairsType == TowPairsType.low || pairType.pairType == PairType.over || (pairType.threeType == ThreeType.Trips && pairType.kicker == PokerBot.Strategy.Kicker.low))) ? HandStrength.Over2Pair
+                    : (pairType.niceHand && (pairType.towPairsType == TowPairsType.high || pairType.handVal >= 3)) ? HandStrength.Monster
                     : HandStrength.Nothing;
             // Monster is refined by a simulated loss rate against every other active player: below
             // 3% it becomes Nuts, above 30% Nothing, above 10% Middle, and from 3% to 10% it stays

@@ -95,9 +95,9 @@ namespace Coaching
 
             // Branch order matters: the first matching condition wins, so a hand meeting several
             // conditions takes the earliest class; the final fallback is Nothing.
-            HandStrength handStrangth = (draw.handVal <= 1 && draw.pairType != PairType.None && draw.pairType != PairType.high
+            HandStrength handStrangth = (draw.handVal <= 1 && draw.pairType != PairType.over && draw.pairType != PairType.high
                                         && draw.pairType != PairType.middle && draw.outs < 8) ? HandStrength.Nothing :
-                                         (draw.handVal <= 1 && draw.pairType != PairType.None && draw.pairType != PairType.high
+                                         (draw.handVal <= 1 && draw.pairType != PairType.over && draw.pairType != PairType.high
                                         && draw.outs >= 8) ? HandStrength.Draw
                                       : ((draw.handVal == 1) && draw.pairType == PairType.middle)
                                       || draw.towPairsType == TowPairsType.bad ? HandStrength.MiddlePair
@@ -108,7 +108,7 @@ namespace Coaching
                                       || draw.towPairsType == TowPairsType.topPairBadKicker ? HandStrength.TopPairBadKicker
                                       : ((draw.handVal == 1) && (draw.pairType == PairType.high)
                                       && hand.best_five[4].value >= 12 && draw.kicker == Kicker.high) || draw.towPairsType == TowPairsType.topPairGoodKicker ? HandStrength.SolidTopPair
-                                      : ((draw.handVal >= 2
+                                      : (draw.pairType == PairType.over || (draw.handVal >= 2
                                         && draw.towPairsType != TowPairsType.bad && draw.niceHand)) ? HandStrength.Monster : HandStrength.Nothing;
 
             // A hand that fell through to Nothing still counts as a draw with eight or more outs.

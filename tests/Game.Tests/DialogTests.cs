@@ -40,7 +40,7 @@ public class DialogTests : StoreRun
     }
 
     [Fact]
-    public void ResetNoClosesAndYesWipesAllButTheKeyRestoresPurchasesAndOpensLogin()
+    public void ResetNoClosesAndYesWipesAllButTheKeyRestoresPurchasesAndOpensLoginOnce()
     {
         OpenMenu();
         string key = File.ReadAllText(Path.Combine(Config.FILES_PATH, Config.keyName));
@@ -69,6 +69,11 @@ public class DialogTests : StoreRun
         Assert.Equal(new[] { "data.gm", Config.keyName }, Directory.GetFiles(Config.FILES_PATH).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
         Assert.Equal(key, File.ReadAllText(Path.Combine(Config.FILES_PATH, Config.keyName)));
         Assert.NotEqual("Alice", Config.serial.get_level().userName);
+
+        LoginAs("Carol");
+        Start();
+        Assert.True(SceneLoaded("menu"));
+        Assert.Equal("Carol", Config.serial.get_level().userName);
     }
 
     [Fact]

@@ -124,6 +124,17 @@ public class EngineGameTests : TableRun
     }
 
     [Fact]
+    public void ANitBotCallingATurnBetBeforeItEverWeighedARaiseLetsTheHandPlayOn()
+    {
+        // Deal 36: seat 2, a nit, has its raises ruled out by the coach on the flop and on the turn,
+        // then calls a turn bet; its win chance had not been estimated yet.
+        typeof(Config).Assembly.GetType("PokerBot.EngineConfig").GetField("SEED").SetValue(null, 36);
+        OpenTab(2);
+        Play("RecordGame");
+        PlayUntil(() => tables.Count == 2);
+    }
+
+    [Fact]
     public void HeadsUpDoublesTheBlindsUntilOneSideIsBrokeThenSavesTheResultAndOffersAnotherMatch()
     {
         Config.HeadsUpsStartMoney = 10;

@@ -161,20 +161,20 @@ public class ScoreServerTests : GameRun
     }
 
     /// <summary>
-    /// Alice, whose saved statistics hold 198 record hands and 30$ won, plays the record game,
-    /// folding each time it is her move, until done.
+    /// Alice, whose saved statistics hold 99 finished record hands and 15$ won, plays the record
+    /// game, folding each time it is her move, until done: her first hand is the 100th.
     /// </summary>
     void PlayRecordGame(Func<bool> done)
     {
-        Config.serial.get_statistic().HANDS = 198;
-        Config.serial.get_statistic().BALANCE = 30;
+        Config.serial.get_statistic().HANDS = 99;
+        Config.serial.get_statistic().BALANCE = 15;
         Config.serial.save();
         Do("call Button2 BtnScript.OnClick", "call RecordGame ChapterButton.OnClick");
         BtnClick fold = GameObject.Find("BetCanvas/Fold").GetComponent<BtnClick>();
         for (int i = 0; i < 2000 && !done(); i++)
             Do(fold.visible() ? "call Fold BtnClick.OnClick" : "tap", "frames 3");
         Assert.True(done());
-        Assert.Equal(200, Config.userStat.get_HANDS());
+        Assert.Equal(101, Config.userStat.get_HANDS());
     }
 
     static void RecordsOfOthers(params int[] values)
@@ -198,7 +198,7 @@ public class ScoreServerTests : GameRun
             string key = File.ReadAllText(Path.Combine(Config.FILES_PATH, "uk.m"));
             string entry = Assert.Single(server.Lines(), l => l.StartsWith("Entry "));
             Assert.StartsWith("Entry " + key + " Alice ", entry);
-            // 30$ over 199 hands at 0.5$ a big blind, less what folding cost: 30 BB/100.
+            // 15$ over 100 hands at 0.5$ a big blind, less what folding cost: 30 BB/100.
             string sent = entry.Substring(entry.LastIndexOf(' ') + 1);
             Assert.Equal("30", sent);
 
@@ -219,7 +219,7 @@ public class ScoreServerTests : GameRun
             RecordsOfOthers(Enumerable.Range(40, 19).ToArray());
             StartConnected();
             LoginAs("Alice");
-            // Hand 200 asks the server for its minimum, and sends nothing.
+            // The start of hand 101 asks the server for its minimum, and sends nothing.
             PlayRecordGame(() => Config.ServerMinRecord == 40);
             Frames(30);
             Client other = new Client();

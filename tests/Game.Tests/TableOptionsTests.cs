@@ -51,7 +51,7 @@ public class TableOptionsTests : TableRun
         Do("call Stat BtnClick.OnClick");
         Assert.False(Gm.statCanvas.enabled);                       // no stats in a lesson
 
-        Config.serial.get_statistic().HANDS = 40;
+        Config.serial.get_statistic().HANDS = 39;          // and the hand dealt makes 40
         Config.serial.get_statistic().VPIP = 10;           // counts of the 40 hands
         Config.serial.get_statistic().PFR = 4;
         Do("call Option BtnClick.OnClick", "call Menu BtnClick.OnClick", "call Button2 BtnScript.OnClick");

@@ -344,6 +344,12 @@ namespace PokerBot.Strategy {
 
             // If nobody has raised on this street, the bot always calls or checks.
             if (dlrPtr.numOfRaisersInStreert == 0) { return 1; }
+            // sr can still be null if callFactor runs before any raiseFactor call, for example
+            // when raising is not allowed.
+            if (sr == null) {
+                int op = dlrPtr.numOfRaisersInStreert > 1 ? dlrPtr.numOfRaisersInStreert : 1;
+                sr = PostFlopEstimation.calc(cards, op, dlrPtr.NumOfRaisesPerStreet[0] == 0 ? 0 : 4, true);
+            }
             // Small price with some equity: always call. Example: 5 into 100 is 0.05 < 0.1, so a
             // win chance above 0.2 calls.
             if (potRatio < 0.1 && sr.win > 0.2) { return 1; }
@@ -654,13 +660,6 @@ namespace PokerBot.Strategy {
             // True when the last raiser on this street also raised the previous street.
             bool lastRaiserPrvStreet = dlrPtr.lastRaiserPrvStreet == dlrPtr.lastRaiser;
             double rVal;
-
-            // sr can still be null if callFactor runs before any raiseFactor call, for example
-            // when raising is not allowed.
-            if (sr == null) {
-                int op = dlrPtr.numOfRaisersInStreert > 1 ? dlrPtr.numOfRaisersInStreert : 1;
-                sr = PostFlopEstimation.calc(cards, op, dlrPtr.NumOfRaisesPerStreet[0] == 0 ? 0 : 4, true);
-            }
 
             // Big draws with good equity always call. Example: 14 or more outs with a win chance
             // above 0.6.
