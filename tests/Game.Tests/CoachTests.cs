@@ -41,6 +41,7 @@ public class CoachTests : IDisposable
     [InlineData(2, "Ah 3s", "9d 2c 5h Ks", Action.Raise, Action.Fold, "")]           // ace high and a gutshot: folding to a bet is right
     [InlineData(2, "Kh 4c", "4d 9s 9c 2h", Action.Raise, Action.Fold, "Top pair with a top kicker is too strong to fold to one bet.")] // the nines are the board's: fours, king kicker
     [InlineData(2, "Kh Kd", "Jc 7s 6d 2h", Action.Raise, Action.Call, "")]           // an overpair: calling is right
+    [InlineData(3, "Kh Kd", "Qc Ts 8d 3h 2c", Action.Raise, Action.Call, "")]     // and on the river
     [InlineData(3, "7h 7s", "7d Kc 2h 9s 4d", Action.Raise, Action.Fold, "Never fold a hand this strong on the river.")]  // a set
     public void EachStreetsCoachFindsItsRowForAKnownSpot(int street, string hole, string board, Action theirs, Action mine, string advice)
     {
