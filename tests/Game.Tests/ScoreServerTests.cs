@@ -162,7 +162,8 @@ public class ScoreServerTests : GameRun
 
     /// <summary>
     /// Alice, whose saved statistics hold 99 finished record hands and 15$ won, plays the record
-    /// game, folding each time it is her move, until done: her first hand is the 100th.
+    /// game, folding each time it is her move until hand 101 is dealt, then waits until done: her
+    /// first hand is the 100th.
     /// </summary>
     void PlayRecordGame(Func<bool> done)
     {
@@ -171,10 +172,12 @@ public class ScoreServerTests : GameRun
         Config.serial.save();
         Do("call Button2 BtnScript.OnClick", "call RecordGame ChapterButton.OnClick");
         BtnClick fold = GameObject.Find("BetCanvas/Fold").GetComponent<BtnClick>();
-        for (int i = 0; i < 2000 && !done(); i++)
+        for (int i = 0; i < 2000 && !done() && Config.userStat.get_HANDS() < 101; i++)
             Do(fold.visible() ? "call Fold BtnClick.OnClick" : "tap", "frames 3");
-        Assert.True(done());
-        Assert.Equal(101, Config.userStat.get_HANDS());
+        Assert.NotNull(ScoreServerProcess.Until(() => { Do("tap", "frames 3"); return done() ? "done" : null; }));
+        // Hand 101 waits for her move; only a hand that ends without asking her (a walk in her big
+        // blind) deals the next.
+        Assert.InRange(Config.userStat.get_HANDS(), 101, 102);
     }
 
     static void RecordsOfOthers(params int[] values)
