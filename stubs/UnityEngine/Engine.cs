@@ -227,7 +227,6 @@ namespace UnityEngine
             return result;
         }
 
-
         internal static void Destroy(Object o, float t)
         {
             if ((object)o == null) return;

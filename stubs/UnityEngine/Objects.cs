@@ -297,7 +297,6 @@ namespace UnityEngine
             return co;
         }
 
-
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 
         public void StopCoroutine(IEnumerator routine)
@@ -306,8 +305,6 @@ namespace UnityEngine
         }
 
         public void StopAllCoroutines() { foreach (Coroutine co in coroutines) co.done = true; }
-
-
     }
 
     public class Transform : Component, IEnumerable

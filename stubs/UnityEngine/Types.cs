@@ -56,7 +56,6 @@ namespace UnityEngine
 
         public Vector3 normalized { get { float m = magnitude; return m > 0 ? this / m : zero; } }
 
-
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta)
         {
             Vector3 d = target - current;
@@ -193,7 +192,6 @@ namespace UnityEngine
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 
         public static float Clamp01(float v) { return Clamp(v, 0, 1); }
-
     }
 
     public static class Debug
@@ -501,7 +499,6 @@ namespace UnityEngine
             state.fullPathHash = stateNameHash;
             state.normalizedTime = normalizedTime;
         }
-
     }
 
     public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
@@ -644,7 +641,4 @@ namespace UnityEngine
     public class SerializeField : Attribute { }
 
     public class HideInInspector : Attribute { }
-
-
-
 }

@@ -12,12 +12,12 @@ public class EngineGameTests : TableRun
 {
     readonly List<XInitTable> tables = new List<XInitTable>();
     readonly List<string> advice = new List<string>();
+    static readonly Type EngineConfig = typeof(Config).Assembly.GetType("PokerBot.EngineConfig");
 
     public EngineGameTests()
     {
-        Type config = typeof(Config).Assembly.GetType("PokerBot.EngineConfig");
-        config.GetField("RandomSeed").SetValue(null, false);
-        config.GetField("prvRseed").SetValue(null, false);
+        EngineConfig.GetField("RandomSeed").SetValue(null, false);
+        EngineConfig.GetField("prvRseed").SetValue(null, false);
     }
 
     bool CoachButtonShown { get { return Gm.coach.coachBtn.GetComponent<Renderer>().enabled; } }
@@ -128,7 +128,7 @@ public class EngineGameTests : TableRun
     {
         // Deal 36: seat 2, a nit, has its raises ruled out by the coach on the flop and on the turn,
         // then calls a turn bet; its win chance had not been estimated yet.
-        typeof(Config).Assembly.GetType("PokerBot.EngineConfig").GetField("SEED").SetValue(null, 36);
+        EngineConfig.GetField("SEED").SetValue(null, 36);
         OpenTab(2);
         Play("RecordGame");
         PlayUntil(() => tables.Count == 2);
