@@ -225,14 +225,14 @@ public static class Config
             if (Screen.height / (float)Screen.width > 0.666)
                 squareScreen = true;
 
-            // Screen.dpi can be 0 on some devices, which makes width and height infinite and marks
-            // the screen as big.
+            // Screen.dpi can be 0 on some devices, which makes width and height infinite; such a
+            // screen of unknown size does not count as big.
             float width = Screen.width / Screen.dpi;
             float height = Screen.height / Screen.dpi;
             double size = Math.Sqrt(width * width + height * height);
 
             // Screens with a diagonal of 7 inches or more count as big.
-            bigScreen = (size >= 7);
+            bigScreen = (Screen.dpi > 0 && size >= 7);
 
             if (squareScreen)
                 menuScreenString = "menu";

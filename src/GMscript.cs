@@ -684,16 +684,16 @@ public class GMscript : MonoBehaviour
 					callBack = eng2gui;
 					break;
 				case XElement.Xtype.trainerDone:
-					// When more files are listed, the next one is loaded, starting at
-					// xml_start_chap.
+					// When more files are listed, the next one is loaded, starting at its own
+					// saved chapter (outside try mode, as at the start).
 					if(xmlFiles.Count > xmlFileIndex + 1)//we have more xml files on the xml plist
 					{
-						xmlFile = xmlFiles[xmlFileIndex+1];
+						xmlFile = xmlFiles[++xmlFileIndex];
+						if(!Config.TryGame) xml_start_chap = (int)Config.serial.get_level().xmlFiles[xmlFileIndex].chapterIndex;
 						Debug.Log(xmlFile.name);
 						backToMenu = false;
 						callBack = xml2gui;
 						xml2gui.parse_file_and_run(xmlFile.val,xml_start_chap);
-						xmlFileIndex++;
 					}
 					break;
 				case XElement.Xtype.reset:
@@ -1260,13 +1260,13 @@ public class GMscript : MonoBehaviour
 
 	public static Sprite getCardSprite(XCard card){
 		// The card is cloned so that the ace remap below does not change the caller's card.
-		card = card.clone();
+		if(card != null) card = card.clone();
 		string path = "New/Table/Cards/";
 		Sprite spr;
 		string name="";
 		// An ace value of 14 becomes 1, so it falls into the card_<n> branch. Suits 0 to 3 add h,
 		// d, c or s to the sprite name.
-		if(card.val == 14) card.val = 1;// ace is stored as 14, its sprite is card_1
+		if(card != null && card.val == 14) card.val = 1;// ace is stored as 14, its sprite is card_1
 		if(card != null){
 			if(card.val <11){
 				name = path+"card_"+card.val;}

@@ -231,6 +231,7 @@ public class PlayerGui
             GMptr.GetComponent<AudioSource>().PlayOneShot(GMptr.FallSound);
        
         GMptr.chipsToPot(this.allChips);
+        allChips.Clear();
     }
 
     private void applaySymbol(Enums.Action action)

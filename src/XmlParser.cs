@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using System.Text.RegularExpressions;
 using System.Linq;
@@ -225,10 +226,10 @@ public class XInitTable : XElement
                         char_index = Convert.ToInt32(ch_node.InnerText);
                         break;
                     case "smallBlind":
-                        smallBlind = Convert.ToDouble(ch_node.InnerText);
+                        smallBlind = Convert.ToDouble(ch_node.InnerText, CultureInfo.InvariantCulture);
                         break;
                     case "bigBlind":
-                        bigBlind = Convert.ToDouble(ch_node.InnerText);
+                        bigBlind = Convert.ToDouble(ch_node.InnerText, CultureInfo.InvariantCulture);
                         break;
                 }
             }
@@ -301,7 +302,7 @@ public class XPlayer : XElement
                         p_index = Convert.ToInt32(ch_node.InnerText);
                         break;
                     case "p_money":
-                        p_money = Convert.ToDouble(ch_node.InnerText);
+                        p_money = Convert.ToDouble(ch_node.InnerText, CultureInfo.InvariantCulture);
                         break;
                     case "p_level":
                         p_level = Convert.ToInt32(ch_node.InnerText);
@@ -389,16 +390,16 @@ class XPost_blinds : XElement
                         big_index = Convert.ToInt32(ch_node.InnerText);
                         break;
                     case "small_size":
-                        small_size = Convert.ToDouble(ch_node.InnerText);
+                        small_size = Convert.ToDouble(ch_node.InnerText, CultureInfo.InvariantCulture);
                         break;
                     case "big_size":
-                        big_size = Convert.ToDouble(ch_node.InnerText);
+                        big_size = Convert.ToDouble(ch_node.InnerText, CultureInfo.InvariantCulture);
                         break;
                     case "big_money_left":
-                        big_money_left = Convert.ToDouble(ch_node.InnerText);
+                        big_money_left = Convert.ToDouble(ch_node.InnerText, CultureInfo.InvariantCulture);
                         break;
                     case "small_money_left":
-                        small_money_left = Convert.ToDouble(ch_node.InnerText);
+                        small_money_left = Convert.ToDouble(ch_node.InnerText, CultureInfo.InvariantCulture);
                         break;
                 }
             }
@@ -457,10 +458,10 @@ public class XPlayer_action : XElement
                             p_index = Convert.ToInt32(ch_node.InnerText);
                             break;
                         case "bet":
-                            bet = Convert.ToDouble(ch_node.InnerText);
+                            bet = Convert.ToDouble(ch_node.InnerText, CultureInfo.InvariantCulture);
                             break;
                         case "pot":
-                            pot = Convert.ToDouble(ch_node.InnerText);
+                            pot = Convert.ToDouble(ch_node.InnerText, CultureInfo.InvariantCulture);
                             break;
                         case "action_type":
                             action_type = (Global.Enums.Action)((ch_node.InnerText == "Fall") ? Global.Enums.Action.Fold
@@ -511,13 +512,13 @@ class XOptions : XElement
                             p_index = Convert.ToInt32(ch_node.InnerText);
                             break;
                         case "min_bet":
-                            min_bet = Convert.ToDouble(ch_node.InnerText);
+                            min_bet = Convert.ToDouble(ch_node.InnerText, CultureInfo.InvariantCulture);
                             break;
                         case "max_bet":
-                            max_bet = Convert.ToDouble(ch_node.InnerText);
+                            max_bet = Convert.ToDouble(ch_node.InnerText, CultureInfo.InvariantCulture);
                             break;
                         case "toCall":
-                            toCall = Convert.ToDouble(ch_node.InnerText);
+                            toCall = Convert.ToDouble(ch_node.InnerText, CultureInfo.InvariantCulture);
                             break;
                         case "theAnswer":
                             theAnswer = Convert.ToInt32(ch_node.InnerText);
@@ -570,10 +571,10 @@ public class XOption : XElement
                             AllIn = true;
                             break;
                         case "minBet":
-                            minBet = Convert.ToDouble(ch_node.InnerText);
+                            minBet = Convert.ToDouble(ch_node.InnerText, CultureInfo.InvariantCulture);
                             break;
                         case "maxBet":
-                            maxBet = Convert.ToDouble(ch_node.InnerText);
+                            maxBet = Convert.ToDouble(ch_node.InnerText, CultureInfo.InvariantCulture);
                             break;
                         case "coach":
                             coach = ch_node.InnerText;

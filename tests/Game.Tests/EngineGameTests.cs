@@ -75,6 +75,26 @@ public class EngineGameTests : TableRun
     }
 
     [Fact]
+    public void AfterTheTrainerOfAResumedLessonTheNextLessonStartsAtItsOwnSavedChapter()
+    {
+        string lesson = Lesson("<options><p_index>0</p_index><option><type>Fall</type></option></options>"
+            + "<Trainer><endLevel>1</endLevel><endStreet>FLOP</endStreet></Trainer>");
+        int chapter = lesson.IndexOf("<chapter>");
+        WithLesson(lesson.Insert(chapter, lesson.Substring(chapter, lesson.IndexOf("</lesson>") - chapter)));   // two such chapters
+        OpenTab(0);
+        Play("Starting hands");
+        ToOptions();
+        Do("call Fold BtnClick.OnClick");                           // chapter 1 done, saved: 1
+        Do("call Option BtnClick.OnClick", "call Menu BtnClick.OnClick");
+        Play("Starting hands");
+        ToOptions();
+        Do("call Fold BtnClick.OnClick");
+        XmlParser unit1 = Gm.getParser();
+        PlayUntil(() => Gm.getParser() != unit1);                   // the trainer's hand, then Unit2
+        Assert.Same(Gm.getParser().tree.chileds[0].chileds[0], Gm.actionS.First());    // Unit2 has no chapter saved: its first
+    }
+
+    [Fact]
     public void ASessionCoachesTheUsersMovesAndPlaysAChapterOfLukeEverySixHands()
     {
         OpenTab(2);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -216,6 +217,19 @@ public class LessonTests : TableRun
     }
 
     [Fact]
+    public void AFoldHandsTheSeatsChipsToThePotAndTheSeatKeepsNone()
+    {
+        WithLesson(Lesson("<player_action><p_index>3</p_index><action_type>Fall</action_type></player_action>"
+            + "<player_action><p_index>0</p_index><action_type>Raise</action_type><bet>6</bet></player_action>"
+            + "<player_action><p_index>1</p_index><action_type>Fall</action_type></player_action>"
+            + "<coach><text>Folded.</text></coach>"));
+        OpenTab(0);
+        Play("Starting hands");
+        Assert.Equal("Folded.", NextCoach());
+        Assert.Empty(Gm.players[1].allChips);                      // its small blind is the pot's now
+    }
+
+    [Fact]
     public void ReplayDealsTheHandAgainAndResetStartsTheLessonOverFromTheMenu()
     {
         OpenTab(0);
@@ -369,6 +383,25 @@ public class XmlParserTests
         Assert.Equal(0, ((XWin)chap.chileds[8]).p_index);
         Trainer trainer = (Trainer)chap.chileds[9];
         Assert.Equal((3, Global.Enums.Street.FLOP), (trainer.endLevel, trainer.street));
+    }
+
+    [Fact]
+    public void DecimalsReadTheSameUnderACultureWithADecimalComma()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            XElement chap = Parse("<?xml version=\"1.0\"?><lesson><chapter><init_table><smallBlind>0.5</smallBlind><bigBlind>1</bigBlind>"
+                + "<player><p_money>150.5</p_money></player></init_table>"
+                + "<player_action><action_type>Raise</action_type><bet>2.5</bet></player_action></chapter></lesson>").chileds[0];
+            XInitTable table = (XInitTable)chap.chileds[0];
+            Assert.Equal((0.5, 1.0, 150.5, 2.5), (table.smallBlind, table.bigBlind, ((XPlayer)table.chileds[0]).p_money, ((XPlayer_action)chap.chileds[1]).bet));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
