@@ -337,6 +337,11 @@ public class PotOdds2GUI
             XPotOdds pot = new XPotOdds(oi.options.optionsL[indx].coach, opL);
             gm.actionS.Add(pot);
 
+            if (indx < oi.options.optionsL.Count && oi.options.optionsL[indx].correct)
+            {
+                gm.goodAnswer();
+            }
+
             coach2Flag = false;
             nextOk = true;
             if (indx < oi.options.optionsL.Count && oi.options.optionsL[indx].correct)
