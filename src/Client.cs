@@ -38,6 +38,8 @@ public class Client
     public void ConnectToServer()
     {
         serverOk = false;
+        if (_clientSocket != null)
+            _clientSocket.Close();
         _clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
         int attempts = 0;
         // Receive gives up after 500 ms. When that happens, ReceiveResponse catches the timeout
@@ -64,11 +66,13 @@ public class Client
                     return;
             }
         }
+        // With terminated set the loop may end unconnected; authorization's SendString would then
+        // call this method again without end.
+        if (!_clientSocket.Connected)
+            return;
 
-        // serverOk becomes true even when authorization returns false, because its result is not
-        // checked.
-        authorization();
-        serverOk = true;
+        // serverOk is true only when the handshake gave the words every later request carries.
+        serverOk = authorization();
         GMscript.print("Connected");
     }
 

@@ -185,14 +185,17 @@ class LoginScript : MonoBehaviour
         }
     }
 
+    // An error or a missing field gives an empty name; the counter rises either way.
     private void get_first_name(IGraphResult result)
     {
-        first_name = result.ResultDictionary["first_name"].ToString();
+        object name;
+        first_name = result.Error == null && result.ResultDictionary.TryGetValue("first_name", out name) ? name.ToString() : string.Empty;
         fb_task_ended += 1;
     }
     private void get_last_name(IGraphResult result)
     {
-        last_name = result.ResultDictionary["last_name"].ToString();
+        object name;
+        last_name = result.Error == null && result.ResultDictionary.TryGetValue("last_name", out name) ? name.ToString() : string.Empty;
         fb_task_ended += 1;
     }
 
@@ -212,7 +215,7 @@ class LoginScript : MonoBehaviour
         {
             // The circle radius is half the shorter side, e.g. a 180x200 picture gives radius 90.
             int minRadios = Math.Min(texture.width, texture.height) / 2;
-            Texture2D tex = CalculateTexture(texture.height, texture.width, minRadios, texture.height / 2, texture.width / 2, texture);
+            Texture2D tex = CalculateTexture(texture.height, texture.width, minRadios, texture.width / 2, texture.height / 2, texture);
 
             byte[] bytes = tex.EncodeToPNG();
 
@@ -235,7 +238,7 @@ class LoginScript : MonoBehaviour
     private Texture2D CalculateTexture(int h, int w, float r, float cx, float cy, Texture2D sourceTex)
     {
         Color[] cols = sourceTex.GetPixels(0, 0, sourceTex.width, sourceTex.height);
-        Texture2D tex = new Texture2D(h, w);
+        Texture2D tex = new Texture2D(w, h);
         // Walks the pixel array row by row: x is the row, y the column; pixels outside the circle
         // become transparent.
         for (int i = 0; i < h * w; i++)

@@ -108,10 +108,10 @@ public class MenuScript :MonoBehaviour {
             MsgExit.SetActive(true);
 
         }
-        if (RstMsg.activeSelf && !BuyMsg.activeSelf)
+        if (RstMsg.activeSelf && BuyMsg.activeSelf)
             BuyMsg.SetActive(false);
 
-        if (BuyMsg.activeSelf && !RstMsg.activeSelf)
+        if (BuyMsg.activeSelf && RstMsg.activeSelf)
             RstMsg.SetActive(false);
 
         if (Config.gmScript!=null && !resumeBtn.activeSelf)
@@ -437,7 +437,7 @@ public class MenuScript :MonoBehaviour {
             string minRecordTxt = clinet.SendRequestCheckMinRecord();
             if (minRecordTxt != string.Empty)
             {
-                Config.ServerMinRecord = Convert.ToDouble(minRecordTxt.Split('\n')[0]);
+                Config.ServerMinRecord = Convert.ToDouble(minRecordTxt.Split('\n')[0], System.Globalization.CultureInfo.InvariantCulture);
             }
             else Config.ServerMinRecord = 0;
 

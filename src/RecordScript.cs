@@ -31,6 +31,7 @@ public class RecordScript : MonoBehaviour
     {
         clinet = Config.client;
         version = get_version(Config.xmpPtr);
+        xmlSource = Application.dataPath + "/Resources/xml/";
         if (serverTest)
         {
             st = new ServerTest();
@@ -151,7 +152,7 @@ public class RecordScript : MonoBehaviour
             if (record != string.Empty)
             {
                 // the record is returned with a new line at the end
-                Config.ServerMinRecord = Convert.ToDouble(record.Split('\n')[0]);
+                Config.ServerMinRecord = Convert.ToDouble(record.Split('\n')[0], System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
@@ -213,7 +214,8 @@ public class RecordScript : MonoBehaviour
     void OnApplicationQuit()
     {
 
-        clinet.terminated = true;
+        if (clinet != null)
+            clinet.terminated = true;
 
         if (serverTest)
         {

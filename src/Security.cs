@@ -47,8 +47,12 @@ public class Security
         return Encoding.ASCII.GetBytes(str);
     }
 
+    // Drops each byte's top bit, which ASCII cannot hold, where decoding would turn the whole byte
+    // into '?'.
     static string GetString(byte[] bytes)
     {
+        for (int i = 0; i < bytes.Length; i++)
+            bytes[i] &= 0x7F;
         return Encoding.ASCII.GetString(bytes);
     }
 

@@ -154,7 +154,7 @@ public class SerialData
         {
             System.Runtime.Serialization.IFormatter formatter =
                 new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-            System.IO.Stream stream = new System.IO.FileStream(Config.InfoPath,
+            using System.IO.Stream stream = new System.IO.FileStream(Config.InfoPath,
                                       System.IO.FileMode.Create,
                                       System.IO.FileAccess.Write, System.IO.FileShare.None);
             formatter.Serialize(stream, wraper);
@@ -171,7 +171,7 @@ public class SerialData
         try
         {
             IFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-            Stream stream = new FileStream(Config.InfoPath, FileMode.Open, FileAccess.Read, FileShare.Read);
+            using Stream stream = new FileStream(Config.InfoPath, FileMode.Open, FileAccess.Read, FileShare.Read);
             wraper = (Wraper)formatter.Deserialize(stream);
             stream.Close();
             stream.Dispose();

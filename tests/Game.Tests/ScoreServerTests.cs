@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -131,6 +132,46 @@ public class ScoreServerTests : GameRun
             Assert.False(Exists("RecordRoot"));
             Assert.True(Shown("root"));
         }
+    }
+
+    [Fact]
+    public void LeaderboardReadsTheServersDecimalMinimumUnderACommaLocale()
+    {
+        using (new ScoreServerProcess())
+        {
+            // A full board of 19 rows, the lowest 40.5.
+            RecordsOfOthers(Enumerable.Range(41, 18).ToArray());
+            Client other = new Client();
+            other.ConnectToServer();
+            other.SendRequestNewEntery("key-low", "Low", "40.5");
+            other.Disconnect();
+
+            StartConnected();
+            LoginAs("Alice");
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Do("call Record IMSmenuScript.recordClick", "frames 1");
+                Assert.NotNull(ScoreServerProcess.Until(() => Config.ServerMinRecord != 0 ? "ok" : null));
+                Assert.Equal(40.5, Config.ServerMinRecord);
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = null;
+            }
+        }
+    }
+
+    [Fact]
+    public void RequestAfterTheClientIsTerminatedGetsAnEmptyReply()
+    {
+        // A quit (OnApplicationQuit) sets terminated while a request is still to come.
+        Config.LoopBack = true;
+        Client client = new Client();
+        client.terminated = true;
+        client.ConnectToServer();
+        Assert.False(client.serverOk);
+        Assert.Equal(string.Empty, client.SendRequestCheckMinRecord());
     }
 
     [Fact]

@@ -85,8 +85,9 @@ namespace Assets.menu
             inputL[3] = input4;
             inputL[4] = input5;
 
-            // Sends only when at least two fields are filled. Otherwise the screen just closes.
-            if (hasVal())
+            // Sends only when at least two fields are filled and the count and time limits allow it.
+            // Otherwise the screen just closes.
+            if (hasVal() && FeedBackOK())
             {
                 try
                 {
@@ -164,7 +165,7 @@ namespace Assets.menu
         }
         bool FeedBackOK()
         {
-            // At most 3 feedbacks, and at least 12 hours between sends.
+            // At most 4 feedbacks (none once the count is past 3), and at least 12 hours between sends.
             if (Config.serial.get_LastFeedBack().cnt > 3)
             {
                 return false;
