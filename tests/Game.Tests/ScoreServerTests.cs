@@ -140,11 +140,7 @@ public class ScoreServerTests : GameRun
         using (new ScoreServerProcess())
         {
             // A full board of 19 rows, the lowest 40.5.
-            RecordsOfOthers(Enumerable.Range(41, 18).ToArray());
-            Client other = new Client();
-            other.ConnectToServer();
-            other.SendRequestNewEntery("key-low", "Low", "40.5");
-            other.Disconnect();
+            RecordsOfOthers(Enumerable.Range(41, 18).Select(v => (double)v).Append(40.5).ToArray());
 
             StartConnected();
             LoginAs("Alice");
@@ -221,13 +217,13 @@ public class ScoreServerTests : GameRun
         Assert.InRange(Config.userStat.get_HANDS(), 101, 102);
     }
 
-    static void RecordsOfOthers(params int[] values)
+    static void RecordsOfOthers(params double[] values)
     {
         Config.LoopBack = true;
         Client other = new Client();
         other.ConnectToServer();
-        foreach (int v in values)
-            other.SendRequestNewEntery("key-" + v, "P" + v, v.ToString());
+        foreach (double v in values)
+            other.SendRequestNewEntery("key-" + v, "P" + v, v.ToString(CultureInfo.InvariantCulture));
         other.Disconnect();
     }
 
@@ -259,12 +255,21 @@ public class ScoreServerTests : GameRun
     {
         using (ScoreServerProcess server = new ScoreServerProcess())
         {
-            // A full board of 19 rows, the lowest 40.
-            RecordsOfOthers(Enumerable.Range(40, 19).ToArray());
+            // A full board of 19 rows, the lowest 40.5.
+            RecordsOfOthers(Enumerable.Range(41, 18).Select(v => (double)v).Append(40.5).ToArray());
             StartConnected();
             LoginAs("Alice");
-            // The start of hand 101 asks the server for its minimum, and sends nothing.
-            PlayRecordGame(() => Config.ServerMinRecord == 40);
+            // The start of hand 101 asks the server for its minimum, and sends nothing; the minimum
+            // reads the same under a comma-decimal culture.
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                PlayRecordGame(() => Config.ServerMinRecord == 40.5);
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = null;
+            }
             Frames(30);
             Client other = new Client();
             other.ConnectToServer();
