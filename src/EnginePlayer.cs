@@ -58,8 +58,8 @@ public class EnginePlayer : PokerBot.PlayerInfo
     {
       bet = toCall;
       this.action_type = Global.Enums.Action.Call;
-      // Zero money at decision time marks the call as an all-in call.
-      if (this.money == 0)
+      // A call of all the money left is an all-in call.
+      if (bet >= this.money)
       {
         this.action_type = Global.Enums.Action.AllInCall;
       }
@@ -78,7 +78,7 @@ public class EnginePlayer : PokerBot.PlayerInfo
         bet = minRaise;
       }
       this.action_type = Global.Enums.Action.Raise;
-      if (this.money == 0)
+      if (bet >= this.money)
       {
         this.action_type = Global.Enums.Action.AllInRaise;
       }

@@ -213,7 +213,9 @@ namespace PokerBot
             NumOfRaisesPerStreet = new int[4];
 
             // The small blind is the first seat after the dealer that is neither out nor all in,
-            // and the big blind is the next such seat.
+            // and the big blind is the next such seat; a seat without a big blind sits the hand out.
+            foreach (var p in allPlayers)
+                p.Out = p.money < big;
             smallIndex = this.nextPlayer(this.dealerId);
             bigIndex = this.nextPlayer(this.smallIndex);
 
@@ -1033,26 +1035,30 @@ namespace PokerBot
                 userCanRaise = bet_info.maxBet > bet_info.toCall;
             }
 
-            // The total bet is raised before the bet is classified, so it also grows when a bet
-            // falls into one of the error branches.
-            p.totalBet += bet;
             // A call of the exact amount owed reaches lastBet, however the sum rounds.
             double tot = bet == lastBet - p.totalBetInStreet ? lastBet : p.totalBetInStreet + bet;
 
             ActionReport action = null;
 
-            // check the bet is in a valid range
+            // check the bet is in a valid range: a bet over the maximum, or short of a call or of a
+            // raise while chips remain, is refused and counts as no bet (a check, or a fold when a
+            // bet is owed)
             if (bet > bet_info.maxBet)
             {
                 GMscript.print("Error in  getBet() bet>maxBet");
+                bet = 0;
+                tot = p.totalBetInStreet;
             }
 
-            else if (tot < lastBet && bet > 0 && bet < p.money)
+            else if (tot != lastBet && bet > 0 && bet < p.money && (tot < lastBet || bet < bet_info.minBet))
             {
                 GMscript.print("Error in  getBet() bet< allPlayers[pIndex].money ");
+                bet = 0;
+                tot = p.totalBetInStreet;
             }
+            p.totalBet += bet;
             // Fold 
-            else if (tot < lastBet && bet == 0)
+            if (tot < lastBet && bet == 0)
             {
                 // player Out
                 p.Out = true;

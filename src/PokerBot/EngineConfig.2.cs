@@ -231,8 +231,19 @@ namespace PokerBot
 
 				System.Random random = EngineConfig.random();
 				int tiechance = random.Next(1,100);
-				// This tie test reads hand0 and hand1 before they are drawn below, so on a fresh
-				// request it sees 0 and 0.
+				// Next(mult-1,mult) always returns mult-1, so hand0 is fixed by the round.
+				hand0 =random.Next(mult-1,mult);
+
+				// The tie roll is reused here, so whenever a tie was requested (a roll of 20 or
+				// less) the two target classes are always equal.
+				if(tiechance< 50)
+				{
+					hand1 = hand0;
+				}else
+				{
+					hand1 =random.Next(mult-1,mult);
+				}
+
 				if(street == Global.Enums.Street.FLOP)
 				{
 					if(hand0 < 2 && hand1 < 2)
@@ -261,21 +272,6 @@ namespace PokerBot
 					{
 						tie = false;
 					}
-				}
-
-
-
-				// Next(mult-1,mult) always returns mult-1, so hand0 is fixed by the round.
-				hand0 =random.Next(mult-1,mult);
-
-				// The tie roll is reused here, so whenever a tie was requested (a roll of 20 or
-				// less) the two target classes are always equal.
-				if(tiechance< 50)
-				{
-					hand1 = hand0;
-				}else
-				{
-					hand1 =random.Next(mult-1,mult);
 				}
 			}
 		}

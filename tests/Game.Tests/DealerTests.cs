@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using PokerBot;
 using PokerBot.Game;
+using PokerBot.Strategy;
 using Xunit;
 using Action = Global.Enums.Action;
 
@@ -26,6 +27,8 @@ sealed class EngineHand
     {
         return new Card("23456789TJQKA".IndexOf(s[0]) + 2, "hdcs".IndexOf(s[1]));
     }
+
+    public static List<Card> Cards(string s) { return s.Split(' ').Select(C).ToList(); }
 
     public void Hole(int seat, string c0, string c1) { Seats[seat].setCards(C(c0), C(c1)); }
 
@@ -74,6 +77,38 @@ public class DealerTests
     }
 
     [Fact]
+    public void ASeatLeftWithoutABigBlindSitsOutAndTheNextSeatsPostTheBlinds()
+    {
+        EngineHand h = new EngineHand(0.5, 1, 0, 100, 0, 100, 100);
+        h.Dealer.next();
+        h.Dealer.next();
+        Assert.Equal(new[] { 100, 0, 99.5, 99 }, h.Seats.Select(p => p.money));
+    }
+
+    /// <summary>A seat that bets more than the table allows.</summary>
+    sealed class Overbettor : PlayerInfo
+    {
+        public Overbettor(int id, Dealer dealer) : base(id, dealer) { money = 100; }
+        public override double getBet(double toCall, double minRaise, double max) { return max + 1; }
+    }
+
+    [Fact]
+    public void ABetOverTheMaximumIsRefusedAndTheSeatThatOwesFolds()
+    {
+        Dealer d = new Dealer(null);
+        EnginePlayer user = new EnginePlayer(1, d, true) { money = 100 };
+        List<PlayerInfo> seats = new List<PlayerInfo> { new Overbettor(0, d), user };
+        d.init(seats, 0, 0.5, 1);
+        d.next();
+        d.next();                                                   // seat 1 posts the small blind, seat 0 the big
+        user.actionStack.Push(new XPlayer_action(1, 2.5, 0, 0, 0, true, Action.Raise, -1));
+        d.next();
+        Assert.Equal(Action.Fold, ((XPlayer_action)d.next()).action_type);
+        Assert.IsType<XWin>(d.next());
+        Assert.Equal((99.0, 101.0), (seats[0].money, seats[1].money));
+    }
+
+    [Fact]
     public void AnExactCallCompletesTheBetWithFractionalChips()
     {
         EngineHand h = new EngineHand(0.1, 0.2, 0, 10, 10, 10);
@@ -110,6 +145,55 @@ public class DealerTests
         h.Act(2, Action.Fold);                                      // the big blind's 2 chips stay in
         h.Showdown("Qs", "Jh", "9c", "4d", "3s");
         Assert.Equal(150, h.Seats.Sum(p => p.money));
+    }
+
+    [Fact]
+    public void AShowdownIsJudgedABluffOnTheSeatsOwnCardsAndThisHandsRaises()
+    {
+        EngineHand h = new EngineHand(0.5, 1, 0, 100, 100);
+        h.Seats[1].addStatistics();
+        for (int button = 0; button < 2; button++)
+        {
+            if (button == 1)
+                h.Dealer.init(h.Seats, 1, 0.5, 1);
+            h.Dealer.next();
+            h.Hole(0, "Ah", "As");
+            h.Hole(1, "7c", "2d");
+            int first = 1 - button;
+            h.Act(first, Action.Call);
+            h.Act(button, Action.Check);
+            for (int street = 1; street < 4; street++)
+            {
+                h.Act(first, street == 1 && button == 0 ? Action.Raise : Action.Check, 2);   // seat 1 bets the flop in the first hand only
+                h.Act(button, street == 1 && button == 0 ? Action.Call : Action.Check);
+            }
+            h.Showdown("Kh", "9s", "5d", "4c", "3h");
+            // Seat 1's 7-2 bluffed the first flop: half its raise's 0.04 and 0.075 for the bluff; checked down, it adds nothing.
+            Assert.Equal(0.095, h.Seats[1].statistic.agrBarVal, 3);
+        }
+    }
+
+    static DrawType HandRead(string hole, string board)
+    {
+        object rec = System.Activator.CreateInstance(typeof(Dealer).Assembly.GetType("PokerBot.Strategy.PostFlopRec"));
+        return (DrawType)rec.GetType().GetMethod("rec").Invoke(rec, new object[] { EngineHand.Cards(hole), EngineHand.Cards(board) });
+    }
+
+    [Theory]
+    [InlineData("Ac 2h", "Kh 9h 7h 4h 3h", false)]                 // the flush is the table's; an ace of another suit adds nothing
+    [InlineData("7c 2d", "Ks Kd 9c 9h Kc", false)]                 // the full house is the table's
+    [InlineData("2d 9h", "9c Ks Kd Kh 5s", true)]                  // the nine pairs the table's second card: kings full of nines
+    public void AMadeHandIsAMonsterOnlyWhenTheHoleCardsMakeIt(string hole, string board, bool monster)
+    {
+        Assert.Equal(monster, HandRead(hole, board).monster);
+    }
+
+    [Theory]
+    [InlineData("Kh 9s", 4)]                                        // two pairs: the kings and nines for a full house
+    [InlineData("Kh 7s", 5)]                                        // top pair: the kings for trips, the sevens for two pairs
+    public void OnlyCardsThatImproveTheHandCountAsOuts(string hole, int outs)
+    {
+        Assert.Equal(outs, HandRead(hole, "Kd 9c 5s").outs);
     }
 
     [Fact]

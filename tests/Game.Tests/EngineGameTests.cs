@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
+using Action = Global.Enums.Action;
 
 /// <summary>
 /// Jobs 8-11, 20 and 21: the engine's tables (Engine2Gui) as the player reaches them from the menu.
@@ -132,6 +134,56 @@ public class EngineGameTests : TableRun
         OpenTab(2);
         Play("RecordGame");
         PlayUntil(() => tables.Count == 2);
+    }
+
+    /// <summary>Heads-up, seat 0 on the button: seat 1 calls seat 0's pre-flop raise and acts first on the flop.</summary>
+    static EngineHand CalledPreFlopRaise()
+    {
+        EngineHand h = new EngineHand(0.5, 1, 0, 100, 100);
+        h.Act(1, Action.Call);
+        h.Act(0, Action.Raise, 2);
+        h.Act(1, Action.Call);
+        h.Dealer.next();                                            // the flop
+        return h;
+    }
+
+    /// <summary>Runs a private method of a bot's strategy, as its decision does.</summary>
+    static object Run(object strategy, string method, params object[] args)
+    {
+        return strategy.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(strategy, args);
+    }
+
+    static object PostFlopBot(EngineHand h) { return Activator.CreateInstance(EngineConfig.Assembly.GetType("PokerBot.Strategy.PostFlopStrategy"), h.Dealer, h.Seats[1]); }
+
+    [Fact]
+    public void OnAnUnraisedFlopHeadsUpTheBotRaisesByTheTwoPlayerOdds()
+    {
+        object bot = PostFlopBot(CalledPreFlopRaise());
+        bot.GetType().GetField("sr", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(bot, new PokerBot.Strategy.PFEStatisticResult { win = 0.8 });
+        Assert.Equal(0.2, Run(bot, "R_flopUnRaised", 0));        // strong, acting before the pre-flop raiser
+    }
+
+    [Fact]
+    public void ABotCallingATurnBetWeighsTheTurnNotItsFlopEstimate()
+    {
+        EngineHand h = CalledPreFlopRaise();
+        object bot = PostFlopBot(h);
+        Run(bot, "raiseFactor", EngineHand.Cards("Ah Ad Ac As Kd"), false);   // four aces on the flop
+        h.Act(1, Action.Check);
+        h.Act(0, Action.Check);
+        h.Act(1, Action.Check);
+        h.Act(0, Action.Raise, 5);
+        // Its raise ruled out, it calls 5 into 11 with seven high on a four-spade board: seldom.
+        Assert.Equal(0.1, Run(bot, "callFactor", 5 / 11.0, EngineHand.Cards("7c 2d As Ks Qs Js")));
+    }
+
+    [Fact]
+    public void AHeadsUpBotActingFirstAfterTheFlopPlaysOutOfPosition()
+    {
+        EngineHand h = CalledPreFlopRaise();
+        object bot = Activator.CreateInstance(EngineConfig.Assembly.GetType("Assets.engine.Strategy.HeadsUp.HeadsUpPostFlopStrategy"), h.Dealer, new Assets.engine.Strategy.HeadsUp.HeadsUP_StrategyPlayer(1, h.Dealer));
+        Run(bot, "init", EngineHand.Cards("7c 2d Ah Kd 5s"));
+        Assert.False((bool)bot.GetType().GetField("position", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(bot));
     }
 
     [Fact]

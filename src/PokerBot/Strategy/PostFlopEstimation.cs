@@ -104,7 +104,7 @@ namespace PokerBot.Strategy
             double bb = bet / bigSize;
 
 
-            if (bb >= dlrPtr.big * 150)
+            if (bb >= 150)
                 return 10;
             else if (bb <= 15)
                 return (int)Math.Round(0.333 * bb);
@@ -114,9 +114,7 @@ namespace PokerBot.Strategy
 
         private int callAgression(double bet, double pot)
         {
-            // bigSize is set only inside betAgression, so before the first raise it still holds
-            // zero and bet / bigSize is infinite for any positive bet.
-            if (bet > 0 && bet / bigSize > 10 && bet / pot > 0.15)
+            if (bet > 0 && bet / dlrPtr.big > 10 && bet / pot > 0.15)
                 return (agrresion / 2);
             return 1;
         }

@@ -54,8 +54,8 @@ namespace PokerBot.Strategy{
 				if (common.Count < 4) {
 					ret.monster = true;
 				} else {
-					foreach(Card c in common){
-						if (c.value != common[0].value) {
+					foreach(Card c in hole){
+						if (c.value == h.best_five [4].value) {
 							ret.monster = true;
 							break;
 						}
@@ -99,12 +99,12 @@ namespace PokerBot.Strategy{
 
 				// Flush ranking counts as a monster only when three table cards share the suit, so
 				// both hole cards are in the flush.
-				if (bigHoleVal == 14
+				if ((bigHoleVal == 14
 					|| (bigHoleVal >= 13
 					|| ((h.best_five [4].value) == 14 && bigHoleVal >= 12
 					|| ((h.best_five [3].value) == 13 && bigHoleVal >= 11
 					|| ((h.best_five [2].value) == 12 && bigHoleVal >= 10
-					|| ((h.best_five [1].value) == 11 && bigHoleVal >= 9)))))
+					|| ((h.best_five [1].value) == 11 && bigHoleVal >= 9))))))
 					&& numOfFlash == 3
 				) {
 					ret.monster = true;
@@ -208,10 +208,10 @@ namespace PokerBot.Strategy{
 								}
 							}
 						} else if (h.kind_val == 2) {
-							// Two-pair outs count only when both pairs use hole cards; they raise
-							// outs but not realOuts.
+							// Two-pair outs count only when both pairs use hole cards and the hand did
+							// not already have them; they raise outs but not realOuts.
 							DrawType tmpRec = twoPairs (h, hole);
-							if (tmpRec.towPairsType == TowPairsType.high || tmpRec.towPairsType == TowPairsType.low) {
+							if ((tmpRec.towPairsType == TowPairsType.high || tmpRec.towPairsType == TowPairsType.low) && ret.towPairsType != TowPairsType.high && ret.towPairsType != TowPairsType.low) {
 
 								if(this.realOut(h)){
 									outCount++;
@@ -219,7 +219,7 @@ namespace PokerBot.Strategy{
 							}
 						} else if (h.kind_val == 1) {
 							DrawType tmpRec = this.onePair (h, hole);
-							if (tmpRec.pairType == PairType.high && this.realOut(h)) {
+							if (tmpRec.pairType == PairType.high && ret.pairType != PairType.high && this.realOut(h)) {
 								outCount++;
 							}
 						}
@@ -415,8 +415,7 @@ namespace PokerBot.Strategy{
 							ret=FullType.OnTable;
 						}
 
-					}
-					if (hand.card0.value == hand.card1.value) {
+					} else if (hand.card0.value == hand.card1.value) {
 						if (hand.card0.value == twoPair1 || hand.card0.value == twoPair2) {
 							if(hand.card0.value >value){
 								ret=FullType.Good;
@@ -432,7 +431,8 @@ namespace PokerBot.Strategy{
 							}
 						}
 					} else {
-						int num =hand.card0.value==twoPair1? twoPair1:twoPair2;
+						// The higher hole card, when it pairs the table, makes the better full house.
+						int num =hand.card1.value==twoPair1 || hand.card1.value==twoPair2? hand.card1.value:hand.card0.value==twoPair1? twoPair1:twoPair2;
 						if(num>=twoPair1 && num >= twoPair2){
 							ret=FullType.ThreeOnTableTopPair;
 						}else{

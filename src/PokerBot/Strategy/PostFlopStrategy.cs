@@ -34,8 +34,8 @@ namespace PokerBot.Strategy {
         double slow_play_factor = 0.5;
 
         /// <summary>
-        /// Cached win estimate. raiseFactor recomputes it only when the card count, game number or
-        /// active player count changes.
+        /// Cached win estimate. raiseFactor and callFactor recompute it only when the card count,
+        /// game number or active player count changes.
         /// </summary>
         PFEStatisticResult sr;
         int prv_cards_count = -1, prvGameNum;
@@ -82,9 +82,8 @@ namespace PokerBot.Strategy {
             this.toCall = toCall;
             this.minRaise = minRaise;
             this.cards = cards;
-            // Reset on every call, so a float only lasts from the flop call that set it until the
-            // next decision.
-            floating = false;
+            // A float set by a flop call lasts until the turn decisions are made.
+            if (dlrPtr.getStreet() != Street.TURN) floating = false;
 
             // Short simulations skip all analysis and always call.
             if (EngineConfig.shortSim) return toCall;
@@ -344,11 +343,16 @@ namespace PokerBot.Strategy {
 
             // If nobody has raised on this street, the bot always calls or checks.
             if (dlrPtr.numOfRaisersInStreert == 0) { return 1; }
-            // sr can still be null if callFactor runs before any raiseFactor call, for example
-            // when raising is not allowed.
-            if (sr == null) {
+            // sr can still be null, or from an earlier street or game, if callFactor runs without
+            // raiseFactor, for example when raising is not allowed; it is recomputed as there.
+            if (sr == null || cards.Count != prv_cards_count || prvGameNum != dlrPtr.gameNum || prv_active_players != dlrPtr.activePlayersCount()) {
+                draw = null;
                 int op = dlrPtr.numOfRaisersInStreert > 1 ? dlrPtr.numOfRaisersInStreert : 1;
                 sr = PostFlopEstimation.calc(cards, op, dlrPtr.NumOfRaisesPerStreet[0] == 0 ? 0 : 4, true);
+
+                prvGameNum = dlrPtr.gameNum;
+                prv_cards_count = cards.Count;
+                prv_active_players = dlrPtr.activePlayersCount();
             }
             // Small price with some equity: always call. Example: 5 into 100 is 0.05 < 0.1, so a
             // win chance above 0.2 calls.
@@ -413,14 +417,14 @@ namespace PokerBot.Strategy {
                         if (sr.win > 0.75) rVal = 0.9;
                         else if (sr.win > 0.5) rVal = 0.2;
                         else if (sr.win > 0.2) rVal = 0.5;
+                        else rVal = 0.05;
                     }
                     else {
                         if (sr.win > 0.7) rVal = 0.2;
                         else rVal = 0.05;
                     }
                 }
-
-                if (dlrPtr.activePlayersCount() == 3) {
+                else if (dlrPtr.activePlayersCount() == 3) {
                     if (dlrPtr.getPosition(playerPtr.id) == Position.LAST) {
                         if (sr.win > 0.4) rVal = 0.9;
                         else rVal = 0.3;

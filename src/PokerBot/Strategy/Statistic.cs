@@ -41,6 +41,7 @@ namespace PokerBot.Strategy
 
     /////help variables
     private double prvMoney;//helps to calc how much this user won or lost in the hand
+    private double prvRaiseFlop, prvRaiseTurn, prvRaiseRiver;//raise counts at the start of the hand
     private double bbWins;
 
     private bool PFaction;
@@ -238,6 +239,9 @@ namespace PokerBot.Strategy
 
         // Money at the start of the hand, so the money update can compute this hand's win or loss.
         prvMoney = playerPtr.money;
+        prvRaiseFlop = RAISE_FLOP;
+        prvRaiseTurn = RAISE_TURN;
+        prvRaiseRiver = RAISE_RIVER;
 
 
         lastAgr = 0.0f;
@@ -489,8 +493,8 @@ namespace PokerBot.Strategy
     private bool bloffsAtSD()
     {
       Hand h = new Hand();
-      h.add_card(dlrPtr.getPlayerById(dlrPtr.get_user_index()).holeCards[0], false);
-      h.add_card(dlrPtr.getPlayerById(dlrPtr.get_user_index()).holeCards[1], false);
+      h.add_card(playerPtr.holeCards[0], false);
+      h.add_card(playerPtr.holeCards[1], false);
       foreach (Card c in dlrPtr.common)
       {
         h.add_card(c, true);
@@ -502,9 +506,9 @@ namespace PokerBot.Strategy
 
       // Preflop aggression counts as a bluff only with a hand value under 11.
       bool pre = AGR_PRE && PreFlopEstimation.cardsVal(h.hole_cards[0], h.hole_cards[1]) < 11;
-      bool flop = RAISE_FLOP > 0 && !flopDraw.niceHand;
-      bool turn = RAISE_TURN > 0 && !turnDraw.niceHand;
-      bool river = RAISE_RIVER > 0 && !riverDraw.niceHand;
+      bool flop = RAISE_FLOP > prvRaiseFlop && !flopDraw.niceHand;
+      bool turn = RAISE_TURN > prvRaiseTurn && !turnDraw.niceHand;
+      bool river = RAISE_RIVER > prvRaiseRiver && !riverDraw.niceHand;
 
       return (pre || flop || turn || river);
     }

@@ -60,7 +60,7 @@ namespace Assets.engine.Strategy.HeadsUp
             // isn't one.
             hisCbet = dealerPtr.lastRaiserPrvStreet == dealerPtr.playingPlayers.First(p => p.id != strategyPlayer.id).id;
 
-            position = dealerPtr.getPosition(dealerPtr.get_user_index()) == Position.LAST;
+            position = dealerPtr.getPosition(strategyPlayer.id) == Position.LAST;
 
             pfr = new PostFlopRec();
             flopType = pfr.recCommon(hand.commons_crds);
