@@ -92,18 +92,24 @@ namespace PokerBot
         public static bool measurAgr = true;
 
         /// <summary>
-        /// Each thread's own generator when multyThread is on, since System.Random is not thread
-        /// safe.
+        /// Pool of generators handed out in turn when multyThread is on, since System.Random is not
+        /// thread safe.
         /// </summary>
-        [ThreadStatic] static System.Random threadRandom;
+        static public List<System.Random> rl = new List<Random> { new Random(), new Random(), new Random(), new Random(), new Random() };
+        static int rlIndx = 0;
+        static Semaphore sp = new Semaphore(1, 1);
         public static System.Random random()
         {
             
             if (multyThread)
             {
-                if (threadRandom == null)
-                    threadRandom = new Random();
-                return threadRandom;
+                // The semaphore serialises the index advance; the returned generator itself may
+                // still be used by several threads once the pool wraps.
+                sp.WaitOne();
+                rlIndx = (rlIndx + 1) % rl.Count;
+                var r = rl[rlIndx];
+                sp.Release();
+                return r;
             }
             else
             {

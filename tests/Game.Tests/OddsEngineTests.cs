@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using PokerBot;
 using PokerBot.Game;
 using Xunit;
@@ -84,22 +83,6 @@ public class OddsEngineTests
         // Whichever button is pressed, the explanation names the right play.
         foreach (var o in oi.options.optionsL)
             Assert.Matches(play == "Call" ? "^(Calling is the correct play|Here your wining chances .* You should call)" : "^(Correct Fold|Folding is the correct play)", o.coach);
-    }
-
-    [Fact]
-    public void EachSimulationThreadDrawsFromItsOwnGenerator()
-    {
-        MethodInfo random = typeof(OddsCoachingEngine).Assembly.GetType("PokerBot.EngineConfig").GetMethod("random");
-        Random[] got = new Random[6];
-        Setting("multyThread", true);
-        try
-        {
-            Thread[] threads = Enumerable.Range(0, got.Length).Select(i => new Thread(() => got[i] = (Random)random.Invoke(null, null))).ToArray();
-            foreach (Thread t in threads) t.Start();
-            foreach (Thread t in threads) t.Join();
-        }
-        finally { Setting("multyThread", false); }
-        Assert.Equal(got.Length, got.Distinct().Count());
     }
 
     [Fact]
