@@ -110,10 +110,10 @@ public class CoachGui
 
             float scaleY = coachTextBoard.transform.localScale.y / 5;
             float newheight = coachTextBoard.transform.localScale.y + scaleY * (txtLines - 4);
-            float oldBottom = coachTextBoard.transform.localScale.y + r.bounds.size.y/2;
+            float oldBottom = r.bounds.size.y/2;
             Vector3 targetScale = new Vector3(coachTextBoard.transform.localScale.x, newheight, 1);
             coachTextBoard.transform.localScale = targetScale;
-            float newBottom = coachTextBoard.transform.localScale.y + r.bounds.size.y / 2;
+            float newBottom = r.bounds.size.y / 2;
             
             // Shifts the board by the change in half-height so one edge stays in place while it
             // grows.
@@ -133,12 +133,13 @@ public class CoachGui
         coachTextBoard.GetComponent<Renderer>().enabled = true;
         coachText.GetComponent<Renderer>().enabled = true;
 
-        // The text is anchored to the board's top-left corner inset by the margins, measured from
-        // the renderer bounds after resizing.
+        // The text is anchored to the board's top-left corner, top-right in right-to-left mode,
+        // inset by the margins, measured from the renderer bounds after resizing.
         float top = coachTextBoard.transform.localPosition.y + r.bounds.size.y / 2;
         float left = coachTextBoard.transform.localPosition.x - r.bounds.size.x / 2;
+        float right = coachTextBoard.transform.localPosition.x + r.bounds.size.x / 2;
         
-        coachText.transform.localPosition = new Vector3(left + xMargin, top + yMargin, 0);
+        coachText.transform.localPosition = new Vector3(Config.Heb ? right - xMargin : left + xMargin, top + yMargin, 0);
         script.play(text);
     }
 

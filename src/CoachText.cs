@@ -57,7 +57,7 @@ public class CoachText : MonoBehaviour
         if (Input.anyKeyDown)
         {
             // Once typing has finished, or on Escape, any key closes the coach; otherwise the key
-            // only skips the animation.
+            // skips the animation, or at the end of a page types the next one.
             if (finish || Input.GetKeyDown(KeyCode.Escape))
             {
                 gm.coachTouched();
@@ -71,7 +71,7 @@ public class CoachText : MonoBehaviour
 
     /// <summary>
     /// Right-to-left mode right-aligns and right-anchors the first text mesh under the coach before
-    /// typing.
+    /// typing. A text still being typed is stopped.
     /// </summary>
     public void play(string text)
     {
@@ -82,6 +82,7 @@ public class CoachText : MonoBehaviour
             mesh.anchor = TextAnchor.UpperRight;
         }
 
+        StopAllCoroutines();
         textCnt = 1;
         line_cnt = 1;
         message = (text.Clone()) as string;
@@ -144,7 +145,7 @@ public class CoachText : MonoBehaviour
                 continue;
 
             // A word is only flushed on the next character that is neither a Latin letter, a digit
-            // nor a bracket; a word still pending at the end of the text is not appended.
+            // nor a bracket, or after the last character.
             if (Regex.IsMatch(letter.ToString(), "[a-zA-Z0-9]"))
                 word += letter;
             else if (letter == ')')
@@ -170,6 +171,9 @@ public class CoachText : MonoBehaviour
             else
                 mirrored += letter;
         }
+        char[] lastWord = word.ToCharArray();
+        Array.Reverse(lastWord);
+        mirrored += new string(lastWord);
 
         foreach (char letter in mirrored.ToCharArray())
         {
@@ -232,8 +236,7 @@ public class CoachText : MonoBehaviour
             for (int i = letters.Length - 1; i >= 0; i--)
             {
                 char letter = letters[i];
-                // A new play request during typing sets brkAnim, which stops the waits so the
-                // current text finishes at once.
+                // play stops this coroutine before it sets run, so run is never seen set here.
                 if (run) { brkAnim = true; }
                 cnt++;
 
@@ -336,11 +339,16 @@ public class CoachText : MonoBehaviour
             if (!brkAnim)
                 yield return new WaitForSeconds(0.005f);
         }
-        // Removes the typed part so the remaining message is the next page; skipped when the
-        // animation was interrupted.
-        if(!brkAnim)  message = message.Remove(0, cnt);
+        // Removes the typed part so the remaining message is the next page, which the next key
+        // press types.
+        message = message.Remove(0, cnt);
         
-        if (!brk || message == string.Empty || brkAnim)
+        if (!brk || message == string.Empty)
             finish = true;
+        else
+        {
+            do yield return null; while (!Input.anyKeyDown);
+            run = true;
+        }
     } 
 }

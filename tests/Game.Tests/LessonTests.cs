@@ -185,6 +185,46 @@ public class LessonTests : TableRun
     }
 
     [Fact]
+    public void ACoachTextLongerThanAPageGoesOnPageByPageAtEachTap()
+    {
+        WithLesson(Lesson("<coach><text>" + string.Join(" ", Enumerable.Range(1, 80).Select(i => "word" + i)) + ".</text></coach>"));
+        OpenTab(0);
+        Play("Starting hands");
+        Assert.StartsWith("word1 ", NextCoach());                 // the tap shows the first page at once
+        Do("tap", "frames 400");                                  // the second page, typed out
+        Assert.True(CoachShown);
+        Assert.DoesNotContain("word1 ", Coach);
+        Do("tap", "frames 400");
+        Assert.EndsWith("word80.", Coach);
+        Do("tap", "frames 1");
+        Assert.False(CoachShown);
+    }
+
+    [Fact]
+    public void ANewCoachTextReplacesTheOneStillBeingTyped()
+    {
+        OpenTab(0);
+        Play("Starting hands");
+        Until(() => CoachShown);
+        Frames(5);
+        Gm.coach.play("Next.");
+        Frames(100);
+        Assert.Equal("Next.", Coach);
+    }
+
+    [Fact]
+    public void RightToLeftCoachTextStartsFromTheBoardsRightEdge()
+    {
+        OpenTab(0);
+        Play("Starting hands");
+        Until(() => CoachShown);
+        Config.Heb = true;
+        Gm.coach.play("Next.");
+        Transform board = GameObject.Find("coach/coachTextBoard").transform;
+        Assert.InRange(GameObject.Find("coach/coachText").transform.localPosition.x, board.localPosition.x, board.localPosition.x + board.localScale.x / 2);
+    }
+
+    [Fact]
     public void ChipsFollowEachStreetTotalAndShowCardsRevealsEveryListedPlayer()
     {
         WithLesson(Lesson("<player_action><p_index>3</p_index><action_type>Fall</action_type></player_action>"
