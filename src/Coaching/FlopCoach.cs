@@ -72,7 +72,7 @@ namespace Coaching
                 gameNum = dlrPtr.gameNum;
             }
             if (dlrPtr.getStreet() != Global.Enums.Street.FLOP ||
-                userAction.p_index != userAction.p_index)
+                userOnly && userAction.p_index != dlrPtr.get_user_index())
             {
                 return new CoachingRslt(string.Empty, 0);
             }
@@ -201,9 +201,7 @@ namespace Coaching
             {
                 if (row.Count > 1)
                 {
-                    // Next(n) never returns n, so with this bound the last matching row is never
-                    // picked. With two matches the first is always chosen.
-                    rndRow = PokerBot.EngineConfig.random().Next(row.Count - 1);
+                    rndRow = PokerBot.EngineConfig.random().Next(row.Count);
                 }
                 // Row index 0 stands for "no advice needed" and rates the move as good (1). Any
                 // other index selects a text from coachList and rates the move bad (-1).
@@ -215,7 +213,10 @@ namespace Coaching
                     rndRow = row[rndRow];
                 }
                 else
+                {
                     rslt = new CoachingRslt(string.Empty, 1);
+                    rndRow = 0;
+                }
             }
             var cBetCorrection = dlrPtr.NumOfRaisesPerStreet[0] <= 1 &&
                                  dlrPtr.numOfRaisersInStreert == 1 && dlrPtr.activePlayersCount() == 2 && !lastRaiserLead &&
@@ -315,12 +316,11 @@ namespace Coaching
         }
 
         /// <summary>
-        /// Requires the flop to be sorted by value. Note that card 0 is never compared with card 2
-        /// for the suit test.
+        /// Requires the flop to be sorted by value.
         /// </summary>
         private bool dryBoard(PokerBot.Game.Hand hand)
         {
-            var offsuit = hand.commons_crds[0].series != hand.commons_crds[1].series && hand.commons_crds[1].series != hand.commons_crds[2].series;
+            var offsuit = hand.commons_crds[0].series != hand.commons_crds[1].series && hand.commons_crds[1].series != hand.commons_crds[2].series && hand.commons_crds[0].series != hand.commons_crds[2].series;
             var commons = hand.sort_by_val(hand.commons_crds);
             int diff= commons[2].value- commons[0].value;
             // All three values must differ and span more than 3. For example, 2-7-K spans 11 and
@@ -358,8 +358,7 @@ namespace Coaching
 
 
         /// <summary>
-        /// Holds the parsed advice rows in file order. Rows that fail to parse are still added,
-        /// carrying partial or default values.
+        /// Holds the parsed advice rows in file order. Rows that fail to parse are left out.
         /// </summary>
         private class Table
         {
@@ -371,7 +370,8 @@ namespace Coaching
                 foreach (var str in tableList)
                 {
                     var row = new FlopRow(str, i);
-                    rows.Add(row);
+                    if (row._parsed)
+                        rows.Add(row);
                     i++;
                 }
             }
@@ -394,10 +394,11 @@ namespace Coaching
         {
             public FlopRow(string str, int indx)
             {
-                parse(str, indx);
+                _parsed = parse(str, indx);
             }
 
             public int _row { get; private set; }
+            public bool _parsed { get; private set; }
             private HandStrength _handStrangth;
             private PlayerAction _playerAction;
             private int _numOfPlayer;
@@ -422,9 +423,7 @@ namespace Coaching
                 var t = 0;
                 if (_handStrangth == HandStrength.Any || handStrangth == _handStrangth)
                     t++;
-                // This tests the incoming action for Any rather than the row's own value, so a row
-                // marked "@" in the action column matches only Any.
-                if (playerAction == PlayerAction.Any || playerAction == _playerAction)
+                if (_playerAction == PlayerAction.Any || playerAction == _playerAction)
                     t++;
                 if (_numOfPlayerType == IntType.Any || numOfPlayer == _numOfPlayer)
                     t++;
@@ -497,10 +496,8 @@ namespace Coaching
                                     _numOfPlayerType = IntType.Any;
                                 else
                                 {
-                                    // Only the first character is read as a digit. For a value
-                                    // such as "10+", _outs becomes 1 with type Exact, because the
-                                    // second character '0' is not '+'. Any second character other
-                                    // than '+' means Minus.
+                                    // Only the first character is read as a digit. Any second
+                                    // character other than '+' means Minus.
                                     _numOfPlayer = (int)char.GetNumericValue(words[inx][0]);
                                     _numOfPlayerType = words[inx].Length == 1 ? IntType.Exact : (words[inx][1] == '+') ?
                                          IntType.Plus : IntType.Minus;
@@ -549,8 +546,10 @@ namespace Coaching
                                     _outsType = IntType.Any;
                                 else
                                 {
-                                    _outs = (int)char.GetNumericValue(words[inx][0]);
-                                    _outsType = words[inx].Length == 1 ? IntType.Exact : (words[inx][1] == '+') ?
+                                    // Outs can take two digits, as in "12+".
+                                    var digits = Regex.Match(words[inx], @"^\d+").Value;
+                                    _outs = Convert.ToInt32(digits);
+                                    _outsType = words[inx].Length == digits.Length ? IntType.Exact : (words[inx][digits.Length] == '+') ?
                                          IntType.Plus : IntType.Minus;
                                 }
                                 break;

@@ -66,9 +66,11 @@ namespace Coaching
          
          public int _row { get; private set; }
 
+         public bool _parsed { get; private set; }
+
          public PreFlopRow(string str, int indx)
          {
-            parse(str, indx);
+            _parsed = parse(str, indx);
          }
 
          /// <summary>
@@ -90,9 +92,8 @@ namespace Coaching
             {
                counter++;
             }
-            // The "@" wildcard for the action is stored as ActionType.Any, but this comparison
-            // does not treat Any specially.
-            if (this._playerAction == playerAction)
+            // The "@" wildcard for the action is stored as ActionType.Any.
+            if (this._playerAction == ActionType.Any || this._playerAction == playerAction)
             {
                counter++;
             }
@@ -158,8 +159,7 @@ namespace Coaching
          }
 
          /// <summary>
-         /// On failure parse only logs and returns false. The constructor ignores that result, so a
-         /// bad line stays in the table with default or partly set fields.
+         /// On failure parse logs and returns false, and the table leaves the line out.
          /// </summary>
          public bool parse(string str, int indx)
          {
@@ -300,10 +300,9 @@ namespace Coaching
                words = str.Split(',');
                foreach (string word in words)
                {
-                  // Any token containing 's' or 'o' is taken as already qualified. In the list
-                  // branch this also catches "SC", while "C" or "Grbg" tokens fall into the expand
-                  // branch.
-                  if (word.Contains("s") || word.Contains("o"))
+                  // Any token containing 's' or 'o', or a class such as "SC", "C" or "Grbg", is taken
+                  // as already qualified.
+                  if (word.Contains("s") || word.Contains("o") || word == "SC" || word == "C" || word.Contains("Grbg"))
                   {
                      rslt.Add(str2HandType(word));
                   }
@@ -389,7 +388,10 @@ namespace Coaching
             foreach (var tbl in tableList)
             {
                PreFlopRow tRow = new PreFlopRow(tbl, counter);
-               rows.Add(tRow);
+               if (tRow._parsed)
+               {
+                  rows.Add(tRow);
+               }
                counter++;
             }
          }
@@ -509,9 +511,7 @@ namespace Coaching
          {
             if (rows.Count > 1)
             {
-            // Random.Next(n) is exclusive of n, so the last matching row is never picked. With two
-            // matches, the first is always chosen.
-            indx = EngineConfig.random().Next(rows.Count - 1);
+            indx = EngineConfig.random().Next(rows.Count);
             }
             // A row number of 0 means the row is a deliberate "no advice" entry. This gives empty
             // text with code 1 instead of a coaching line.

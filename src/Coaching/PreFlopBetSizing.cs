@@ -41,9 +41,11 @@ namespace Coaching
 
             public int _row { get; private set; }
 
+            public bool _parsed { get; private set; }
+
             public FlopRow(string str, int indx)
             {
-                parse(str, indx);
+                _parsed = parse(str, indx);
             }
 
             /// <summary>
@@ -230,7 +232,10 @@ namespace Coaching
                 foreach (var tbl in tableList)
                 {
                     FlopRow tRow = new FlopRow(tbl, counter);
-                    rows.Add(tRow);
+                    if (tRow._parsed)
+                    {
+                        rows.Add(tRow);
+                    }
                     counter++;
                 }
             }
@@ -313,7 +318,7 @@ namespace Coaching
                 if (rows.Count > 1)
                 {
                     //choose row randomly
-                    indx = EngineConfig.random().Next(rows.Count - 1);
+                    indx = EngineConfig.random().Next(rows.Count);
                 }
 
                 if (rows[indx] != 0)

@@ -20,15 +20,16 @@ namespace Coaching {
         class Table {
             List<RiverRow> rows;
             /// <summary>
-            /// Rows are added even when parse returns false, keeping whatever fields were set
-            /// before the failure.
+            /// Rows are added only when parse returns true.
             /// </summary>
             public Table (List<string> tableList) {
                 rows = new List<RiverRow>();
                 int indx = 0;
                 foreach(string str in tableList) {
                     RiverRow row = new RiverRow(str, indx);
-                    rows.Add(row);
+                    if(row._parsed) {
+                        rows.Add(row);
+                    }
                     indx++;
                 }
             }
@@ -48,6 +49,7 @@ namespace Coaching {
 
         class RiverRow {
             public int _row { get; private set; }
+            public bool _parsed { get; private set; }
             HandStrength _handStrangth;
             PlayerAction _playerAction;
             int _numOfPlayer;
@@ -66,7 +68,7 @@ namespace Coaching {
             BoolType _allIn;
 
             public RiverRow(string str, int indx) {
-                parse(str, indx);
+                _parsed = parse(str, indx);
             }
             public bool match (HandStrength handStrangth, PlayerAction playerAction, int numOfPlayer, int raisesInStreet, Position position, BoolType lead, int raisesInTurn, int raisesInFlop, BoardTexture boardTexture, bool riverHitDraw, bool improvedNow, BoolType allIn) {
                 int fit = 0;
@@ -267,7 +269,7 @@ namespace Coaching {
             parseCoahLines();
         }
         public CoachingRslt coach(Dealer dlrPtr, XPlayer_action userAction, double toCall, bool userOnly){
-            if(dlrPtr.getStreet() != Street.RIVER || userAction.p_index != userAction.p_index) return new CoachingRslt(String.Empty, 0);
+            if(dlrPtr.getStreet() != Street.RIVER || userOnly && userAction.p_index != dlrPtr.get_user_index()) return new CoachingRslt(String.Empty, 0);
             CoachingRslt rslt = new CoachingRslt(String.Empty, 0);
 
 
@@ -351,9 +353,11 @@ namespace Coaching {
             // hand.
             improvedNow = (hand21.kind_val < hand.kind_val);
         
-            int seriesOnBoard = numOfMostCommonSeries(hand.Cards.GetRange(0, 5));
-            int seriesOnBoardPrev = numOfMostCommonSeries(hand.Cards.GetRange(0, 5));
-            int seriesOnBoardPrev2 = numOfMostCommonSeries(hand.Cards.GetRange(0, 5));
+            // The board's most common suit on the flop, the turn and the river (the hole cards come
+            // first in hand.Cards): 2, 2, then 3 means the river completed a flush draw.
+            int seriesOnBoard = numOfMostCommonSeries(hand.Cards.GetRange(2, 3));
+            int seriesOnBoardPrev = numOfMostCommonSeries(hand.Cards.GetRange(2, 4));
+            int seriesOnBoardPrev2 = numOfMostCommonSeries(hand.Cards.GetRange(2, 5));
             if(seriesOnBoard == 2 && seriesOnBoardPrev == 2 && seriesOnBoardPrev2 == 3) {
                 riverHitDraw = true;
             }
@@ -369,7 +373,7 @@ namespace Coaching {
                 if(lst.Count > 1) {
                     // When several rows match, one is picked at random so the same spot can give
                     // varied advice.
-                    lstIndx = PokerBot.EngineConfig.random().Next(lst.Count - 1);
+                    lstIndx = PokerBot.EngineConfig.random().Next(lst.Count);
                 }
                 // A row that points at text line 1 yields an empty result with 1 instead of
                 // advice.
@@ -451,11 +455,10 @@ namespace Coaching {
         }
 
         /// <summary>
-        /// Returns how many cards share the most frequent series; the count array is sized by the
-        /// number of cards, so every series value must be below src.Count.
+        /// Returns how many cards share the most frequent of the four series.
         /// </summary>
         int numOfMostCommonSeries(List<PokerBot.Game.Card> src) {
-            int[] series = new int[src.Count];
+            int[] series = new int[4];
             foreach(PokerBot.Game.Card card in src) {
                 series[card.series]++;
             }

@@ -29,9 +29,9 @@ namespace Coaching
         //----------------------------------------
         public CoachingRslt coach(Dealer dlrPtr, XPlayer_action userAction, double toCall, bool userOnly)
         {
-            // Anything but the turn street gets an empty, neutral result; the second comparison is
-            // always false for an integer index, so only the street decides.
-            if (dlrPtr.getStreet() != Global.Enums.Street.TURN || userAction.p_index != userAction.p_index)
+            // Anything but the turn street, or another seat's move when userOnly is set, gets an
+            // empty, neutral result.
+            if (dlrPtr.getStreet() != Global.Enums.Street.TURN || userOnly && userAction.p_index != dlrPtr.get_user_index())
             {
                 return new CoachingRslt(string.Empty, 0);
             }
@@ -173,9 +173,7 @@ namespace Coaching
                 }
                 else result = new CoachingRslt(string.Empty, 1);
 
-                // rIndx here is the position inside the match list, not the table row number, so
-                // the check against 16 in correction depends on how many rows matched.
-                CoachingRslt r = correction(dlrPtr, actualRowIndex, playerAction, handStrangth, hand, userAction,draw);
+                CoachingRslt r = correction(dlrPtr, findRowNums[actualRowIndex], playerAction, handStrangth, hand, userAction,draw);
 
                 // Any result from correction overrides the table's answer.
                 if (r != null)
@@ -255,13 +253,14 @@ namespace Coaching
             BoolType _allIn;
 
             /// <summary>
-            /// A row that fails to parse is still kept, with the fields it read before the failure.
+            /// _parsed tells whether the row was read whole; the table keeps only such rows.
             /// </summary>
             public TurnRow(string str, int indx)
             {
-                parse(str, indx);
+                _parsed = parse(str, indx);
             }
             public int _row { get; private set; }
+            public bool _parsed { get; private set; }
             //----------------------
             public bool match(HandStrength handStrangth,
                               PlayerAction playerAction, int numOfPlayer, BoolType lead, int raisesInStreet, int raisesInFlop, Position position,
@@ -273,9 +272,7 @@ namespace Coaching
                 int m = 0;
                 if (_handStrangth == HandStrength.Any || handStrangth == _handStrangth)
                     m++;
-                // Unlike the other fields, Any is tested on the incoming action rather than on the
-                // row's, so a wildcard row action matches only Any.
-                if (playerAction == PlayerAction.Any || playerAction == _playerAction)
+                if (_playerAction == PlayerAction.Any || playerAction == _playerAction)
                     m++;
                 if (_numOfPlayerType == IntType.Any || numOfPlayer == _numOfPlayer)
                     m++;
@@ -550,7 +547,8 @@ namespace Coaching
                 foreach (string s in tableList)
                 {
                     TurnRow turnRow = new TurnRow(s, indx);
-                    rows.Add(turnRow);
+                    if (turnRow._parsed)
+                        rows.Add(turnRow);
                     indx++;
                 }
             }

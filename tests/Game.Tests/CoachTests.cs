@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Coaching;
 using PokerBot;
 using UnityEngine;
@@ -7,8 +8,8 @@ using Xunit;
 using Action = Global.Enums.Action;
 
 /// <summary>
-/// The street coaches with the game's own advice and rule tables (Resources/coach), judging the
-/// user's move on a known spot as Engine2Gui asks them: heads-up, the user (seat 0) on the button
+/// The street coaches with the game's own advice and rule tables (Resources/coach), or rows of the
+/// test's own, judging the user's move on a known spot as Engine2Gui asks them: heads-up, the user (seat 0) on the button
 /// and in the big blind, the other seat acting first on every street and checking or calling
 /// until the street of the spot.
 /// </summary>
@@ -28,7 +29,19 @@ public class CoachTests : IDisposable
     static ICoacing Coach(int street)
     {
         string[] names = { "preFlop", "flop", "turn", "river" };
-        TextAsset advice = Resources.Load<TextAsset>("coach/" + names[street] + "Coach"), table = Resources.Load<TextAsset>("coach/" + names[street] + "Table");
+        return Coach(street, Resources.Load<TextAsset>("coach/" + names[street] + "Coach"), Resources.Load<TextAsset>("coach/" + names[street] + "Table"));
+    }
+
+    /// <summary>A coach with the test's own rule table (spaces for tabs, | for line ends) over the advice lines "Line N.".</summary>
+    static ICoacing Coach(int street, string table)
+    {
+        Security s = new Security();
+        string advice = string.Concat(Enumerable.Range(1, 17).Select(i => i + ".\tLine " + i + ".\r\n"));
+        return Coach(street, new TextAsset(s.encrypt(advice, Config.hash)), new TextAsset(s.encrypt(table.Replace(' ', '\t').Replace("|", "\r\n"), Config.hash)));
+    }
+
+    static ICoacing Coach(int street, TextAsset advice, TextAsset table)
+    {
         return street == 0 ? (ICoacing)Activator.CreateInstance(typeof(ICoacing).Assembly.GetType("Coaching.PreFlop"), advice, table)
             : street == 1 ? new FlopCoach(advice, table)
             : street == 2 ? (ICoacing)new TurnCoach(advice, table)
@@ -45,6 +58,42 @@ public class CoachTests : IDisposable
     [InlineData(3, "7h 7s", "7d Kc 2h 9s 4d", Action.Raise, Action.Fold, "Never fold a hand this strong on the river.")]  // a set
     public void EachStreetsCoachFindsItsRowForAKnownSpot(int street, string hole, string board, Action theirs, Action mine, string advice)
     {
+        CoachingRslt r = Judge(Coach(street), Spot(street, hole, board, theirs), 0, mine);
+        Assert.Equal(advice, r.text);
+        Assert.Equal(advice == "" ? 1 : -1, r.point);
+    }
+
+    [Theory]
+    [InlineData(0, "Ks Kd", "", Action.Call, Action.Check, "KK @ @ @ @ @ @ @ 2", "Line 2.")]                  // @ for the action
+    [InlineData(1, "7h 2d", "Ac 9s 4d", Action.Check, Action.Fold, "@ @ @ @ @ @ @ @ @ @ 2", "Line 2.")]
+    [InlineData(2, "Ah 3s", "9d 2c 5h Ks", Action.Raise, Action.Fold, "@ @ @ @ @ @ @ @ @ @ @ @ 2", "Line 2.")]
+    [InlineData(0, "Ks Kd", "", Action.Call, Action.Check, "Hand Action|KK Check @ @ @ @ @ @ 2", "Line 2.")]  // a line that is no row
+    [InlineData(0, "Ks Kd", "", Action.Call, Action.Check, "C,KK Check @ @ @ @ @ @ 2", "Line 2.")]           // a class in a list
+    [InlineData(1, "8h 9h", "Th Jh 2c", Action.Check, Action.Check, "@ Check @ @ @ @ @ @ 12+ @ 2", "Line 2.")]     // flush and straight draw
+    [InlineData(2, "Kh Qd", "2c 7s 9d Kc", Action.Check, Action.Check, "@ Check @ @ @ @ @ @ @ @ @ @ 17", "")]  // row 17, the pair the turn made: fine
+    [InlineData(3, "7h 2d", "Kc Ts 4c 8d Jc", Action.Check, Action.Fold, "@ @ @ @ @ @ @ @ @ 1 @ @ 2", "Line 2.")] // the river's third club hit the draw
+    public void TheCoachesReadTheirTableRowsAsWritten(int street, string hole, string board, Action theirs, Action mine, string table, string advice)
+    {
+        CoachingRslt r = Judge(Coach(street, table), Spot(street, hole, board, theirs), 0, mine);
+        Assert.Equal((advice, advice == "" ? 1 : -1), (r.text, r.point));
+    }
+
+    [Theory]
+    [InlineData(1, "Ac 9s 4d", "@ Fold @ @ @ @ @ @ @ @ 2")]
+    [InlineData(2, "9d 2c 5h Ks", "@ Fold @ @ @ @ @ @ @ @ @ @ 2")]
+    [InlineData(3, "Kc Ts 4c 8d Jc", "@ Fold @ @ @ @ @ @ @ @ @ @ 2")]
+    public void AskedForTheUserOnlyTheCoachLeavesTheOtherSeatsMoveAlone(int street, string board, string table)
+    {
+        EngineHand h = Spot(street, "7h 2d", board, Action.Check);
+        h.Hole(1, "Qc", "3s");
+        Assert.Equal("Line 2.", Judge(Coach(street, table), h, 1, Action.Fold, false).text);   // as a bot asks for its own move
+        CoachingRslt r = Judge(Coach(street, table), h, 1, Action.Fold);
+        Assert.Equal(("", 0), (r.text, r.point));
+    }
+
+    /// <summary>The spot: seat 1 acts first on the street with theirs, the user (seat 0) holds hole.</summary>
+    static EngineHand Spot(int street, string hole, string board, Action theirs)
+    {
         EngineHand h = new EngineHand(0.5, 1, 0, 100, 100);
         h.Dealer.next();
         string[] cards = hole.Split(' ');
@@ -60,13 +109,15 @@ public class CoachTests : IDisposable
             h.Dealer.common.Clear();
             h.Dealer.common.AddRange(Array.ConvertAll(board.Split(' '), EngineHand.C));
         }
+        return h;
+    }
 
-        PlayerInfo user = h.Seats[0];
-        BetInfo bi = user.betInfo = h.Dealer.getBetInfo(0);
+    static CoachingRslt Judge(ICoacing coach, EngineHand h, int seat, Action mine, bool userOnly = true)
+    {
+        PlayerInfo p = h.Seats[seat];
+        BetInfo bi = p.betInfo = h.Dealer.getBetInfo(seat);
         double bet = mine == Action.Raise ? 3 * bi.toCall : mine == Action.Call ? bi.toCall : 0;
-        XPlayer_action move = new XPlayer_action(0, bet, h.Dealer.getPot(), user.totalBetInStreet + bet, user.money - bet, true, mine, -1);
-        CoachingRslt r = Coach(street).coach(h.Dealer, move, bi.toCall, true);
-        Assert.Equal(advice, r.text);
-        Assert.Equal(advice == "" ? 1 : -1, r.point);
+        XPlayer_action move = new XPlayer_action(seat, bet, h.Dealer.getPot(), p.totalBetInStreet + bet, p.money - bet, seat == 0, mine, -1);
+        return coach.coach(h.Dealer, move, bi.toCall, userOnly);
     }
 }
