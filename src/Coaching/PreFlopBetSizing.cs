@@ -168,7 +168,7 @@ namespace Coaching
                                     {
                                         this._sizeT = type.Exact;
                                     }
-                                    this._size = Convert.ToDouble(words[i]);
+                                    this._size = Convert.ToDouble(words[i], System.Globalization.CultureInfo.InvariantCulture);
                                 }
                                 break;
                             case 2: // Num Of Raises

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Coaching;
@@ -45,7 +46,8 @@ public class CoachTests : IDisposable
         return street == 0 ? (ICoacing)Activator.CreateInstance(typeof(ICoacing).Assembly.GetType("Coaching.PreFlop"), advice, table)
             : street == 1 ? new FlopCoach(advice, table)
             : street == 2 ? (ICoacing)new TurnCoach(advice, table)
-            : new RiverCoach(advice, table);
+            : street == 3 ? new RiverCoach(advice, table)
+            : (ICoacing)Activator.CreateInstance(typeof(ICoacing).Assembly.GetType("Coaching.PreFlopBetSizing"), advice, table);   // 4: the pre-flop raise's size
     }
 
     [Theory]
@@ -89,6 +91,23 @@ public class CoachTests : IDisposable
         Assert.Equal("Line 2.", Judge(Coach(street, table), h, 1, Action.Fold, false).text);   // as a bot asks for its own move
         CoachingRslt r = Judge(Coach(street, table), h, 1, Action.Fold);
         Assert.Equal(("", 0), (r.text, r.point));
+    }
+
+    [Fact]
+    public void BetSizesReadTheSameUnderACultureWithADecimalComma()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            // Re-raising 3 times the price is more than half the pot.
+            CoachingRslt r = Judge(Coach(4, "Monster 0.5+ @ @ @ 2"), Spot(0, "Ks Kd", "", Action.Raise), 0, Action.Raise);
+            Assert.Equal("Line 2.", r.text);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     /// <summary>The spot: seat 1 acts first on the street with theirs, the user (seat 0) holds hole.</summary>
