@@ -1862,7 +1862,7 @@ public class GMscript : MonoBehaviour
 				// Only the first line of the reply is parsed as the minimum record. An empty reply
 				// sets the minimum to 0.
 				if(serrecordStr.Length > 0 && serrecordStr[0] != "")
-					Config.ServerMinRecord =  Convert.ToDouble(Config.client.SendRequestCheckMinRecord().Split('\n')[0], System.Globalization.CultureInfo.InvariantCulture);//"x\n" - STATUS_CML
+					Config.ServerMinRecord =  Convert.ToDouble(serrecordStr[0], System.Globalization.CultureInfo.InvariantCulture);//"x\n" - STATUS_CML
 				else 
 					Config.ServerMinRecord = 0;
 				if(record > Config.ServerMinRecord){
