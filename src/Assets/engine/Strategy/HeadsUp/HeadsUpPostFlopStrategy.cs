@@ -23,7 +23,7 @@ namespace Assets.engine.Strategy.HeadsUp
         /// <summary>
         /// Number of real outs from the last drawCnt call. Refreshed once per street in init.
         /// </summary>
-        int dc = 0;
+        int realOuts = 0;
         private bool cbet; //are we the last raiser
         private bool hisCbet; //is the last raiser on the other player
         private bool position; //do we act last
@@ -54,7 +54,7 @@ namespace Assets.engine.Strategy.HeadsUp
         /// </summary>
         private void init(List<Card> cards)
         {
-            dc =  drawCnt(cards);
+            realOuts =  drawCnt(cards);
             cbet = dealerPtr.lastRaiserPrvStreet == strategyPlayer.id;
             // Assumes a second playing player with a different id exists. First() throws if there
             // isn't one.
@@ -73,7 +73,7 @@ namespace Assets.engine.Strategy.HeadsUp
 
 
 
-        internal double decision(double toCall, double minRaise, List<Card> all7, bool v, bool nit) //according to percentage determine which function to play
+        internal double decision(double toCall, double minRaise, List<Card> all7, bool prevStreetRaiser, bool nit) //according to percentage determine which function to play
         {
 
             double raiseFact = 0;
@@ -106,11 +106,11 @@ namespace Assets.engine.Strategy.HeadsUp
 
             if (dealerPtr.getStreet() == Street.FLOP)
             {
-                raiseFact = flop_raiseFactor(cbet, hisCbet, position, wet, winChancesVsRandom, dc, bigRaise);
+                raiseFact = flop_raiseFactor(cbet, hisCbet, position, wet, winChancesVsRandom, realOuts, bigRaise);
             }
             else if (dealerPtr.getStreet() == Street.TURN)
             {
-                raiseFact = turn_raiseFactor(cbet, hisCbet, position, winChancesVsRandom, dc, bigRaise, wet);
+                raiseFact = turn_raiseFactor(cbet, hisCbet, position, winChancesVsRandom, realOuts, bigRaise, wet);
             }
             else
             {
@@ -134,7 +134,7 @@ namespace Assets.engine.Strategy.HeadsUp
 
             if (dealerPtr.getStreet() == Street.FLOP)
             {
-                callFact = flop_CallFactor(cbet, hisCbet, position, winChancesVsRandom, dc, bigRaise, toCall);
+                callFact = flop_CallFactor(cbet, hisCbet, position, winChancesVsRandom, realOuts, bigRaise, toCall);
             }
             else if (dealerPtr.getStreet() == Street.TURN)
             {

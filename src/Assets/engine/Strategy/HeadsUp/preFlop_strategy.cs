@@ -96,11 +96,11 @@ namespace Assets.engine.Strategy.HeadsUp
                 }
                 if (cheat_prob > 0.7)
                 {
-                    List<PokerBot.Strategy.PFEStatisticResult> con0 = PokerBot.Strategy.PostFlopEstimation.oddsCalc2SD(this.dealerPtr.playingPlayers, PokerBot.EngineConfig.statRuns());
+                    List<PokerBot.Strategy.PFEStatisticResult> odds = PokerBot.Strategy.PostFlopEstimation.oddsCalc2SD(this.dealerPtr.playingPlayers, PokerBot.EngineConfig.statRuns());
                     int me = 0;
                     if (this.dealerPtr.playingPlayers[0].id == this.dealerPtr.get_user_index())
                         me = 1;//if the player is the second to speak
-                    if (con0[me].win + con0[me].even > 0.55)//there is an 55% chance to win at less
+                    if (odds[me].win + odds[me].even > 0.55)//there is an 55% chance to win at less
                     {//we should raise 
                         return 1;
                     }
