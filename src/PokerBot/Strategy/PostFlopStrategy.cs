@@ -40,7 +40,7 @@ namespace PokerBot.Strategy {
         PFEStatisticResult sr;
         int prv_cards_count = -1, prvGameNum;
 
-        Coaching.ICoacing pfs;
+        Coaching.ICoacing streetCoach;
 
         List<Card> cards;
 
@@ -89,16 +89,16 @@ namespace PokerBot.Strategy {
             if (EngineConfig.shortSim) return toCall;
 
             // The coach is rebuilt for each decision so it matches the current street. On any
-            // other street pfs keeps its previous value.
+            // other street streetCoach keeps its previous value.
             switch (dlrPtr.getStreet()) {
                 case Street.FLOP:
-                    pfs = new Coaching.FlopCoach(dlrPtr.gm.flopCoach, dlrPtr.gm.flopTable);
+                    streetCoach = new Coaching.FlopCoach(dlrPtr.gm.flopCoach, dlrPtr.gm.flopTable);
                     break;
                 case Street.TURN:
-                    pfs = new Coaching.TurnCoach(dlrPtr.gm.turnCoach, dlrPtr.gm.turnTable);
+                    streetCoach = new Coaching.TurnCoach(dlrPtr.gm.turnCoach, dlrPtr.gm.turnTable);
                     break;
                 case Street.RIVER:
-                    pfs = new Coaching.RiverCoach(dlrPtr.gm.riverCoach, dlrPtr.gm.riverTable);
+                    streetCoach = new Coaching.RiverCoach(dlrPtr.gm.riverCoach, dlrPtr.gm.riverTable);
                     break;
             }
 
@@ -120,7 +120,7 @@ namespace PokerBot.Strategy {
 
                 // An empty coach text counts as approval. A raise the coach rejects is still
                 // allowed one time in three.
-                raiseAction = pfs.coach(
+                raiseAction = streetCoach.coach(
                         dlrPtr,
                         action
                         , toCall
@@ -136,7 +136,7 @@ namespace PokerBot.Strategy {
                             playerPtr.id, toCall, dlrPtr.getPot(), 0, dlrPtr.getPlayerById(playerPtr.id).money - toCall,
                             false, Action.Call, (float)pfe.agrresion);
 
-                        callAction = pfs.coach(
+                        callAction = streetCoach.coach(
                                 dlrPtr
                                 , action
                                 , toCall
@@ -147,7 +147,7 @@ namespace PokerBot.Strategy {
                             playerPtr.id, 0, dlrPtr.getPot(), 0, dlrPtr.getPlayerById(playerPtr.id).money,
                             false, Action.Fold, (float)pfe.agrresion);
 
-                        foldAction = pfs.coach(
+                        foldAction = streetCoach.coach(
                                 dlrPtr
                                 , action
                                 , 0
@@ -164,7 +164,7 @@ namespace PokerBot.Strategy {
                             playerPtr.id, toCall, dlrPtr.getPot(), 0, dlrPtr.getPlayerById(playerPtr.id).money - toCall,
                             false, Action.Check, (float)pfe.agrresion);
 
-                        callAction = pfs.coach(
+                        callAction = streetCoach.coach(
                                 dlrPtr
                                 , action
                                 , toCall
@@ -277,63 +277,63 @@ namespace PokerBot.Strategy {
             // Buckets the aggression estimate: 0–2 → 0, 3–5 → 1, 6–8 → 2, 9 and above → 3.
             int agr = pfe.agrresion < 3 ? 0 : pfe.agrresion < 6 ? 1 : pfe.agrresion < 9 ? 2 : 3;
 
-            double potRatio;
+            double rVal;
 
             // This also fills draw, which R_flopRaised and callFactor read.
             int OutCount = drawCnt(cards);
 
             if (dlrPtr.getStreet() == Street.FLOP && dlrPtr.numOfRaisersInStreert == 0) {
-                potRatio = R_flopUnRaised(OutCount);
+                rVal = R_flopUnRaised(OutCount);
             }
             else if (dlrPtr.getStreet() == Street.FLOP && (dlrPtr.numOfRaisersInStreert == 1 || dlrPtr.lastRaiserInStreetNotUser == playerPtr.id) && dlrPtr.userRaiseInStreet) {
                 if (EngineConfig.cheatEn && user.statistic.flopBloffer()) {
-                    var opp = new List<Hand>();
+                    var hands = new List<Hand>();
                     var d = new Deck(EngineConfig.random());
 
                     d.removeCards(user.holeCards);
                     d.removeCards(playerPtr.holeCards);
                     d.removeCards(dlrPtr.common);
 
-                    opp.Add(new Hand());
-                    opp[0].add_cards(playerPtr.holeCards, true);
-                    opp[0].add_cards(dlrPtr.common, false);
+                    hands.Add(new Hand());
+                    hands[0].add_cards(playerPtr.holeCards, true);
+                    hands[0].add_cards(dlrPtr.common, false);
 
-                    opp.Add(new Hand());
-                    opp[1].add_cards(user.holeCards, true);
-                    opp[1].add_cards(dlrPtr.common, false);
+                    hands.Add(new Hand());
+                    hands[1].add_cards(user.holeCards, true);
+                    hands[1].add_cards(dlrPtr.common, false);
 
                     // Simulated result for the two hands. Above 0.3, combined with a nice hand
                     // from the draw, it forces a full raise factor.
-                    var os = PostFlopEstimation.postStat(opp, d, EngineConfig.statRuns());
+                    var os = PostFlopEstimation.postStat(hands, d, EngineConfig.statRuns());
 
                     if (os > 0.3 && draw.niceHand) {
-                        potRatio = 1;
+                        rVal = 1;
                     }
                     else {
-                        potRatio = R_flopRaised(agr);
+                        rVal = R_flopRaised(agr);
                     }
                 }
                 else {
-                    potRatio = R_flopRaised(agr);
+                    rVal = R_flopRaised(agr);
                 }
             }
             else if (dlrPtr.getStreet() == Street.FLOP) {
-                potRatio = R_flopRaised(agr);
+                rVal = R_flopRaised(agr);
             }
             else if (dlrPtr.getStreet() == Street.TURN && dlrPtr.numOfRaisersInStreert == 0) {
-                potRatio = R_turnUnRaised(agr);
+                rVal = R_turnUnRaised(agr);
             }
             else if (dlrPtr.getStreet() == Street.TURN && dlrPtr.numOfRaisersInStreert > 0) {
-                potRatio = R_turnRaised(agr);
+                rVal = R_turnRaised(agr);
             }
             else if (dlrPtr.getStreet() == Street.RIVER && dlrPtr.numOfRaisersInStreert == 0) {
-                potRatio = R_riverUnRaised(agr);
+                rVal = R_riverUnRaised(agr);
             }
             else {
-                potRatio = R_riverRaised(agr);
+                rVal = R_riverRaised(agr);
             }
 
-            return potRatio;
+            return rVal;
         }
 
         /// <summary>
@@ -464,10 +464,10 @@ namespace PokerBot.Strategy {
         }
 
         /// <summary>
-        /// Raise factor on a raised flop. The action value is the bucketed aggression, where 0–1
+        /// Raise factor on a raised flop. The agr value is the bucketed aggression, where 0–1
         /// means passive opponents.
         /// </summary>
-        private double R_flopRaised(int action) {
+        private double R_flopRaised(int agr) {
             bool lastRaiserPrvStreet = dlrPtr.lastRaiserPrvStreet == playerPtr.id;
             bool prvStreetLastAction = false;
             bool firstRaiser = dlrPtr.RaisesPerStreet[0] == 0;
@@ -481,7 +481,7 @@ namespace PokerBot.Strategy {
             }
 
             double rVal;
-            if (action <= 1) {
+            if (agr <= 1) {
 
                 if (dlrPtr.activePlayersCount() <= 3) {
 
@@ -565,7 +565,7 @@ namespace PokerBot.Strategy {
             return rVal;
         }
 
-        private double R_turnUnRaised(int action) {
+        private double R_turnUnRaised(int agr) {
             bool lastRaiserPrvStreet = dlrPtr.lastRaiserPrvStreet == playerPtr.id;
             // cards[5] is the sixth card, the turn card given that the two hole cards come first.
             // Value 12 or more is one of the three highest ranks, with ace as 14.
@@ -609,13 +609,13 @@ namespace PokerBot.Strategy {
             return rVal;
         }
 
-        private double R_turnRaised(int action) {
+        private double R_turnRaised(int agr) {
             double rVal;
 
             if (sr.win > 0.95) {
                 rVal = 0.6;
             }
-            else if (floating && action == 1) {
+            else if (floating && agr == 1) {
                 rVal = 0.5;
             }
             else {
@@ -626,7 +626,7 @@ namespace PokerBot.Strategy {
             return rVal;
         }
 
-        private double R_riverUnRaised(int action) {
+        private double R_riverUnRaised(int agr) {
             bool lastRaiserPrvStreet = dlrPtr.lastRaiserPrvStreet == playerPtr.id;
             double rVal;
 
@@ -649,7 +649,7 @@ namespace PokerBot.Strategy {
             return rVal;
         }
 
-        private double R_riverRaised(int action) {
+        private double R_riverRaised(int agr) {
             double rVal;
 
             if (sr.win > 0.95) { rVal = 1; }
@@ -660,7 +660,7 @@ namespace PokerBot.Strategy {
         /// <summary>
         /// Call probability on the flop. drawCnt here receives the draw's outs, not realOuts.
         /// </summary>
-        private double callFlop(int action, int drawCnt, double potRatio) {
+        private double callFlop(int agr, int drawCnt, double potRatio) {
             // True when the last raiser on this street also raised the previous street.
             bool lastRaiserPrvStreet = dlrPtr.lastRaiserPrvStreet == dlrPtr.lastRaiser;
             double rVal;
@@ -669,11 +669,11 @@ namespace PokerBot.Strategy {
             // above 0.6.
             if (drawCnt >= 14 && sr.win > 0.6) { rVal = 1; }
             else if (drawCnt >= 8 && potRatio < 0.7 && sr.win > 0.6) { rVal = 1; }
-            else if (sr.win > 0.9 && action < 3) {
+            else if (sr.win > 0.9 && agr < 3) {
                 rVal = 1;
             }
             else {
-                if (action <= 1) {
+                if (agr <= 1) {
                     if (lastRaiserPrvStreet) {
                         if (sr.win > 0.8) { rVal = 1; }
                         else if (sr.win > 0.5) { rVal = sr.win; }
@@ -703,12 +703,12 @@ namespace PokerBot.Strategy {
                         }
                     }
                 }
-                else if (action < 2) {
+                else if (agr < 2) {
                     if (sr.win > 0.7) { rVal = 1; }
                     else if (sr.win > 0.55) { rVal = sr.win; }
                     else { rVal = (sr.win * sr.win); }
                 }
-                else if (action == 2) {
+                else if (agr == 2) {
                     if (sr.win > 0.8) { rVal = sr.win; }
                     else { rVal = 0.1; }
                 }
@@ -721,20 +721,20 @@ namespace PokerBot.Strategy {
             return rVal;
         }
 
-        private double callTurn(int action) {
+        private double callTurn(int agr) {
             double rVal;
 
-            if (action == 0) {
+            if (agr == 0) {
                 if (sr.win > 0.5) { rVal = 1; }
                 else if (sr.win > 0.35) { rVal = 0.5; }
                 else { rVal = 0.1; }
             }
-            else if (action == 1) {
+            else if (agr == 1) {
                 if (sr.win > 0.7) { rVal = 1; }
                 else if (sr.win > 0.55) { rVal = 0.5; }
                 else { rVal = 0.05; }
             }
-            else if (action == 2) {
+            else if (agr == 2) {
                 if (sr.win > 0.6) { rVal = 1; }
                 else if (sr.win > 0.5) { rVal = sr.win; }
                 else { rVal = sr.win * sr.win; }
@@ -751,10 +751,10 @@ namespace PokerBot.Strategy {
         /// <summary>
         /// Aggression buckets 0, 2 and 3 all use the else branch.
         /// </summary>
-        private double callRiver(int action) {
+        private double callRiver(int agr) {
             if (sr.win > 0.9) return 1;
 
-            if (action == 1) {
+            if (agr == 1) {
                 if (sr.win > 0.75) return 1;
                 if (sr.win > 0.5) return sr.win;
                 return sr.win * sr.win;

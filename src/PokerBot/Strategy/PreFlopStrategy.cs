@@ -17,7 +17,7 @@ namespace PokerBot.Strategy
     /// draw into 1.5x to 3x.
     /// </summary>
     double agreasive = 1.5;
-    PreFlop pfs;
+    PreFlop preFlopCoach;
     bool pfsByTheBook = false;
     private double loose;
 
@@ -28,7 +28,7 @@ namespace PokerBot.Strategy
       this.playerPtr = playerPtr;
       if (pfsByTheBook)
       {
-        pfs = new PreFlop(dlrPtr.gm.preFlopCoach, dlrPtr.gm.preFlopTable);
+        preFlopCoach = new PreFlop(dlrPtr.gm.preFlopCoach, dlrPtr.gm.preFlopTable);
       }
       // loose is never assigned before this point, so it stays 0 and the looseness terms below add
       // nothing.
@@ -55,17 +55,17 @@ namespace PokerBot.Strategy
             dlrPtr.getPlayerById(playerPtr.id).money - toCall * 2,
                           false, Global.Enums.Action.Raise, (float)pfEst.agrresion);
         // A move counts as allowed when the coach returns an empty text for it.
-        raiseMove = pfs.coach(dlrPtr, action, toCall, false).text == String.Empty;
+        raiseMove = preFlopCoach.coach(dlrPtr, action, toCall, false).text == String.Empty;
 
         action = new XPlayer_action(playerPtr.id, toCall, dlrPtr.getPot(), 0,
             dlrPtr.getPlayerById(playerPtr.id).money - toCall,
                           false, Global.Enums.Action.Call, (float)pfEst.agrresion);
-        callMove = pfs.coach(dlrPtr, action, toCall, false).text == String.Empty;
+        callMove = preFlopCoach.coach(dlrPtr, action, toCall, false).text == String.Empty;
 
         action = new XPlayer_action(playerPtr.id, 0, dlrPtr.getPot(), 0,
             dlrPtr.getPlayerById(playerPtr.id).money,
                           false, Global.Enums.Action.Fold, (float)pfEst.agrresion);
-        foldMove = pfs.coach(dlrPtr, action, toCall, false).text == String.Empty;
+        foldMove = preFlopCoach.coach(dlrPtr, action, toCall, false).text == String.Empty;
       }
 
       double risk = 0;
