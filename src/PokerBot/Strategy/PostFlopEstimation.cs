@@ -153,10 +153,10 @@ namespace PokerBot.Strategy
 
                 foreach (PokerBot.Game.Hand p in opponents)
                 {
-                    PokerBot.Game.Hand iBuilder = myDeck.get_random_hole_cards(OpMinHandRange, 14);
+                    PokerBot.Game.Hand holeCards = myDeck.get_random_hole_cards(OpMinHandRange, 14);
 
-                    p.add_card(iBuilder.card0, false);
-                    p.add_card(iBuilder.card1, false);
+                    p.add_card(holeCards.card0, false);
+                    p.add_card(holeCards.card1, false);
                     // Opponents share the hero's board, copied from index 2 onward, so the board
                     // must be complete before this loop.
                     for (int j = 2; j < goodGuy.Cards.Count; j++)

@@ -22,12 +22,12 @@ namespace PokerBot.Strategy{
 	
 			// Holds the table cards alone, so a straight flush made only by the table can be told
 			// apart.
-			Hand tabletHand=new Hand();
+			Hand tableHand=new Hand();
 
 
 			foreach (Card c in common) {
 				h.add_card (c.clone (), true);
-				tabletHand.add_card (c.clone (), true);
+				tableHand.add_card (c.clone (), true);
 			}
 
 			HandRec rec = new HandRec ();
@@ -42,7 +42,7 @@ namespace PokerBot.Strategy{
 				if (common.Count < 5) {
 					ret.monster = true;
 				} else {
-					if (rec.rec (tabletHand).kind_val !=  8){
+					if (rec.rec (tableHand).kind_val !=  8){
 						ret.monster = true;
 					} else {
 						ret.sfOnTable = true;
@@ -570,25 +570,25 @@ namespace PokerBot.Strategy{
 			all.AddRange(hole);
 			int mostCommon = this.MostCommonSeries (all);
 			for(int i=14;i>=2;i--){
-				bool notfound=false;
+				bool found=false;
 				foreach(Card c in common){
 					if (c.series == mostCommon) {
 						if (c.value == i) {
-							notfound=true;
+							found=true;
 							break;
 						}
 					}
 				}
-				if (!notfound) {
+				if (!found) {
 					foreach(Card c in hole){
 						if (c.series == mostCommon) {
 							if (c.value == i) {
-								notfound=true;
+								found=true;
 								break;
 							}
 						}
 					}
-					if(!notfound){
+					if(!found){
 						return i;
 					}
 				}
@@ -625,12 +625,12 @@ namespace PokerBot.Strategy{
 		public CommonType recCommon(List<Card> common) {
 			CommonType ret=new CommonType();
 			ret.sameColor = numOfMostCommonSeries (common);
-			int twoA = 0;
+			int aces = 0;
 			int below14up10 = 0;
 			int up11 = 0;
 			foreach (Card c in common) {
 				if (c.value == 14) {
-					twoA++;
+					aces++;
 				} else if (c.value > 10) {
 					below14up10++;
 				}
@@ -639,7 +639,7 @@ namespace PokerBot.Strategy{
 				}
 			}
 			// A single ace counts as two high cards; two aces fall to the other checks.
-			if (twoA == 1) {
+			if (aces == 1) {
 				ret.highCards=2;
 			} else if (below14up10 >= 2) {
 				ret.highCards =2;
