@@ -116,7 +116,7 @@ namespace PokerBot.Strategy {
             if (nit && (!EngineConfig.cheatEn || !user.statistic.flopBloffer())) {
                 XPlayer_action action = new XPlayer_action(
                     playerPtr.id, dlrPtr.getPot() * 0.666, dlrPtr.getPot(), 0, dlrPtr.getPlayerById(playerPtr.id).money - dlrPtr.getPot() * 0.666,
-                    false, Action.Raise, (float)pfe.agrresion);
+                    false, Action.Raise, pfe.agrresion);
 
                 // An empty coach text counts as approval. A raise the coach rejects is still
                 // allowed one time in three.
@@ -134,7 +134,7 @@ namespace PokerBot.Strategy {
 
                         action = new XPlayer_action(
                             playerPtr.id, toCall, dlrPtr.getPot(), 0, dlrPtr.getPlayerById(playerPtr.id).money - toCall,
-                            false, Action.Call, (float)pfe.agrresion);
+                            false, Action.Call, pfe.agrresion);
 
                         callAction = streetCoach.coach(
                                 dlrPtr
@@ -145,7 +145,7 @@ namespace PokerBot.Strategy {
 
                         action = new XPlayer_action(
                             playerPtr.id, 0, dlrPtr.getPot(), 0, dlrPtr.getPlayerById(playerPtr.id).money,
-                            false, Action.Fold, (float)pfe.agrresion);
+                            false, Action.Fold, pfe.agrresion);
 
                         foldAction = streetCoach.coach(
                                 dlrPtr
@@ -162,7 +162,7 @@ namespace PokerBot.Strategy {
                     else {
                         action = new XPlayer_action(
                             playerPtr.id, toCall, dlrPtr.getPot(), 0, dlrPtr.getPlayerById(playerPtr.id).money - toCall,
-                            false, Action.Check, (float)pfe.agrresion);
+                            false, Action.Check, pfe.agrresion);
 
                         callAction = streetCoach.coach(
                                 dlrPtr
@@ -773,7 +773,7 @@ namespace PokerBot.Strategy {
         private double raiseAmount(double minRaise) {
 
             // Random.Next excludes the upper bound, so this gives 0.40 to 0.89.
-            double rand = ((double)EngineConfig.random().Next(40, 90)) / 100d;
+            double rand = EngineConfig.random().Next(40, 90) / 100d;
             rand *= agreasive;
 
             double val = rand * dlrPtr.getPot();

@@ -53,18 +53,18 @@ namespace PokerBot.Strategy
       {
         XPlayer_action action = new XPlayer_action(playerPtr.id, toCall * 2, dlrPtr.getPot(), 0,
             dlrPtr.getPlayerById(playerPtr.id).money - toCall * 2,
-                          false, Global.Enums.Action.Raise, (float)pfEst.agrresion);
+                          false, Global.Enums.Action.Raise, pfEst.agrresion);
         // A move counts as allowed when the coach returns an empty text for it.
         raiseMove = preFlopCoach.coach(dlrPtr, action, toCall, false).text == String.Empty;
 
         action = new XPlayer_action(playerPtr.id, toCall, dlrPtr.getPot(), 0,
             dlrPtr.getPlayerById(playerPtr.id).money - toCall,
-                          false, Global.Enums.Action.Call, (float)pfEst.agrresion);
+                          false, Global.Enums.Action.Call, pfEst.agrresion);
         callMove = preFlopCoach.coach(dlrPtr, action, toCall, false).text == String.Empty;
 
         action = new XPlayer_action(playerPtr.id, 0, dlrPtr.getPot(), 0,
             dlrPtr.getPlayerById(playerPtr.id).money,
-                          false, Global.Enums.Action.Fold, (float)pfEst.agrresion);
+                          false, Global.Enums.Action.Fold, pfEst.agrresion);
         foldMove = preFlopCoach.coach(dlrPtr, action, toCall, false).text == String.Empty;
       }
 
