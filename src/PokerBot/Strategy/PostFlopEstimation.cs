@@ -179,8 +179,7 @@ namespace PokerBot.Strategy
             }
             // The counts are divided by statRuns again here, so statRuns must return the same
             // value it gave the loop.
-            PFEStatisticResult retVal = new PFEStatisticResult(win,lose,even,EngineConfig.statRuns());
-            return retVal;
+            return new PFEStatisticResult(win,lose,even,EngineConfig.statRuns());
         }
 
 
@@ -619,8 +618,7 @@ namespace PokerBot.Strategy
                 }
 
             }
-            double rval = win / runs;
-            return rval;
+            return win / runs;
         }
 
         public List<PFEStatisticResult> oddsCalc2flop(PlayerInfo player)

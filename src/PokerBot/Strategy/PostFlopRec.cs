@@ -75,8 +75,7 @@ namespace PokerBot.Strategy{
 
 			} else if ( h.kind_val ==5) {//flash
 				int numOfFlash = numOfMostCommonSeries (common);
-				bool frFlash = fragileFlush (common, hole);
-				ret.fragileFlush = frFlash;
+				ret.fragileFlush = fragileFlush (common, hole);
 				if (numOfFlash == 3) {
 					ret.flashType = FlashType.TwoForFlash;
 					ret.monster = true;

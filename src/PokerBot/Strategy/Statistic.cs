@@ -316,8 +316,7 @@ namespace PokerBot.Strategy
         {
           // umr.sum is taken as the player's money after the update, so the difference to prvMoney
           // is the hand's result.
-          float prv = (float)(umr.sum - prvMoney);
-          BALANCE += prv;
+          BALANCE += (float)(umr.sum - prvMoney);
           bbWins = BALANCE / dlrPtr.big;
 
           // Big blinds per 100 hands is updated only after 100 hands; for example 50 big blinds
