@@ -304,9 +304,9 @@ namespace PokerBot.Strategy {
 
                     // Simulated result for the two hands. Above 0.3, combined with a nice hand
                     // from the draw, it forces a full raise factor.
-                    var os = PostFlopEstimation.postStat(hands, d, EngineConfig.statRuns());
+                    var equity = PostFlopEstimation.postStat(hands, d, EngineConfig.statRuns());
 
-                    if (os > 0.3 && draw.niceHand) {
+                    if (equity > 0.3 && draw.niceHand) {
                         rVal = 1;
                     }
                     else {
