@@ -441,11 +441,11 @@ namespace PokerBot.Strategy
         }
 
         //--------> FIGHT_CBET
-        int numOfRaisers = dlrPtr.allRaisersInStreet.Count - 2;
+        int prevRaiserIndex = dlrPtr.allRaisersInStreet.Count - 2;
         if (dlrPtr.getStreet() == Enums.Street.FLOP && ar.actionType == Enums.Action.Raise
             && dlrPtr.numOfRaisersInStreert == 2
             // first in first for flop in previous street
-            && dlrPtr.allRaisersInStreet[numOfRaisers]
+            && dlrPtr.allRaisersInStreet[prevRaiserIndex]
             == dlrPtr.lastRaiserPrvStreet)
 
         {
