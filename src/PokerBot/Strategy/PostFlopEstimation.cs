@@ -153,10 +153,10 @@ namespace PokerBot.Strategy
 
                 foreach (PokerBot.Game.Hand p in opponents)
                 {
-                    PokerBot.Game.Hand iBuilder = myDeck.get_random_hole_cards(OpMinHandRange, 14);
+                    PokerBot.Game.Hand holeCards = myDeck.get_random_hole_cards(OpMinHandRange, 14);
 
-                    p.add_card(iBuilder.card0, false);
-                    p.add_card(iBuilder.card1, false);
+                    p.add_card(holeCards.card0, false);
+                    p.add_card(holeCards.card1, false);
                     // Opponents share the hero's board, copied from index 2 onward, so the board
                     // must be complete before this loop.
                     for (int j = 2; j < goodGuy.Cards.Count; j++)
@@ -179,8 +179,7 @@ namespace PokerBot.Strategy
             }
             // The counts are divided by statRuns again here, so statRuns must return the same
             // value it gave the loop.
-            PFEStatisticResult retVal = new PFEStatisticResult(win,lose,even,EngineConfig.statRuns());
-            return retVal;
+            return new PFEStatisticResult(win,lose,even,EngineConfig.statRuns());
         }
 
 
@@ -619,8 +618,7 @@ namespace PokerBot.Strategy
                 }
 
             }
-            double rval = win / runs;
-            return rval;
+            return win / runs;
         }
 
         public List<PFEStatisticResult> oddsCalc2flop(PlayerInfo player)
