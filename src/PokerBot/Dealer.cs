@@ -674,7 +674,7 @@ namespace PokerBot
             // apply the win to allPlayers
             applayWin(winInfoL);
 
-            List<PlayerInfo> tmp = new List<PlayerInfo>();
+            List<PlayerInfo> shownLosers = new List<PlayerInfo>();
             // Alerting the players that their cards werw demanded
             if (!EngineConfig.showAllCardsOnRiver)
             {
@@ -698,30 +698,30 @@ namespace PokerBot
                         count++;
                         continue;
                     }
-                    PlayerInfo j = GetPlayingPlayerById(k);
+                    PlayerInfo player = GetPlayingPlayerById(k);
 
                     WinningInfo w = null;
-                    if (j != null)
-                        w = winInfoLTmp.FirstOrDefault(w1 => w1.playerId == j.id);
+                    if (player != null)
+                        w = winInfoLTmp.FirstOrDefault(w1 => w1.playerId == player.id);
                     if (w != null)
                         winInfoLTmp.Remove(w);
-                    else if (j != null)
-                        tmp.Add(j);
+                    else if (player != null)
+                        shownLosers.Add(player);
                     k = (k + 1) % allPlayers.Count;
                     count++;
                 }
             }
             else
             {
-                tmp.Clear();
+                shownLosers.Clear();
                 foreach (PlayerInfo p in allPlayers)
                 {
                     if (!p.Out && winInfoL.FirstOrDefault(w => w.playerId == p.id) == null)
-                        tmp.Add(p);
+                        shownLosers.Add(p);
                 }
 
             }
-            foreach (PlayerInfo p in tmp)
+            foreach (PlayerInfo p in shownLosers)
             {
                 // Losers who are shown get a zero-sum entry flagged to show cards and to lose, so
                 // the showdown loop below reports them.
@@ -1104,10 +1104,10 @@ namespace PokerBot
                 // After a raise, every other player who is still in and not all in must act again.
                 // The comparison uses pIndex against ids, so seat index and id are assumed to be
                 // equal.
-                foreach (PlayerInfo tmp in allPlayers)
+                foreach (PlayerInfo other in allPlayers)
                 {
-                    if (!tmp.Out && tmp.id != pIndex && tmp.state != Enums.PlayerState.AllIn)
-                        tmp.state = Enums.PlayerState.Active;
+                    if (!other.Out && other.id != pIndex && other.state != Enums.PlayerState.AllIn)
+                        other.state = Enums.PlayerState.Active;
                 }
                 lastBet = p.totalBetInStreet;
                 action = new ActionReport(p.clone(), Enums.Action.Raise, bet, bet / this.getPot());
@@ -1440,12 +1440,12 @@ namespace PokerBot
         {
             PlayerInfo player = allPlayers[pIndex];
             double max = 0;
-            // Here min is the amount needed to call. It is passed as BetInfo's second argument and
+            // Here toCall is the amount needed to call. It is passed as BetInfo's second argument and
             // later read back as maxBet, so the argument order must stay in step with BetInfo's
             // constructor.
-            double min = lastBet - player.totalBetInStreet;
+            double toCall = lastBet - player.totalBetInStreet;
 
-            double toCall;
+            double maxBet;
             // With no raise yet on this street and betting still open, the first value is capped
             // by the largest stack among the other players.
             if (numOfRaisersInStreert == 0 && !allInState)
@@ -1455,26 +1455,26 @@ namespace PokerBot
                     if (pl.id != pIndex && max < pl.money)
                         max = pl.money;
                 }
-                toCall = (player.money > max) ? max : player.money;
+                maxBet = (player.money > max) ? max : player.money;
             }
             else if (numOfRaisersInStreert == 0 && allInState)
             {
-                toCall = min;
+                maxBet = toCall;
             }
             else if (allInState)
             {
-                toCall = Math.Min(player.money, min);
+                maxBet = Math.Min(player.money, toCall);
             }
             else
             {
-                toCall = player.money;
+                maxBet = player.money;
             }
 
             // The minimum raise is twice the amount owed, or one big blind when nothing is owed.
             // Example: owing 20 gives a minimum raise of 40.
             double minBet = lastBet == 0 || lastBet - player.totalBetInStreet == 0 ? this.big : 2 * (lastBet - player.totalBetInStreet);
 
-            BetInfo toBet = new BetInfo(toCall, min, minBet);
+            BetInfo toBet = new BetInfo(maxBet, toCall, minBet);
             // make sure everything is consistent
             if (toBet.minBet > toBet.maxBet)
                 toBet.minBet = toBet.maxBet;
