@@ -832,7 +832,7 @@ public class GMscript : MonoBehaviour
 			}
 			foreach(WinningInfo wi in winInfoL){
 				indx++;
-				StartCoroutine(setWinner(wi.playerId,wi.moneyAfterWin,wi.winSum,pot,wi.showCards , wi.loose,indx == winInfoL.Count));
+				StartCoroutine(setWinner(wi.playerId,wi.moneyAfterWin,wi.winSum,pot,wi.showCards , wi.lost,indx == winInfoL.Count));
 				yield return new WaitForSeconds(InitMode || Config.no_delay ? 0f : 1.5f);//1.5
 			}
 		}

@@ -743,7 +743,7 @@ namespace PokerBot
                         DealerReport report = new ShowDownReport(getPlayerById(wi.playerId));
                         notifySubscribers(report);
                     }
-                    if (!wi.loose)
+                    if (!wi.lost)
                     {
                         WinAtShowDownReport reportWin = new WinAtShowDownReport(getPlayerById(wi.playerId));
                         notifySubscribers(reportWin);

@@ -28,7 +28,7 @@ namespace PokerBot
     /// </summary>
     public bool showCards;
 
-    public bool loose;
+    public bool lost;
 
     /// <summary>
     /// Never set by the constructor.
@@ -44,13 +44,13 @@ namespace PokerBot
     /// <param name="pot">The pot size</param>
     /// <param name="showCards">An indicator to show down happended</param>
     public WinningInfo(int player, double winSum,
-        double moneyAfterWin, double pot, bool showCards, bool loose)
+        double moneyAfterWin, double pot, bool showCards, bool lost)
     {
       playerId = player;
       this.winSum = winSum;
       this.moneyAfterWin = moneyAfterWin;
       this.showCards = showCards;
-      this.loose = loose;
+      this.lost = lost;
     }
 
     /// <summary>

@@ -132,7 +132,7 @@ public class DealerTests
         h.Hole(2, "7h", "2d");
         List<WinningInfo> wins = h.Showdown("Qs", "Jh", "9c", "4d", "3s");
         // 30 in the pot all three are in, split by seats 0 and 1; the 56 only seats 0 and 2 are in goes to 0.
-        Assert.Equal(new[] { 15.0, 15.0, 56.0 }, wins.Where(w => !w.loose).Select(w => w.winSum).OrderBy(s => s));
+        Assert.Equal(new[] { 15.0, 15.0, 56.0 }, wins.Where(w => !w.lost).Select(w => w.winSum).OrderBy(s => s));
         Assert.Equal((72.0, 15.0, 2.0), (h.Seats[0].money, h.Seats[1].money, h.Seats[2].money));
     }
 
