@@ -95,9 +95,9 @@ namespace PokerBot
         /// Pool of generators handed out in turn when multyThread is on, since System.Random is not
         /// thread safe.
         /// </summary>
-        static public List<System.Random> rl = new List<Random> { new Random(), new Random(), new Random(), new Random(), new Random() };
-        static int rlIndx = 0;
-        static Semaphore sp = new Semaphore(1, 1);
+        static public List<System.Random> randomPool = new List<Random> { new Random(), new Random(), new Random(), new Random(), new Random() };
+        static int randomPoolIndex = 0;
+        static Semaphore randomPoolLock = new Semaphore(1, 1);
         public static System.Random random()
         {
             
@@ -105,10 +105,10 @@ namespace PokerBot
             {
                 // The semaphore serialises the index advance; the returned generator itself may
                 // still be used by several threads once the pool wraps.
-                sp.WaitOne();
-                rlIndx = (rlIndx + 1) % rl.Count;
-                var r = rl[rlIndx];
-                sp.Release();
+                randomPoolLock.WaitOne();
+                randomPoolIndex = (randomPoolIndex + 1) % randomPool.Count;
+                var r = randomPool[randomPoolIndex];
+                randomPoolLock.Release();
                 return r;
             }
             else
