@@ -51,23 +51,23 @@ namespace PokerBot
 
                 int val;
 
-				var firstHand = random.Next(1,100);
+				var lowShift = random.Next(1,100);
 				
-				if(firstHand > 75)firstHand = 3;
-				else firstHand = 0;
+				if(lowShift > 75)lowShift = 3;
+				else lowShift = 0;
 
-				val = random.Next(1+firstHand,12);
+				val = random.Next(1+lowShift,12);
 				if (val > 9)val = 9;
 				userHand = (Global.Enums.PotOddsHoleType)val;
 				int randval2;
 				do
 				{
-					var firstHand2 = random.Next(1,100);
+					var lowShift2 = random.Next(1,100);
 
-					if(firstHand2 > 75)firstHand2 = 3;
-					else firstHand2 = 0;
+					if(lowShift2 > 75)lowShift2 = 3;
+					else lowShift2 = 0;
 
-					randval2 = random.Next(1+firstHand2,12);
+					randval2 = random.Next(1+lowShift2,12);
 					if (randval2 > 9)
 						randval2 = 9;
 				}while(randval2 == val && ((val != 9) && randval2 != 9));
@@ -524,7 +524,7 @@ namespace PokerBot
 			Vals v0;
 			Vals v1;
 
-			bool doContinue = false;
+			bool dealt = false;
 
 			// Deals both hands. A failed draw, such as no card of the needed series left, throws,
 			// and the whole deal is rebuilt on a fresh deck until it succeeds.
@@ -543,7 +543,7 @@ namespace PokerBot
 				v0 = handsVal(req.userHand);
 				v1 = handsVal(req.vilHand);
 
-				doContinue = false;
+				dealt = false;
 
 				try
 				{
@@ -564,14 +564,14 @@ namespace PokerBot
 						}while(card0.value == card2.value && card1.value == card3.value);
 					}while(card0.value == card3.value && card1.value == card2.value);
 
-					doContinue = true;
+					dealt = true;
 				}
 				catch
 				{
 
 				}
 			}
-            while (doContinue == false);
+            while (dealt == false);
 			poi.p1.setCards(card1,card0);
 			poi.p2.setCards(card2,card3);
             
@@ -597,14 +597,14 @@ namespace PokerBot
 				val0 = val.val1;
 				val1 = val.val2;
 
-				bool mustRepeat = false;
+				bool drawn = false;
 
 				Game.Card first_card=null;
 				Game.Card second_card=null;
 
 				// A null card means the draw failed. Both cards then go back into the deck and the
 				// request is re-rolled, so handRank can change between players.
-				while(!mustRepeat)
+				while(!drawn)
 				{
 					first_card = deck.random_card_by_val(val0, true);
 					second_card= null;
@@ -620,7 +620,7 @@ namespace PokerBot
 
 					if(first_card != null && second_card !=null)
 					{
-						mustRepeat = true;
+						drawn = true;
 					}else
 					{
 						if(first_card != null)deck.insertCard(first_card);
@@ -839,24 +839,24 @@ namespace PokerBot
 				oi.options.optionsL[0].valStr = "Call "+oi.toCall;
 				 oi.options.optionsL[1].valStr = "Fold";
 
-			var mynew = new System.Text.RegularExpressions.Regex("@");
+			var placeholder = new System.Text.RegularExpressions.Regex("@");
 
 			// Only the first @ takes the equity value, then the rest take the pot odds.
-			string message1 = mynew.Replace(Coach4,handStrength + "%",1);
+			string message1 = placeholder.Replace(Coach4,handStrength + "%",1);
 				message1 = message1.Replace("@",potOddsD.ToString());
 			
-			string message2 = mynew.Replace(Coach5,handStrength + "%",1);
+			string message2 = placeholder.Replace(Coach5,handStrength + "%",1);
 				message2 = message2.Replace("@",potOddsD.ToString());
 
-			string message4 = mynew.Replace(Coach6,handStrength + "%",1);
+			string message4 = placeholder.Replace(Coach6,handStrength + "%",1);
 				message4 = message4.Replace("@",potOddsD.ToString());
 
-			string message3 = mynew.Replace(Coach7,handStrength + "%",1);
+			string message3 = placeholder.Replace(Coach7,handStrength + "%",1);
 				message3 = message3.Replace("@",potOddsD.ToString());
 
-			string message5 = mynew.Replace(Coach8,handStrength + "%",1);
+			string message5 = placeholder.Replace(Coach8,handStrength + "%",1);
 				message5 = message5.Replace("@",potOddsD.ToString());
-			string message6 = mynew.Replace(Coach9,handStrength + "%",1);
+			string message6 = placeholder.Replace(Coach9,handStrength + "%",1);
 			// At 50% equity or more, calling is always marked correct whatever the odds.
 			if(handStrength>=50)
 			{
@@ -924,7 +924,7 @@ namespace PokerBot
 				correct_rand = 0;
 			
 			double randm = 0;
-			double divider;
+			double prevRandm;
 			
 			string valStr = string.Empty;
 			
@@ -933,21 +933,21 @@ namespace PokerBot
 				if(i<correct_rand)
 				{
 					
-					divider = randm;
+					prevRandm = randm;
 					do
 					{
 						randm = EngineConfig.random().Next(5,16);
-					}while(Math.Abs(divider - randm)<5);
+					}while(Math.Abs(prevRandm - randm)<5);
 					oi.options.optionsL[i].val -= randm;
 					if(oi.options.optionsL[i].val < 0)oi.options.optionsL[i].val = 0;
 				}
 				else if(i>correct_rand)
 				{
-					divider = randm;
+					prevRandm = randm;
 					do
 					{
 						randm = EngineConfig.random().Next(5,16);
-					}while(Math.Abs(divider - randm)<5);
+					}while(Math.Abs(prevRandm - randm)<5);
 					
 					oi.options.optionsL[i].val += randm;
 					if(oi.options.optionsL[i].val > 100)oi.options.optionsL[i].val = 100;
@@ -958,9 +958,9 @@ namespace PokerBot
 				}
 			}
 			
-			var mynew = new System.Text.RegularExpressions.Regex("@");
+			var placeholder = new System.Text.RegularExpressions.Regex("@");
 			
-			string message = mynew.Replace(Coach11,valStr,1);
+			string message = placeholder.Replace(Coach11,valStr,1);
 			foreach(var v in oi.options.optionsL)
 			{
 				if(!v.correct)
@@ -978,7 +978,7 @@ namespace PokerBot
 		/// </summary>
 		public void addMessage(OdssINfo oi)
 		{
-			var mynew = new System.Text.RegularExpressions.Regex("@");
+			var placeholder = new System.Text.RegularExpressions.Regex("@");
 
 			string valStrX = string.Empty;
 			foreach(var o in  oi.options.optionsL)
@@ -989,7 +989,7 @@ namespace PokerBot
 				}
 			}
 
-			string message = mynew.Replace(Coach11,valStrX,1);
+			string message = placeholder.Replace(Coach11,valStrX,1);
 			foreach(var o in  oi.options.optionsL)
 			{
 				if(!o.correct)
