@@ -147,19 +147,19 @@ namespace PokerBot.Game {
 
         List<Card> stright_flash(Hand my_hand) {
             List<Card> res_cards;
-            List<Card> tmp_list1;
+            List<Card> cards;
 
             //Ace high=
-            tmp_list1 = my_hand.clone_cards(my_hand.Cards);
-            res_cards = calc_stright_flash(tmp_list1);
+            cards = my_hand.clone_cards(my_hand.Cards);
+            res_cards = calc_stright_flash(cards);
             if (res_cards != null)
                 return res_cards;
 
             //Ace low=
             if (my_hand.is_contain_an_as(my_hand.Cards)) {
-                tmp_list1 = my_hand.set_ace_to_1(my_hand.Cards);
+                cards = my_hand.set_ace_to_1(my_hand.Cards);
 
-                res_cards = calc_stright_flash(tmp_list1);
+                res_cards = calc_stright_flash(cards);
                 if (res_cards != null)
                     return res_cards;
             }
@@ -172,37 +172,37 @@ namespace PokerBot.Game {
         /// returns, taking the highest run in that series.
         /// </summary>
         static List<Card> calc_stright_flash(List<Card> Cards) {
-            for (int sr = 0; sr <= 3; sr++) {
-                Hand tmp_list2 = new Hand();
-                for (int kk = 0; kk < Cards.Count; kk++) {
-                    if (Cards[kk].series == sr) {
-                        tmp_list2.add_card(Cards[kk], false);
+            for (int series = 0; series <= 3; series++) {
+                Hand seriesHand = new Hand();
+                for (int i = 0; i < Cards.Count; i++) {
+                    if (Cards[i].series == series) {
+                        seriesHand.add_card(Cards[i], false);
                     }
                 }
                 // A series with no cards added is skipped.
-                if (tmp_list2.Cards == null) continue;
+                if (seriesHand.Cards == null) continue;
 
-                if (tmp_list2.Cards.Count >= 5) {
+                if (seriesHand.Cards.Count >= 5) {
                     // Duplicate values are dropped so that a repeated value cannot break a run of
                     // consecutive values.
-                    tmp_list2.Cards = tmp_list2.sort_by_val_and_remove_identical(tmp_list2.Cards);
+                    seriesHand.Cards = seriesHand.sort_by_val_and_remove_identical(seriesHand.Cards);
                     // Scans windows from the top down, so the highest five-card run is found
                     // first. For example, with values 4..9, the window 5..9 is taken, not 4..8.
-                    for (int uu = tmp_list2.Cards.Count - 1; uu >= 4; uu--) {
-                        bool ll = true;
-                        for (int ii = uu; ii >= uu - 3; ii--) {
-                            if (tmp_list2.Cards[ii].value - tmp_list2.Cards[ii - 1].value != 1) {
-                                ll = false;
+                    for (int top = seriesHand.Cards.Count - 1; top >= 4; top--) {
+                        bool isRun = true;
+                        for (int i = top; i >= top - 3; i--) {
+                            if (seriesHand.Cards[i].value - seriesHand.Cards[i - 1].value != 1) {
+                                isRun = false;
                                 break;
                             }
                         }
-                        if (ll == true) {
+                        if (isRun == true) {
 
-                            Hand tmp_list3 = new Hand();
-                            for (int gg = uu; gg >= uu - 4; gg--) {
-                                tmp_list3.add_card(tmp_list2.Cards[gg], false);
+                            Hand result = new Hand();
+                            for (int i = top; i >= top - 4; i--) {
+                                result.add_card(seriesHand.Cards[i], false);
                             }
-                            return tmp_list3.Cards;
+                            return result.Cards;
                         }
                     }
                 }
@@ -211,32 +211,32 @@ namespace PokerBot.Game {
         }
 
         List<Card> four() {
-            Hand tmp_list2 = new Hand();
+            Hand result = new Hand();
             List<Card> vals;
             vals = this.sorted_hand_by_val;
 
             // Four of a kind in ascending order means the first and last card of any four-card
             // window are equal.
             for (int i = vals.Count - 1; i >= 3; i--) {
-                bool ll = false;
+                bool found = false;
                 if (vals[i].value == vals[i - 3].value)
-                    ll = true;
-                if (ll == true) {
-                    for (int uu = i; uu >= i - 3; uu--) {
-                        tmp_list2.add_card(vals[uu], false);
+                    found = true;
+                if (found == true) {
+                    for (int j = i; j >= i - 3; j--) {
+                        result.add_card(vals[j], false);
                     }
 
                     // When the four cards are the highest values, the kicker is the card just
                     // below them. With 7 cards, the four sit at indices 3..6 and the kicker at
                     // index 2, which is Count-5. Otherwise the top card is the kicker.
-                    if (tmp_list2.Cards[0].value == vals[vals.Count - 1].value) {
-                        tmp_list2.add_card(vals[vals.Count - 5], false);
+                    if (result.Cards[0].value == vals[vals.Count - 1].value) {
+                        result.add_card(vals[vals.Count - 5], false);
 
                     } else {
-                        tmp_list2.add_card(vals[vals.Count - 1], false);
+                        result.add_card(vals[vals.Count - 1], false);
 
                     }
-                    return tmp_list2.Cards;
+                    return result.Cards;
 
 
                 }
@@ -245,33 +245,33 @@ namespace PokerBot.Game {
         }
 
         List<Card> full_house() {
-            Hand tmp_list2 = new Hand();
+            Hand result = new Hand();
             List<Card> sorted_h = this.sorted_hand_by_val;
 
-            bool ll = false;
+            bool found = false;
             // Starts from the top, so the highest three-of-a-kind is used.
-            for (int uu = sorted_h.Count - 1; uu >= 2; uu--) {
+            for (int i = sorted_h.Count - 1; i >= 2; i--) {
 
-                if (sorted_h[uu].value == sorted_h[uu - 1].value && sorted_h[uu].value == sorted_h[uu - 2].value) {
-                    tmp_list2.add_card(sorted_h[uu], false);
-                    tmp_list2.add_card(sorted_h[uu - 1], false);
-                    tmp_list2.add_card(sorted_h[uu - 2], false);
-                    ll = true;
+                if (sorted_h[i].value == sorted_h[i - 1].value && sorted_h[i].value == sorted_h[i - 2].value) {
+                    result.add_card(sorted_h[i], false);
+                    result.add_card(sorted_h[i - 1], false);
+                    result.add_card(sorted_h[i - 2], false);
+                    found = true;
                     break;
                 }
             }
-            if (ll == true) {
-                for (int uu = sorted_h.Count - 1; uu >= 1; uu--) {
+            if (found == true) {
+                for (int i = sorted_h.Count - 1; i >= 1; i--) {
 
                     // Skips the triple's own value. With two triples, for example 9,9,9,5,5,5, the
                     // lower triple supplies the pair.
-                    if (sorted_h[uu].value == sorted_h[uu - 1].value && sorted_h[uu].value != tmp_list2.Cards[0].value) {
+                    if (sorted_h[i].value == sorted_h[i - 1].value && sorted_h[i].value != result.Cards[0].value) {
 
 
-                        tmp_list2.add_card(sorted_h[uu], false);
-                        tmp_list2.add_card(sorted_h[uu - 1], false);
+                        result.add_card(sorted_h[i], false);
+                        result.add_card(sorted_h[i - 1], false);
 
-                        return tmp_list2.Cards;
+                        return result.Cards;
                     }
                 }
             }
@@ -281,7 +281,7 @@ namespace PokerBot.Game {
         }
 
         List<Card> flash() {
-            Hand tmp_list2 = new Hand();
+            Hand result = new Hand();
             List<Card> vals;
             vals = this.sorted_hand_by_val;
 
@@ -299,13 +299,13 @@ namespace PokerBot.Game {
                 if (hands[i].Cards == null)
                     continue;
                 if (hands[i].Cards.Count >= 5) {
-                    hands[i].Cards = tmp_list2.sort_by_val(hands[i].Cards);
+                    hands[i].Cards = result.sort_by_val(hands[i].Cards);
 
                     // Takes the five highest cards of the first series that holds at least five.
-                    for (int iii = hands[i].Cards.Count - 1; iii >= hands[i].Cards.Count - 5 ; iii--) {
-                        tmp_list2.add_card(hands[i].Cards[iii], false);
+                    for (int j = hands[i].Cards.Count - 1; j >= hands[i].Cards.Count - 5 ; j--) {
+                        result.add_card(hands[i].Cards[j], false);
                     }
-                    return tmp_list2.Cards;
+                    return result.Cards;
 
                 }
             }
@@ -316,18 +316,18 @@ namespace PokerBot.Game {
 
         public List<Card> stright(Hand my_hand) {
             List<Card> res_cards;
-            List<Card> tmp_list1;
+            List<Card> cards;
 
             //Ace high=
-            tmp_list1 = my_hand.clone_cards(my_hand.Cards);
-            res_cards = calc_stright(tmp_list1);
+            cards = my_hand.clone_cards(my_hand.Cards);
+            res_cards = calc_stright(cards);
             if (res_cards != null)
                 return res_cards;
 
             //Ace low=
             if (my_hand.is_contain_an_as(my_hand.Cards)) {
-                tmp_list1 = my_hand.set_ace_to_1(my_hand.Cards);
-                res_cards = calc_stright(tmp_list1);
+                cards = my_hand.set_ace_to_1(my_hand.Cards);
+                res_cards = calc_stright(cards);
                 if (res_cards != null)
                     return res_cards;
             }
@@ -340,32 +340,32 @@ namespace PokerBot.Game {
         /// collects the result.
         /// </summary>
         List<Card> calc_stright(List<Card> Cards) {
-            List<Card> tmp_list2;
-            Hand tmp_list3 = new Hand();
+            List<Card> distinct;
+            Hand result = new Hand();
 
-            tmp_list2 = tmp_list3.sort_by_val_and_remove_identical(Cards);
+            distinct = result.sort_by_val_and_remove_identical(Cards);
 
-            for (int uu = tmp_list2.Count - 1; uu >= 4; uu--) {
-                bool ll = true;
+            for (int top = distinct.Count - 1; top >= 4; top--) {
+                bool isRun = true;
 
 
-                for (int ii = uu; ii >= uu - 3; ii--) {
+                for (int i = top; i >= top - 3; i--) {
                     
-                    if (tmp_list2[ii].value - 1 != tmp_list2[ii - 1].value) {
-                        // Moving uu to the card above the gap, and then letting the loop decrement
+                    if (distinct[i].value - 1 != distinct[i - 1].value) {
+                        // Moving top to the card above the gap, and then letting the loop decrement
                         // it, skips every window that would still contain that gap.
-                        uu = ii;
-                        ll = false;
+                        top = i;
+                        isRun = false;
                         break;
                     }
                 }
                 
-                if (ll == true) {
+                if (isRun == true) {
 
-                    for (int gg = uu; gg >= uu - 4; gg--) {
-                        tmp_list3.add_card(tmp_list2[gg], false);
+                    for (int i = top; i >= top - 4; i--) {
+                        result.add_card(distinct[i], false);
                     }
-                    return tmp_list3.Cards;
+                    return result.Cards;
                 }
             }
 
@@ -374,36 +374,36 @@ namespace PokerBot.Game {
         }
 
         List<Card> three() {
-            Hand tmp_list2 = new Hand();
+            Hand result = new Hand();
             List<Card> vals;
             vals = this.sorted_hand_by_val;
 
 
-            bool ll = false;
-            int vall = 0;
-            for (int uu = vals.Count - 1; uu >= 2; uu--) {
+            bool found = false;
+            int tripleVal = 0;
+            for (int i = vals.Count - 1; i >= 2; i--) {
 
-                if (vals[uu].value == vals[uu - 1].value && vals[uu].value == vals[uu - 2].value) {
-                    tmp_list2.add_card(vals[uu], false);
-                    tmp_list2.add_card(vals[uu - 1], false);
-                    tmp_list2.add_card(vals[uu - 2], false);
-                    ll = true;
-                    vall = vals[uu].value;
+                if (vals[i].value == vals[i - 1].value && vals[i].value == vals[i - 2].value) {
+                    result.add_card(vals[i], false);
+                    result.add_card(vals[i - 1], false);
+                    result.add_card(vals[i - 2], false);
+                    found = true;
+                    tripleVal = vals[i].value;
                     break;
                 }
 
             }
             
             // Fills kickers from the top, skipping the triple's value, and stops at five cards.
-            if (ll == true) {
-                for (int uu = vals.Count - 1; uu >= 0; uu--) {
+            if (found == true) {
+                for (int i = vals.Count - 1; i >= 0; i--) {
 
-                    if (vals[uu].value != vall) {
-                        tmp_list2.add_card(vals[uu], false);
+                    if (vals[i].value != tripleVal) {
+                        result.add_card(vals[i], false);
                     }
-                    if (tmp_list2.Cards.Count == 5) {
+                    if (result.Cards.Count == 5) {
 
-                        return tmp_list2.Cards;
+                        return result.Cards;
                     }
                 }
             }
@@ -416,31 +416,31 @@ namespace PokerBot.Game {
         /// of another value.
         /// </summary>
         List<Card> tow_pairs() {
-            Hand tmp_list2 = new Hand();
+            Hand result = new Hand();
             List<Card> vals;
             vals = this.sorted_hand_by_val;
 
-            for (int uu = vals.Count - 1; uu >= 1; uu--) {
+            for (int i = vals.Count - 1; i >= 1; i--) {
 
-                if (vals[uu].value == vals[uu - 1].value) {
-                    tmp_list2.add_card(vals[uu], false);
-                    tmp_list2.add_card(vals[uu - 1], false);
-                    if (tmp_list2.Cards.Count == 4) {
+                if (vals[i].value == vals[i - 1].value) {
+                    result.add_card(vals[i], false);
+                    result.add_card(vals[i - 1], false);
+                    if (result.Cards.Count == 4) {
 
-                        for (int vv = vals.Count - 1; vv >= 0; vv--) {
+                        for (int j = vals.Count - 1; j >= 0; j--) {
 
-                            if (vals[vv].value != tmp_list2.Cards[0].value && vals[vv].value != tmp_list2.Cards[3].value) {
-                                tmp_list2.add_card(vals[vv], false);
+                            if (vals[j].value != result.Cards[0].value && vals[j].value != result.Cards[3].value) {
+                                result.add_card(vals[j], false);
                                 
 
 
-                                return tmp_list2.Cards;
+                                return result.Cards;
                             }
                         }
 
                         // Reached only when no kicker exists. It moves past the second card of the
                         // pair just taken.
-                        uu--;
+                        i--;
                     }
                 }
 
@@ -449,25 +449,25 @@ namespace PokerBot.Game {
         }
 
         List<Card> one_pair() {
-            Hand tmp_list2 = new Hand();
+            Hand result = new Hand();
             List<Card> vals;
             vals = this.sorted_hand_by_val;
 
 
-            for (int uu = vals.Count - 1; uu >= 1; uu--) {
+            for (int i = vals.Count - 1; i >= 1; i--) {
 
-                if (vals[uu].value == vals[uu - 1].value) {
+                if (vals[i].value == vals[i - 1].value) {
 
-                    tmp_list2.add_card(vals[uu], false);
-                    tmp_list2.add_card(vals[uu - 1], false);
-                    for (int vv = vals.Count - 1; vv >= 0; vv--) {
+                    result.add_card(vals[i], false);
+                    result.add_card(vals[i - 1], false);
+                    for (int j = vals.Count - 1; j >= 0; j--) {
 
                         // Kickers are taken from the top, skipping the pair's value, up to five
                         // cards in all.
-                        if (vals[vv].value != tmp_list2.Cards[0].value) {
-                            tmp_list2.add_card(vals[vv], false);
+                        if (vals[j].value != result.Cards[0].value) {
+                            result.add_card(vals[j], false);
 
-                            if (tmp_list2.Cards.Count == 5) {
+                            if (result.Cards.Count == 5) {
                                 break;
                             }
 
@@ -476,11 +476,11 @@ namespace PokerBot.Game {
                     }
                     // With fewer than five cards in the hand, the list is still returned short.
                     // The result of three() is not used.
-                    if (tmp_list2.Cards.Count != 5) {
+                    if (result.Cards.Count != 5) {
                         GMscript.print("!=5");
                         this.three();
                     }
-                    return tmp_list2.Cards;
+                    return result.Cards;
                 }
 
             }
@@ -488,11 +488,11 @@ namespace PokerBot.Game {
         }
 
         List<Card> high_cards() {
-            List<Card> tmp_list3 = this.sorted_hand_by_val;
+            List<Card> sorted = this.sorted_hand_by_val;
             try {
                 // Takes the five highest cards. GetRange throws when there are fewer than five,
                 // and the catch then returns null.
-                return tmp_list3.GetRange(tmp_list3.Count - 5, 5);
+                return sorted.GetRange(sorted.Count - 5, 5);
             } catch {
                 GMscript.print("HandRec.high_cards Error");
                 return null;
