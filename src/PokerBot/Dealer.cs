@@ -1491,7 +1491,7 @@ namespace PokerBot
                 return 3 * big;
 
             // else, we calculate the average
-            return totalPreFlopBet / (double)gameNum;
+            return totalPreFlopBet / gameNum;
         }
 
         public bool allInAfterBet(XPlayer_action userAction)
@@ -1512,8 +1512,7 @@ namespace PokerBot
             }
 
             // if all players are all in, or the user is all in as well
-            bool res = countPlayers < 2 || userAction.money_left <= 0;
-            return res;
+            return countPlayers < 2 || userAction.money_left <= 0;
 
         }
 

@@ -93,11 +93,9 @@ namespace PokerBot
 		{
 			// Throws InvalidCastException for anything that is not a PlayerInfo.
 			PlayerInfo other = (PlayerInfo)obj;
-			PlayerInfo outter = this;
 			// Passes the other player first, so the sign follows Compare.strongest's argument
 			// order.
-			int val = Compare.strongest (other.all7, outter.all7);
-			return val;
+			return Compare.strongest (other.all7, this.all7);
 		}		
 
 		#endregion

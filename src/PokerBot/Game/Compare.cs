@@ -90,8 +90,7 @@ namespace PokerBot.Game
                     ret++;
             }
 
-            double retVal = ((double)ret) / runs;
-            return retVal;
+            return ((double)ret) / runs;
 
         }
 
