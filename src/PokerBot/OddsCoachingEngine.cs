@@ -276,22 +276,22 @@ namespace PokerBot
 			}
 		}
 
-		string Coach1 = "What is the probability to win a showdown with this hand?";
-		string Coach2 = "What is the probability to flop a playabel hand (Top pair+ or 12+ outs) with these two?";
-		string Coach3 = "You putting your opponent on a @. He is All In. Do you call or fold? ";
-		string Coach4 = "Good Call! Giving this range your wining chances are @ and the pot odds are @. When the wining chances are bigger than the pot odds calling has positive expectation.";
-		string Coach5 = "Correct Fold! Giving this range your wining chances are @, but the pot odds are @. When the wining chances are smaller than the pot odds calling has negative expectation.";
-		string Coach6 = "Folding is the correct play here. Your wining chances (@) are smaller than the pot odds  (@)";
-		string Coach7 = "Calling is the correct play here. Your wining chances (@) are bigger than the pot odds  (@)";
-		string Coach8 = "This is very close, Your wining chances (@) are almost equal to the pot odds  (@)";
-		string Coach9 = "Here your wining chances (@) are more than 50%,  You should call regardless to the pot odds";
-		string Coach10 = "Your opponent shoves All-In, what will be the correct play?";
-		string Coach11 = "The right answer is @.";
-		string Coach12 = "Correct!";
-		string Coach13 = "Who has the better hand?";
-		string Coach14 = "@0 You have @1 which is stronger than his @2.";
-		string Coach15 = "@0 He has @1 which is stronger than yours @2.";
-		string Coach16 = "@0 You both tie with @1 ";
+		string showdownOddsQuestion = "What is the probability to win a showdown with this hand?";
+		string flopOddsQuestion = "What is the probability to flop a playabel hand (Top pair+ or 12+ outs) with these two?";
+		string rangeQuestion = "You putting your opponent on a @. He is All In. Do you call or fold? ";
+		string goodCallCoach = "Good Call! Giving this range your wining chances are @ and the pot odds are @. When the wining chances are bigger than the pot odds calling has positive expectation.";
+		string correctFoldCoach = "Correct Fold! Giving this range your wining chances are @, but the pot odds are @. When the wining chances are smaller than the pot odds calling has negative expectation.";
+		string shouldFoldCoach = "Folding is the correct play here. Your wining chances (@) are smaller than the pot odds  (@)";
+		string shouldCallCoach = "Calling is the correct play here. Your wining chances (@) are bigger than the pot odds  (@)";
+		string closeCallCoach = "This is very close, Your wining chances (@) are almost equal to the pot odds  (@)";
+		string overHalfCoach = "Here your wining chances (@) are more than 50%,  You should call regardless to the pot odds";
+		string shoveQuestion = "Your opponent shoves All-In, what will be the correct play?";
+		string rightAnswerCoach = "The right answer is @.";
+		string correctCoach = "Correct!";
+		string betterHandQuestion = "Who has the better hand?";
+		string heroStrongerCoach = "@0 You have @1 which is stronger than his @2.";
+		string villainStrongerCoach = "@0 He has @1 which is stronger than yours @2.";
+		string tieCoach = "@0 You both tie with @1 ";
 
 		public OddsCoachingEngine ()
 		{
@@ -460,7 +460,7 @@ namespace PokerBot
 			poi.minStrangth = req.minStrength;
 
 			setRangeOptions(poi);
-			poi.coach = Coach10;
+			poi.coach = shoveQuestion;
 			return poi;
 		}
 
@@ -483,7 +483,7 @@ namespace PokerBot
 			
 			// range2str gives an empty string for an unmatched range, so the prompt would lose its
 			// range text.
-			poi.coach = Coach3.Replace("@",range2str(req.opRange));
+			poi.coach = rangeQuestion.Replace("@",range2str(req.opRange));
 			setRangeOptions(poi);
 			return poi;
 		}
@@ -575,7 +575,7 @@ namespace PokerBot
 			poi.p1.setCards(card1,card0);
 			poi.p2.setCards(card2,card3);
             
-			poi.coach = Coach1;
+			poi.coach = showdownOddsQuestion;
 			setPreFlopOptions(poi);
 			return poi;
 		}
@@ -635,7 +635,7 @@ namespace PokerBot
 				poi.playersL[i].setCards(first_card,second_card);
 			}
 
-			poi.coach = Coach2;
+			poi.coach = flopOddsQuestion;
 			setPreFlopOptions(poi);
 
 			return poi;
@@ -697,7 +697,7 @@ namespace PokerBot
 
 		private void setRangeOptionsHandComb(OdssINfo oi)
 		{
-			oi.coach = Coach13;
+			oi.coach = betterHandQuestion;
 			oi.options = new OdssINfo.Options();
 
 			for(int i = 0; i<3;i++)
@@ -742,9 +742,9 @@ namespace PokerBot
 			var hPat = new System.Text.RegularExpressions.Regex("@1");
 			var vPat = new System.Text.RegularExpressions.Regex("@2");
 
-			var message1 = Coach14;
-			var message2 = Coach15;
-			var message3 = Coach16;
+			var message1 = heroStrongerCoach;
+			var message2 = villainStrongerCoach;
+			var message3 = tieCoach;
 
 			string h1 = hand0.Hand2NiceString();
 			string h2 = hand1.Hand2NiceString();
@@ -842,21 +842,21 @@ namespace PokerBot
 			var placeholder = new System.Text.RegularExpressions.Regex("@");
 
 			// Only the first @ takes the equity value, then the rest take the pot odds.
-			string message1 = placeholder.Replace(Coach4,handStrength + "%",1);
+			string message1 = placeholder.Replace(goodCallCoach,handStrength + "%",1);
 				message1 = message1.Replace("@",potOddsD.ToString());
 			
-			string message2 = placeholder.Replace(Coach5,handStrength + "%",1);
+			string message2 = placeholder.Replace(correctFoldCoach,handStrength + "%",1);
 				message2 = message2.Replace("@",potOddsD.ToString());
 
-			string message4 = placeholder.Replace(Coach6,handStrength + "%",1);
+			string message4 = placeholder.Replace(shouldFoldCoach,handStrength + "%",1);
 				message4 = message4.Replace("@",potOddsD.ToString());
 
-			string message3 = placeholder.Replace(Coach7,handStrength + "%",1);
+			string message3 = placeholder.Replace(shouldCallCoach,handStrength + "%",1);
 				message3 = message3.Replace("@",potOddsD.ToString());
 
-			string message5 = placeholder.Replace(Coach8,handStrength + "%",1);
+			string message5 = placeholder.Replace(closeCallCoach,handStrength + "%",1);
 				message5 = message5.Replace("@",potOddsD.ToString());
-			string message6 = placeholder.Replace(Coach9,handStrength + "%",1);
+			string message6 = placeholder.Replace(overHalfCoach,handStrength + "%",1);
 			// At 50% equity or more, calling is always marked correct whatever the odds.
 			if(handStrength>=50)
 			{
@@ -960,7 +960,7 @@ namespace PokerBot
 			
 			var placeholder = new System.Text.RegularExpressions.Regex("@");
 			
-			string message = placeholder.Replace(Coach11,valStr,1);
+			string message = placeholder.Replace(rightAnswerCoach,valStr,1);
 			foreach(var v in oi.options.optionsL)
 			{
 				if(!v.correct)
@@ -989,7 +989,7 @@ namespace PokerBot
 				}
 			}
 
-			string message = placeholder.Replace(Coach11,valStrX,1);
+			string message = placeholder.Replace(rightAnswerCoach,valStrX,1);
 			foreach(var o in  oi.options.optionsL)
 			{
 				if(!o.correct)
@@ -1006,7 +1006,7 @@ namespace PokerBot
 					}
 				}else
 				{
-					o.coach = Coach12;
+					o.coach = correctCoach;
 				}
 			}
 		}
