@@ -115,12 +115,12 @@ namespace PokerBot
                         common.Add(deck.random_card(true));
             } else
             {
-                int ind = 0;
+                int tries = 0;
                 // Keeps dealing trial flops until one gives the user a monster or at least 8 outs.
                 // The 1000-try limit ends the loop when no such flop turns up.
                 while (true)
                 {
-                    ind++;
+                    tries++;
                     Hand hand = new Hand();
                     hand.add_card(dlrPtr.getPlayerById(dlrPtr.get_user_index()).card0, false);
                     hand.add_card(dlrPtr.getPlayerById(dlrPtr.get_user_index()).card1, false);
@@ -139,7 +139,7 @@ namespace PokerBot
                         hand.add_card(common[i], true);
                     }
                     DrawType drawType = new PostFlopRec().rec(hand.hole_cards, hand.commons_crds);
-                    if (ind > 1000 || drawType.monster || drawType.outs >= 8)
+                    if (tries > 1000 || drawType.monster || drawType.outs >= 8)
                         break;
                     // Cards from a rejected flop go back into the deck before the next try, so the
                     // deck stays complete.

@@ -909,13 +909,13 @@ namespace PokerBot
                 // and sits out the whole hand.
                 if (!p.Out && p.money >= big)
                 {
-                    List<Game.Card> n = this.deal.get2HoleCard(p.user);
-                    p.setCards(n[0], n[1]);
-                    Xdeal_cards.Cards card_temp = new Xdeal_cards.Cards(p.id, n[0].toXcards(), n[1].toXcards());
+                    List<Game.Card> holeCards = this.deal.get2HoleCard(p.user);
+                    p.setCards(holeCards[0], holeCards[1]);
+                    Xdeal_cards.Cards card_temp = new Xdeal_cards.Cards(p.id, holeCards[0].toXcards(), holeCards[1].toXcards());
                     card_list.Add(card_temp);
 
-                    p.all7.Add(n[0]);
-                    p.all7.Add(n[1]);
+                    p.all7.Add(holeCards[0]);
+                    p.all7.Add(holeCards[1]);
 
                 }
                 else

@@ -72,10 +72,10 @@ namespace PokerBot
 			ret.dealerPtr = this.dealerPtr;
 			ret.state = this.state;
 			ret.Out = this.Out;
-			List<Card> add = new List<Card> ();	
+			List<Card> all7Copy = new List<Card> ();	
 			if (this.all7 != null) {
 				foreach (Card c in this.all7) {
-					add.Add (c.clone ());
+					all7Copy.Add (c.clone ());
 				}
 			} else {
 				// A null all7 is replaced on this instance too, so afterwards both copies hold a
@@ -83,7 +83,7 @@ namespace PokerBot
 				this.all7 = new List<Card> ();
 			}
 
-			ret.all7 = add;
+			ret.all7 = all7Copy;
 			ret.user = this.user;
 			ret.statistic = this.statistic;
 			return ret;

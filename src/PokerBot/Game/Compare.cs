@@ -57,7 +57,7 @@ namespace PokerBot.Game
         {
             //sample from statistics
 
-            int ret = 0;
+            int wins = 0;
             for (int i = 0; i < runs; i++)
             {
 
@@ -87,10 +87,10 @@ namespace PokerBot.Game
 
                 int ans = Compare.strongest(newCards0, newCards1);
                 if (ans > 0)
-                    ret++;
+                    wins++;
             }
 
-            return ((double)ret) / runs;
+            return ((double)wins) / runs;
 
         }
 
