@@ -72,10 +72,10 @@ namespace PokerBot
 			ret.dealerPtr = this.dealerPtr;
 			ret.state = this.state;
 			ret.Out = this.Out;
-			List<Card> add = new List<Card> ();	
+			List<Card> all7Copy = new List<Card> ();	
 			if (this.all7 != null) {
 				foreach (Card c in this.all7) {
-					add.Add (c.clone ());
+					all7Copy.Add (c.clone ());
 				}
 			} else {
 				// A null all7 is replaced on this instance too, so afterwards both copies hold a
@@ -83,7 +83,7 @@ namespace PokerBot
 				this.all7 = new List<Card> ();
 			}
 
-			ret.all7 = add;
+			ret.all7 = all7Copy;
 			ret.user = this.user;
 			ret.statistic = this.statistic;
 			return ret;
@@ -93,11 +93,9 @@ namespace PokerBot
 		{
 			// Throws InvalidCastException for anything that is not a PlayerInfo.
 			PlayerInfo other = (PlayerInfo)obj;
-			PlayerInfo outter = this;
 			// Passes the other player first, so the sign follows Compare.strongest's argument
 			// order.
-			int val = Compare.strongest (other.all7, outter.all7);
-			return val;
+			return Compare.strongest (other.all7, this.all7);
 		}		
 
 		#endregion
