@@ -1440,9 +1440,7 @@ namespace PokerBot
         {
             PlayerInfo player = allPlayers[pIndex];
             double max = 0;
-            // Here toCall is the amount needed to call. It is passed as BetInfo's second argument and
-            // later read back as maxBet, so the argument order must stay in step with BetInfo's
-            // constructor.
+            // Here toCall is the amount needed to call, BetInfo's second argument.
             double toCall = lastBet - player.totalBetInStreet;
 
             double maxBet;
