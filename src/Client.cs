@@ -85,24 +85,24 @@ public class Client
     {
         SendString("authentication");
         string message = ReceiveResponse();
-        var ll = message.Split('\n').ToList();
+        var lines = message.Split('\n').ToList();
         // Goes backwards so that RemoveAt does not shift entries that are still to be checked.
-        for (int i = ll.Count - 1; i >= 0; i--)
-            if (ll[i] == string.Empty)
-                ll.RemoveAt(i);
-        if (ll.Count != 3)
+        for (int i = lines.Count - 1; i >= 0; i--)
+            if (lines[i] == string.Empty)
+                lines.RemoveAt(i);
+        if (lines.Count != 3)
             return false;
-        myPass = ll[0];
+        myPass = lines[0];
         try
         {
-            clientWord = sec.decrypt(ll[1], myPass);
+            clientWord = sec.decrypt(lines[1], myPass);
             clientWord = (Convert.ToInt32(clientWord) + 1).ToString();
         }
         catch
         {
             return false;
         }
-        serverWord = ll[2];
+        serverWord = lines[2];
         return true;
     }
 
@@ -231,10 +231,10 @@ public class Client
         string text = string.Empty;
         try
         {
-            Regex truueEndOfGet = new Regex("<EOL>$");
+            Regex endOfReply = new Regex("<EOL>$");
             // Keeps reading until the text ends with "<EOL>" or Receive returns 0 because the peer
             // closed.
-            while (received > 0 && !truueEndOfGet.Match(text).Success)
+            while (received > 0 && !endOfReply.Match(text).Success)
             {
                 received = _clientSocket.Receive(buffer, SocketFlags.None);
                 var data = new byte[received];
@@ -244,7 +244,7 @@ public class Client
 
             // A reply with no end marker is dropped completely, so a partial message never reaches
             // the caller.
-            if (truueEndOfGet.Match(text).Success)
+            if (endOfReply.Match(text).Success)
             {
                 // Cuts at the last marker, so any earlier "<EOL>" inside the payload is kept.
                 text = text.Remove(text.LastIndexOf("<EOL>"));
