@@ -27,7 +27,7 @@ public class MenuScript :MonoBehaviour {
 
     string xmlSource;
 
-    Client clinet = new Client();
+    Client client = new Client();
 
     public string AllTimeLog = string.Empty;
     public string CurWeakLog = string.Empty;
@@ -125,7 +125,7 @@ public class MenuScript :MonoBehaviour {
 
         if (CurWeakLog != string.Empty && !thisWeakBtn.activeSelf)
             thisWeakBtn.SetActive(true);
-        if (clinet.serverOk)
+        if (client.serverOk)
             FeedBackBtn.SetActive(true);
 
            setMsgActive();
@@ -153,7 +153,7 @@ public class MenuScript :MonoBehaviour {
 
     void OnApplicationQuit()
     {
-        clinet.terminated = true;
+        client.terminated = true;
         if (serverTest)
             st.terminated = true;
     }
@@ -168,7 +168,7 @@ public class MenuScript :MonoBehaviour {
             TextAsset t1 = (TextAsset)Resources.Load("Text/pass");
             Config.hash = t1.text;
 
-            Config.client = clinet;
+            Config.client = client;
 
             allTimeBtn.SetActive(false);
             thisWeakBtn.SetActive(false);
@@ -418,9 +418,9 @@ public class MenuScript :MonoBehaviour {
 
     private void GetRecordThread()
     {
-        clinet.ConnectToServer();
-        AllTimeLog = clinet.SendRequestCheckRecord(true);
-        CurWeakLog = clinet.SendRequestCheckRecord(false);
+        client.ConnectToServer();
+        AllTimeLog = client.SendRequestCheckRecord(true);
+        CurWeakLog = client.SendRequestCheckRecord(false);
         AllTimeLog = ident(AllTimeLog);
         CurWeakLog = ident(CurWeakLog);
 
@@ -434,7 +434,7 @@ public class MenuScript :MonoBehaviour {
 
         try
         {
-            string minRecordTxt = clinet.SendRequestCheckMinRecord();
+            string minRecordTxt = client.SendRequestCheckMinRecord();
             if (minRecordTxt != string.Empty)
             {
                 Config.ServerMinRecord = Convert.ToDouble(minRecordTxt.Split('\n')[0], System.Globalization.CultureInfo.InvariantCulture);
@@ -447,9 +447,9 @@ public class MenuScript :MonoBehaviour {
             GMscript.print("server error on GetRecordThread");
         }
 
-        clinet.hasUpdates(this.version);
+        client.hasUpdates(this.version);
 
-        clinet.Disconnect();
+        client.Disconnect();
 
     }
 
@@ -494,7 +494,7 @@ public class MenuScript :MonoBehaviour {
             foreach (string file in files)
             {
                 string outputFile = Config.FILES_PATH + System.IO.Path.GetFileName(file);
-                string fileContent = clinet.updateFile(System.IO.Path.GetFileName(file));
+                string fileContent = client.updateFile(System.IO.Path.GetFileName(file));
                 string destination = Config.FILES_PATH + System.IO.Path.GetFileName(file);
                 try
                 {

@@ -13,7 +13,7 @@ using UnityEngine.UI;
 public class RecordScript : MonoBehaviour
 {
     private ServerTest st;
-    private Client clinet;
+    private Client client;
     private string version;
     private string xmlSource;
     private bool serverTest;
@@ -29,7 +29,7 @@ public class RecordScript : MonoBehaviour
 	// Use this for initialization
     private void Start()
     {
-        clinet = Config.client;
+        client = Config.client;
         version = get_version(Config.xmpPtr);
         xmlSource = Application.dataPath + "/Resources/xml/";
         if (serverTest)
@@ -41,7 +41,7 @@ public class RecordScript : MonoBehaviour
         {
             // The fetch runs only when the server is enabled and the client reports it is
             // reachable; otherwise both logs stay empty.
-            if (Config.useServer && (Config.client != null && clinet.serverOk))
+            if (Config.useServer && (Config.client != null && client.serverOk))
             {
                 Thread th = new Thread(new ThreadStart(GetRecordThread));
                 th.Start();
@@ -139,8 +139,8 @@ public class RecordScript : MonoBehaviour
     /// </summary>
     private void GetRecordThread()
     {
-         AllTimeLog = clinet.SendRequestCheckRecord(true);
-         CurWeakLog = clinet.SendRequestCheckRecord(false);
+         AllTimeLog = client.SendRequestCheckRecord(true);
+         CurWeakLog = client.SendRequestCheckRecord(false);
          // Only the all-time log triggers a refresh, because that is the tab shown by default.
          if (AllTimeLog != string.Empty)
          {
@@ -148,7 +148,7 @@ public class RecordScript : MonoBehaviour
          }
         try
         {
-            string record = clinet.SendRequestCheckMinRecord();
+            string record = client.SendRequestCheckMinRecord();
             if (record != string.Empty)
             {
                 // the record is returned with a new line at the end
@@ -167,12 +167,12 @@ public class RecordScript : MonoBehaviour
         }
         // Content files are updated only when the server reports a newer version than the one read
         // from the local menu XML.
-        if (clinet.hasUpdates(version))
+        if (client.hasUpdates(version))
         {
             updateFiles(xmlSource);
         }
     
-        clinet.Disconnect();
+        client.Disconnect();
     }
 
     private void updateFiles(string source)
@@ -188,7 +188,7 @@ public class RecordScript : MonoBehaviour
                 s = s + curName;
                 // Each local XML file is requested by name; an empty reply leaves the existing
                 // file untouched.
-                string res = clinet.updateFile(Path.GetFileName(curDir));
+                string res = client.updateFile(Path.GetFileName(curDir));
 
                 string string_path = Config.FILES_PATH + Path.GetFileName(curDir);
                 try
@@ -214,8 +214,8 @@ public class RecordScript : MonoBehaviour
     void OnApplicationQuit()
     {
 
-        if (clinet != null)
-            clinet.terminated = true;
+        if (client != null)
+            client.terminated = true;
 
         if (serverTest)
         {

@@ -152,13 +152,13 @@ public class ServerTest
         }
     }
 
-    void test(Client clinet)
+    void test(Client client)
     {
-        clinet.ConnectToServer();
+        client.ConnectToServer();
         List<string> NameList = new List<string>();
         List<int> valList = new List<int>();
         Table tbl = new Table();
-        clinet.ConnectToServer();
+        client.ConnectToServer();
 
         // Seeds exactly one entry with score 0, so that get_min and get_max have a row to read.
         for (int i = 0; i < 1; i++)
@@ -169,9 +169,9 @@ public class ServerTest
             // The key is the name doubled, e.g. "ABCDE" becomes "ABCDEABCDE". Reusing a name
             // therefore updates its existing row.
             string Id = Name + Name;
-            clinet.SendRequestNewEntery(Id, Name, i.ToString());
+            client.SendRequestNewEntery(Id, Name, i.ToString());
             tbl.insert(Id, Name, i);
-            string str = clinet.SendRequestCheckRecord(false);
+            string str = client.SendRequestCheckRecord(false);
             if (!tbl.compare(str))
             {
                 return;
@@ -207,9 +207,9 @@ public class ServerTest
             // makes a new random name.
             string Name = val == 0 ? NameList[ID] : RandomString(5, rnd);
             string Id = Name + Name;
-            clinet.SendRequestNewEntery(Id, Name, num.ToString());
+            client.SendRequestNewEntery(Id, Name, num.ToString());
             tbl.insert(Id, Name, num);
-            string str = clinet.SendRequestCheckRecord(false);
+            string str = client.SendRequestCheckRecord(false);
             if (!tbl.compare(str))
             {
                 return;
