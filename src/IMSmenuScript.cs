@@ -268,7 +268,7 @@ public class IMSmenuScript : MonoBehaviour
     /// Forces a 16:9 aspect and scales every object's height by 0.95; running it twice compounds to
     /// about 0.90 (0.95 × 0.95 = 0.9025).
     /// </summary>
-    void SetReultion()
+    void SetResolution()
     {
         float aspectRatio = 16f / 9;
         Camera.main.aspect = aspectRatio;

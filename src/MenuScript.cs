@@ -284,7 +284,7 @@ public class MenuScript :MonoBehaviour {
     }
 
 
-    void SetReultion()
+    void SetResolution()
     {
         float targetaspect = 16.0f / 9.0f;
         Camera.main.aspect = targetaspect;

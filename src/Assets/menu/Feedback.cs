@@ -29,7 +29,7 @@ namespace Assets.menu
         {
             if (Config.squareScreen && Config.OldGui)
             {
-                SetReultion();
+                SetResolution();
             }
 
             evenSystem.SetActive(true);
@@ -38,7 +38,7 @@ namespace Assets.menu
         /// <summary>
         /// Squashes every object in the scene to 90% of its height to fit a 16:9 aspect.
         /// </summary>
-        private void SetReultion()
+        private void SetResolution()
         {
             Camera.main.aspect = 16.0f / 9.0f;
             float scale = 0.9f;
@@ -114,7 +114,7 @@ namespace Assets.menu
                     }
                     // Sent on a worker thread so the blocking socket calls do not freeze the UI.
                     // txtToSend is fully built before Start.
-                    Thread t = new Thread(sendToServerTherad);
+                    Thread t = new Thread(sendToServerThread);
                     t.Start();
                 }
                 catch
@@ -139,7 +139,7 @@ namespace Assets.menu
             Quit();
         }
 
-        void sendToServerTherad()
+        void sendToServerThread()
         {
             try
             {
