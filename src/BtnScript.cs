@@ -73,7 +73,7 @@ public class BtnScript : MonoBehaviour
         this.underLineImage.enabled = true;
 
         this.SetItems();
-        this.scrollerController.loadChaptes(_data);
+        this.scrollerController.loadChapters(_data);
         this.enhancedScroller.LinearVelocity = -100;
 
         this.enState = true;
@@ -118,7 +118,7 @@ public class BtnScript : MonoBehaviour
     private void SetItems()
     {
         // The three lists must line up by index: files[i] and locked[i] belong to chapters[i].
-        List<string> chapters = IMSmenuScript.allCahpters(index, ms.xmp);
+        List<string> chapters = IMSmenuScript.allChapters(index, ms.xmp);
         List<string> files = ms.allFiles(index);
         List<bool> locked = ms.allLocked(index);
         for (int i = 0; i < chapters.Count; i++)

@@ -441,7 +441,7 @@ public class IMSmenuScript : MonoBehaviour
 
     void lockTry()
     {
-        List<string> allChap = allCahpters(0, xmp);
+        List<string> allChap = allChapters(0, xmp);
         changeLock(allChap[0], true);
     }
 
@@ -467,7 +467,7 @@ public class IMSmenuScript : MonoBehaviour
     /// Chapters of every chapter group of the subject, flattened in order; an index past the last
     /// subject gives an empty list.
     /// </summary>
-    public static List<string> allCahpters(int subjectIndex, XmlMenuParser xmp)
+    public static List<string> allChapters(int subjectIndex, XmlMenuParser xmp)
     {
         List<string> rez = new List<string>();
         List<string> subjects = allSubjects(xmp);
@@ -505,7 +505,7 @@ public class IMSmenuScript : MonoBehaviour
         if (subjectIndex < subjects.Count)
         {
             string subjTxt = subjects[subjectIndex];
-            List<XMsubject> subjElements = allSubjectesElemtes(xmp);
+            List<XMsubject> subjElements = allSubjectElements(xmp);
             foreach (XMsubject subj in subjElements)
             {
                 if (subj.name == subjTxt)
@@ -525,7 +525,7 @@ public class IMSmenuScript : MonoBehaviour
 
 
     /// <summary>
-    /// Same order as allCahpters, so entries line up by index.
+    /// Same order as allChapters, so entries line up by index.
     /// </summary>
     public List<bool> allLocked(int subjectIndex)
     {
@@ -534,7 +534,7 @@ public class IMSmenuScript : MonoBehaviour
         if (subjectIndex < subjects.Count)
         {
             string subjTxt = subjects[subjectIndex];
-            List<XMsubject> subjElements = allSubjectesElemtes(xmp);
+            List<XMsubject> subjElements = allSubjectElements(xmp);
             foreach (XMsubject subj in subjElements)
             {
                 if (subj.name == subjTxt)
@@ -552,7 +552,7 @@ public class IMSmenuScript : MonoBehaviour
         return rez;
     }
 
-    private List<XMsubject> allSubjectesElemtes(XmlMenuParser xmp)
+    private List<XMsubject> allSubjectElements(XmlMenuParser xmp)
     {
         List<XMsubject> rez = new List<XMsubject>();
         foreach (XMElement sbj in xmp.tree.chileds)
@@ -571,7 +571,7 @@ public class IMSmenuScript : MonoBehaviour
 
         for (int j = 0; j < subSize; j++)
         {
-            List<string> allChap = allCahpters(j, xmp);
+            List<string> allChap = allChapters(j, xmp);
             for (int i = 0; i < allChap.Count; i++)
             {
                 changeLock(j, i, false);
@@ -581,7 +581,7 @@ public class IMSmenuScript : MonoBehaviour
 
     public void openAllLocks(int subjectIndex)
     {
-        List<string> allChap = allCahpters(subjectIndex, xmp);
+        List<string> allChap = allChapters(subjectIndex, xmp);
         for (int i = 0; i < allChap.Count; i++)
         {
             changeLock(subjectIndex, i, false);
@@ -596,7 +596,7 @@ public class IMSmenuScript : MonoBehaviour
     {
         for (int j = 0; j < allSubjects(xmp).Count; j++)
         {
-            List<string> allChap = allCahpters(j, xmp);
+            List<string> allChap = allChapters(j, xmp);
             for (int i = 0; i < allChap.Count; i++)
             {
                 if (allChap[i] == ID)
@@ -613,7 +613,7 @@ public class IMSmenuScript : MonoBehaviour
     {
         for (int j = 0; j < allSubjects(xmp).Count; j++)
         {
-            List<string> allChap = allCahpters(j, xmp);
+            List<string> allChap = allChapters(j, xmp);
             for (int i = 0; i < allChap.Count; i++)
             {
                 if (allChap[i] == txt)
@@ -633,7 +633,7 @@ public class IMSmenuScript : MonoBehaviour
     {
         for (int j = 0; j < allSubjects(xmp).Count; j++)
         {
-            List<string> allChap = allCahpters(j, xmp);
+            List<string> allChap = allChapters(j, xmp);
             for (int i = 0; i < allChap.Count; i++)
             {
                 if (allChap[i] == txt)
@@ -648,7 +648,7 @@ public class IMSmenuScript : MonoBehaviour
     /// <summary>
     /// chapIndex counts within one chapter group, and the first group holding more than chapIndex
     /// chapters is changed. For groups of 3 and 5, chapIndex 4 changes the second group's fifth
-    /// chapter, while flattened index 4 from allCahpters is its second.
+    /// chapter, while flattened index 4 from allChapters is its second.
     /// </summary>
     public bool changeLock(int subjectIndex, int chapIndex, bool val)
     {

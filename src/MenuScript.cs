@@ -571,7 +571,7 @@ public class MenuScript :MonoBehaviour {
 
     private void lockTry()
     {
-        List<string> txt = MenuScript.allCahpters(0, xmp);
+        List<string> txt = MenuScript.allChapters(0, xmp);
         changeLock(txt[0], true);
     }
 
@@ -589,7 +589,7 @@ public class MenuScript :MonoBehaviour {
         return rslt;
     }
 
-    static private List<string> allCahpters(int subjectIndex, XmlMenuParser xmp)
+    static private List<string> allChapters(int subjectIndex, XmlMenuParser xmp)
     {
         List<string> rslt = new List<string>();
 
@@ -620,7 +620,7 @@ public class MenuScript :MonoBehaviour {
         return rslt;
     }
 
-    private List<XMsubject> allSubjectesElemtes(XmlMenuParser xmp)
+    private List<XMsubject> allSubjectElements(XmlMenuParser xmp)
     {
         List<XMsubject> rslt = new List<XMsubject>();
         foreach (XMElement e in xmp.tree.chileds)
@@ -637,7 +637,7 @@ public class MenuScript :MonoBehaviour {
     {
         for (int i = 0; i < allSubjects(xmp).Count; i++)
         {
-            List<string> c = MenuScript.allCahpters(i, xmp);
+            List<string> c = MenuScript.allChapters(i, xmp);
             for (int j = 0; j < c.Count; j++)
             {
                 changeLock(i, j, false);
@@ -647,7 +647,7 @@ public class MenuScript :MonoBehaviour {
 
     public void openAllLocks(int subjectIndex)
     {
-        List<string> c = MenuScript.allCahpters(subjectIndex, xmp);
+        List<string> c = MenuScript.allChapters(subjectIndex, xmp);
         for (int j = 0; j < c.Count; j++)
         {
             changeLock(subjectIndex, j, false);
@@ -659,7 +659,7 @@ public class MenuScript :MonoBehaviour {
     {
         for (int i = 0; i < allSubjects(xmp).Count; i++)
         {
-            List<string> c = MenuScript.allCahpters(i, xmp);
+            List<string> c = MenuScript.allChapters(i, xmp);
             for (int j = 0; j < c.Count; j++)
             {
                 if (c[j] == ID)
@@ -677,7 +677,7 @@ public class MenuScript :MonoBehaviour {
     {
         for (int i = 0; i < allSubjects(xmp).Count; i++)
         {
-            List<string> c = MenuScript.allCahpters(i, xmp);
+            List<string> c = MenuScript.allChapters(i, xmp);
             for (int j = 0; j < c.Count; j++)
             {
                 if (c[j] == txt)
@@ -694,7 +694,7 @@ public class MenuScript :MonoBehaviour {
     {
         for (int i = 0; i < allSubjects(xmp).Count; i++)
         {
-            List<string> c = MenuScript.allCahpters(i, xmp);
+            List<string> c = MenuScript.allChapters(i, xmp);
             for (int j = 0; j < c.Count; j++)
             {
                 if (c[j] == txt)
@@ -716,7 +716,7 @@ public class MenuScript :MonoBehaviour {
         {
             string nm = subj[subjectIndex];
 
-            foreach (XMsubject s in allSubjectesElemtes(xmp))
+            foreach (XMsubject s in allSubjectElements(xmp))
             {
                 if (s.name == nm)
                 {
@@ -760,7 +760,7 @@ public class MenuScript :MonoBehaviour {
         {
             string nm = subj[subjectIndex];
 
-            foreach (XMsubject s in allSubjectesElemtes(xmp))
+            foreach (XMsubject s in allSubjectElements(xmp))
             {
                 if (s.name == nm)
                 {
@@ -787,7 +787,7 @@ public class MenuScript :MonoBehaviour {
         {
             string nm = subj[subjectIndex];
 
-            foreach (XMsubject s in allSubjectesElemtes(xmp))
+            foreach (XMsubject s in allSubjectElements(xmp))
             {
                 if (s.name == nm)
                 {
@@ -819,7 +819,7 @@ public class MenuScript :MonoBehaviour {
                 }
 
                 RightBoardScript r = chaptersBoard.GetComponentInChildren<RightBoardScript>();
-                List<string> chpts = MenuScript.allCahpters(indx, xmp);
+                List<string> chpts = MenuScript.allChapters(indx, xmp);
                 List<bool> locks = allLocked(indx);
                 List<string> files = allFiles(indx);
                 r.buildRows(chpts, files, locks, indx);

@@ -14,7 +14,7 @@ public class ScrollerController : MonoBehaviour, IEnhancedScrollerDelegate
     public ChapterButton itemsCellViewPrefab;
 	private RectTransform cont;
 	
-	public void loadChaptes(List<ScrollerData> chapters)
+	public void loadChapters(List<ScrollerData> chapters)
 	{
 		// The delegate is set before reloading so the scroller can query cell count and views from
 		// the new list.

@@ -26,7 +26,7 @@ public class buyMsgScript : MonoBehaviour {
    {
        // The chapter name is read before buyScreen is cleared below, and is kept for the buy and
        // later buttons.
-       ChapName = IMSmenuScript.allCahpters(Config.buyScreen.subject, Config.xmpPtr)[Config.buyScreen.chapter];
+       ChapName = IMSmenuScript.allChapters(Config.buyScreen.subject, Config.xmpPtr)[Config.buyScreen.chapter];
        if (Config.buyScreen.subject == 2) //training
        {
            MsgText.text = "Get full access! Unlock the training section.";

@@ -147,7 +147,7 @@ public class StoreTests : StoreRun
     public void TheBuyPromptNamesTheProductOfTheChapter(int subject, int chapter, string product)
     {
         OpenMenu();
-        string name = IMSmenuScript.allCahpters(subject, Menu.xmp)[chapter];
+        string name = IMSmenuScript.allChapters(subject, Menu.xmp)[chapter];
         buyMsgScript prompt = new GameObject("prompt").AddComponent<buyMsgScript>();
         Assert.Equal(product, prompt.getItemId(name));
     }
