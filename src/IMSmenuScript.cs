@@ -704,7 +704,7 @@ public class IMSmenuScript : MonoBehaviour
             if (fi.Name != Config.keyName)
                 fi.Delete(); // this deletes the file          
         }
-        Config.serial.claerAll();
+        Config.serial.clearAll();
         TextAsset txt_resource = (TextAsset)Resources.Load("Text/ver");
         Config.serial.get_settings().version = txt_resource.text;
         Config.serial.save();

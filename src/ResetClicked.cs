@@ -71,7 +71,7 @@ public class ResetClicked : MonoBehaviour
                         file.Delete();
                 }
                 ms.copyFiles();
-                Config.serial.claerAll();
+                Config.serial.clearAll();
                 ms.restorePurch();
                 SceneManager.LoadScene("Login");
             }

@@ -199,7 +199,7 @@ public class SerialData
         }
     }
 
-    public void claerAll()
+    public void clearAll()
     {
         wraper = new Wraper();
         purch = new Purchases();

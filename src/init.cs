@@ -66,7 +66,7 @@ public class init : MonoBehaviour
         file.Delete();
       }
     }
-    Config.serial.claerAll();
+    Config.serial.clearAll();
     Config.restoreP = true;
   }
 
