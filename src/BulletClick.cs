@@ -10,7 +10,7 @@ public class BulletClick : MonoBehaviour
   public MenuScript mu;
   private bool playing;
   private Vector3 target;
-  private Vector3 orginial;
+  private Vector3 original;
   private GameObject RightBoard;
   private Vector3 velocity;
   public AudioClip slideSound;
@@ -31,7 +31,7 @@ public class BulletClick : MonoBehaviour
   void Start()
   {
     Vector3 vec = gameObject.transform.position;
-    orginial.Set(vec.x, vec.y, vec.z);
+    original.Set(vec.x, vec.y, vec.z);
     // The bullet starts shifted left by one offset.
     vec.x = vec.x - bulletOffset;
     gameObject.transform.position = vec;

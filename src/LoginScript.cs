@@ -214,8 +214,8 @@ class LoginScript : MonoBehaviour
         try
         {
             // The circle radius is half the shorter side, e.g. a 180x200 picture gives radius 90.
-            int minRadios = Math.Min(texture.width, texture.height) / 2;
-            Texture2D tex = CalculateTexture(texture.height, texture.width, minRadios, texture.width / 2, texture.height / 2, texture);
+            int minRadius = Math.Min(texture.width, texture.height) / 2;
+            Texture2D tex = CalculateTexture(texture.height, texture.width, minRadius, texture.width / 2, texture.height / 2, texture);
 
             byte[] bytes = tex.EncodeToPNG();
 
