@@ -34,7 +34,7 @@ public class BtnScript : MonoBehaviour
 
     public EnhancedScroller enhancedScroller;
 
-    bool srefresh = false;
+    bool refreshPending = false;
 
 
     public void OnClick()
@@ -55,9 +55,9 @@ public class BtnScript : MonoBehaviour
     {
         // refresh only sets a flag, so the rebuild runs here in the frame loop rather than inside
         // the caller.
-        if (srefresh)
+        if (refreshPending)
         {
-            srefresh = false;
+            refreshPending = false;
             sync_refresh();
         }
     }
@@ -87,7 +87,7 @@ public class BtnScript : MonoBehaviour
 
     public void refresh()
     {
-        srefresh = true;
+        refreshPending = true;
     }
 
     private void sync_refresh()

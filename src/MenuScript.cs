@@ -421,8 +421,8 @@ public class MenuScript :MonoBehaviour {
         client.ConnectToServer();
         AllTimeLog = client.SendRequestCheckRecord(true);
         CurWeakLog = client.SendRequestCheckRecord(false);
-        AllTimeLog = ident(AllTimeLog);
-        CurWeakLog = ident(CurWeakLog);
+        AllTimeLog = alignColumns(AllTimeLog);
+        CurWeakLog = alignColumns(CurWeakLog);
 
         if (AllTimeLog != string.Empty)
         {
@@ -453,7 +453,7 @@ public class MenuScript :MonoBehaviour {
 
     }
 
-    private string ident(string input)
+    private string alignColumns(string input)
     {
         if (input == string.Empty) return input;
 

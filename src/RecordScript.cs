@@ -179,18 +179,18 @@ public class RecordScript : MonoBehaviour
     {
         try
         {
-            string[] dirs = Directory.GetFiles(source, "*.xml");
-            foreach (string curDir in dirs)
+            string[] files = Directory.GetFiles(source, "*.xml");
+            foreach (string file in files)
             {
                 string s = Config.FILES_PATH;
-                string curName = Path.GetFileName(curDir);
+                string curName = Path.GetFileName(file);
 
                 s = s + curName;
                 // Each local XML file is requested by name; an empty reply leaves the existing
                 // file untouched.
-                string res = client.updateFile(Path.GetFileName(curDir));
+                string res = client.updateFile(Path.GetFileName(file));
 
-                string string_path = Config.FILES_PATH + Path.GetFileName(curDir);
+                string string_path = Config.FILES_PATH + Path.GetFileName(file);
                 try
                 {
                     if (res != string.Empty)

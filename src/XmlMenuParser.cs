@@ -11,7 +11,7 @@ using System.IO;
     public class XmlMenuParser
     {
        public XMElement tree;
-       private string  xPath;
+       private string  filePath;
        private XmlDocument doc;
        private string decAsset;
 
@@ -24,7 +24,7 @@ using System.IO;
                 // load.
                 asset = sec.decrypt(asset, Config.hash);
                 decAsset = asset;
-                xPath = path;
+                filePath = path;
                 TextReader tr = new StringReader(asset);
                 doc = new XmlDocument();
                 // With no resolver, external entities and DTDs are not fetched while the XML
@@ -54,7 +54,7 @@ using System.IO;
                 // changes even when the file write fails.
                 decAsset = xml;
                 string e = sec.encrypt(xml, Config.hash);
-                File.WriteAllText(xPath, e);
+                File.WriteAllText(filePath, e);
             }
             catch(Exception ex)
             {
