@@ -104,7 +104,7 @@ public class BtnClick : MonoBehaviour
         }
         else if (this.gameObject.tag == "Toggle")
         {
-            Toggle toggle = GameObject.Find("ResumeToggle").GetComponent<Toggle>() as Toggle;
+            Toggle toggle = GameObject.Find("ResumeToggle").GetComponent<Toggle>();
             Config.ContAfterFold = toggle.isOn;
         }
         else if (this.gameObject.tag == "BackBtn")

@@ -46,7 +46,7 @@ public class BtnScript : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        ms = ((GameObject) GameObject.Find("menuScript")).GetComponent<IMSmenuScript>();
+        ms = GameObject.Find("menuScript").GetComponent<IMSmenuScript>();
         popSound = (AudioClip) Resources.Load("sound/pop");
     }
 

@@ -454,7 +454,7 @@ public class IMSmenuScript : MonoBehaviour
         List<string> rez = new List<string>();
         foreach (XMElement sbj in xmp.tree.chileds)
         {
-            if ((int)(sbj.type) == (int)(XMElement.XMtype.subject))
+            if (sbj.type == XMElement.XMtype.subject)
             {
                 XMsubject xms = (XMsubject)sbj;
                 rez.Add(xms.name);
@@ -476,7 +476,7 @@ public class IMSmenuScript : MonoBehaviour
             string subjTxt = subjects[subjectIndex];
             foreach (XMElement subj in xmp.tree.chileds)
             {
-                if ((int)(subj.type) == (int)(XMElement.XMtype.subject))
+                if (subj.type == XMElement.XMtype.subject)
                 {
                     XMsubject xms = (XMsubject)subj;
                     if (xms.name == subjTxt)
@@ -557,7 +557,7 @@ public class IMSmenuScript : MonoBehaviour
         List<XMsubject> rez = new List<XMsubject>();
         foreach (XMElement sbj in xmp.tree.chileds)
         {
-            if ((int)(sbj.type) == (int)(XMElement.XMtype.subject))
+            if (sbj.type == XMElement.XMtype.subject)
             {
                 rez.Add((XMsubject)sbj);
             }

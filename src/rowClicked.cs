@@ -24,11 +24,11 @@ public class rowClicked : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
-        rowText = (TextMesh)((GameObject)gameObject).GetComponentsInChildren(typeof(TextMesh))[0];
+        rowText = (TextMesh)gameObject.GetComponentsInChildren(typeof(TextMesh))[0];
         clickSound = (AudioClip)Resources.Load("sound/click", typeof(AudioClip));
         // Objects named "audio" and "menuScript" must exist in the scene, or Start throws.
-        audioSrc = (AudioSource)((GameObject)GameObject.Find("audio")).GetComponentInChildren(typeof(AudioSource));
-        menuScript = (MenuScript)((GameObject)GameObject.Find("menuScript")).GetComponentInChildren(typeof(MenuScript));
+        audioSrc = (AudioSource)GameObject.Find("audio").GetComponentInChildren(typeof(AudioSource));
+        menuScript = (MenuScript)GameObject.Find("menuScript").GetComponentInChildren(typeof(MenuScript));
     }
 	
 	// Update is called once per frame
