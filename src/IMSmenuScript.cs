@@ -98,8 +98,7 @@ public class IMSmenuScript : MonoBehaviour
     {
         // Every listener after the first one returned is disabled; the first keeps whatever state
         // it has.
-        object tempB = GameObject.FindObjectsOfType(typeof(AudioListener));
-        AudioListener[] activeListeners = tempB as AudioListener[];
+        AudioListener[] activeListeners = GameObject.FindObjectsOfType(typeof(AudioListener)) as AudioListener[];
         int i = 0;
         foreach (AudioListener aListener in activeListeners)
         {
@@ -313,8 +312,7 @@ public class IMSmenuScript : MonoBehaviour
             string path = Config.FILES_PATH + ts.name + ".xml";
             try
             {
-                string tmp = s.encrypt(ts.text, Config.hash);
-                System.IO.File.WriteAllText(path, tmp);
+                System.IO.File.WriteAllText(path, s.encrypt(ts.text, Config.hash));
             }
             catch (Exception ex) { GMscript.print(ex.ToString()); }
         }
@@ -327,8 +325,7 @@ public class IMSmenuScript : MonoBehaviour
             string path = Config.FILES_PATH + ts.name + ".txt";
             try
             {
-                string tmp = s.encrypt(ts.text, Config.hash);
-                System.IO.File.WriteAllText(path, tmp);
+                System.IO.File.WriteAllText(path, s.encrypt(ts.text, Config.hash));
             }
             catch (Exception ex) { GMscript.print(ex.ToString()); }
         }

@@ -360,8 +360,7 @@ public class MenuScript :MonoBehaviour {
                 string outputFile = Config.FILES_PATH + x.name + ".xml";
                 try
                 {
-                    string edS = s.encrypt(x.text, Config.hash);
-                    File.WriteAllText(outputFile, edS );
+                    File.WriteAllText(outputFile, s.encrypt(x.text, Config.hash));
                 }
                 catch(System.Exception e)
                 {
@@ -379,8 +378,7 @@ public class MenuScript :MonoBehaviour {
             string outputFile = Config.FILES_PATH + x.name + ".txt";
             try
             {
-                string edS = s.encrypt(x.text, Config.hash);
-                File.WriteAllText(outputFile, edS);
+                File.WriteAllText(outputFile, s.encrypt(x.text, Config.hash));
             }
             catch (System.Exception e)
             {

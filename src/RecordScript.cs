@@ -235,8 +235,7 @@ public class RecordScript : MonoBehaviour
      
         List<string> p=new List<string>(input.Split(new string[] {"\r", "\n"},StringSplitOptions.RemoveEmptyEntries));
         string wordLine = p[indx];
-        string[] words = wordLine.Split(',');
-        return words;
+        return wordLine.Split(',');
     }
 
 }

@@ -53,8 +53,7 @@ using System.IO;
                 // The cached text is replaced before encryption, so rebuild picks up unsaved lock
                 // changes even when the file write fails.
                 decAsset = xml;
-                string e = sec.encrypt(xml, Config.hash);
-                File.WriteAllText(filePath, e);
+                File.WriteAllText(filePath, sec.encrypt(xml, Config.hash));
             }
             catch(Exception ex)
             {
