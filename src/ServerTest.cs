@@ -82,16 +82,16 @@ public class ServerTest
         {
             List<string> NameList = new List<string>();
             List<int> valList = new List<int>();
-            var splited = source.Split('\n');
-            foreach (var line in splited)
+            var lines = source.Split('\n');
+            foreach (var line in lines)
             {
                 if (line == string.Empty)
                     continue;
                 try
                 {
-                    var splited2 = line.Split(',');
-                    NameList.Add(splited2[1]);
-                    valList.Add(Convert.ToInt32(splited2[2]));
+                    var fields = line.Split(',');
+                    NameList.Add(fields[1]);
+                    valList.Add(Convert.ToInt32(fields[2]));
                 }
                 catch
                 {
