@@ -34,7 +34,7 @@ public class BtnScript : MonoBehaviour
 
     public EnhancedScroller enhancedScroller;
 
-    bool srefresh = false;
+    bool refreshPending = false;
 
 
     public void OnClick()
@@ -46,7 +46,7 @@ public class BtnScript : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        ms = ((GameObject) GameObject.Find("menuScript")).GetComponent<IMSmenuScript>();
+        ms = GameObject.Find("menuScript").GetComponent<IMSmenuScript>();
         popSound = (AudioClip) Resources.Load("sound/pop");
     }
 
@@ -55,9 +55,9 @@ public class BtnScript : MonoBehaviour
     {
         // refresh only sets a flag, so the rebuild runs here in the frame loop rather than inside
         // the caller.
-        if (srefresh)
+        if (refreshPending)
         {
-            srefresh = false;
+            refreshPending = false;
             sync_refresh();
         }
     }
@@ -73,7 +73,7 @@ public class BtnScript : MonoBehaviour
         this.underLineImage.enabled = true;
 
         this.SetItems();
-        this.scrollerController.loadChaptes(_data);
+        this.scrollerController.loadChapters(_data);
         this.enhancedScroller.LinearVelocity = -100;
 
         this.enState = true;
@@ -87,7 +87,7 @@ public class BtnScript : MonoBehaviour
 
     public void refresh()
     {
-        srefresh = true;
+        refreshPending = true;
     }
 
     private void sync_refresh()
@@ -118,7 +118,7 @@ public class BtnScript : MonoBehaviour
     private void SetItems()
     {
         // The three lists must line up by index: files[i] and locked[i] belong to chapters[i].
-        List<string> chapters = IMSmenuScript.allCahpters(index, ms.xmp);
+        List<string> chapters = IMSmenuScript.allChapters(index, ms.xmp);
         List<string> files = ms.allFiles(index);
         List<bool> locked = ms.allLocked(index);
         for (int i = 0; i < chapters.Count; i++)

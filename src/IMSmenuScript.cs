@@ -98,8 +98,7 @@ public class IMSmenuScript : MonoBehaviour
     {
         // Every listener after the first one returned is disabled; the first keeps whatever state
         // it has.
-        object tempB = GameObject.FindObjectsOfType(typeof(AudioListener));
-        AudioListener[] activeListeners = tempB as AudioListener[];
+        AudioListener[] activeListeners = GameObject.FindObjectsOfType(typeof(AudioListener)) as AudioListener[];
         int i = 0;
         foreach (AudioListener aListener in activeListeners)
         {
@@ -268,7 +267,7 @@ public class IMSmenuScript : MonoBehaviour
     /// Forces a 16:9 aspect and scales every object's height by 0.95; running it twice compounds to
     /// about 0.90 (0.95 × 0.95 = 0.9025).
     /// </summary>
-    void SetReultion()
+    void SetResolution()
     {
         float aspectRatio = 16f / 9;
         Camera.main.aspect = aspectRatio;
@@ -313,8 +312,7 @@ public class IMSmenuScript : MonoBehaviour
             string path = Config.FILES_PATH + ts.name + ".xml";
             try
             {
-                string tmp = s.encrypt(ts.text, Config.hash);
-                System.IO.File.WriteAllText(path, tmp);
+                System.IO.File.WriteAllText(path, s.encrypt(ts.text, Config.hash));
             }
             catch (Exception ex) { GMscript.print(ex.ToString()); }
         }
@@ -327,8 +325,7 @@ public class IMSmenuScript : MonoBehaviour
             string path = Config.FILES_PATH + ts.name + ".txt";
             try
             {
-                string tmp = s.encrypt(ts.text, Config.hash);
-                System.IO.File.WriteAllText(path, tmp);
+                System.IO.File.WriteAllText(path, s.encrypt(ts.text, Config.hash));
             }
             catch (Exception ex) { GMscript.print(ex.ToString()); }
         }
@@ -441,7 +438,7 @@ public class IMSmenuScript : MonoBehaviour
 
     void lockTry()
     {
-        List<string> allChap = allCahpters(0, xmp);
+        List<string> allChap = allChapters(0, xmp);
         changeLock(allChap[0], true);
     }
 
@@ -454,7 +451,7 @@ public class IMSmenuScript : MonoBehaviour
         List<string> rez = new List<string>();
         foreach (XMElement sbj in xmp.tree.chileds)
         {
-            if ((int)(sbj.type) == (int)(XMElement.XMtype.subject))
+            if (sbj.type == XMElement.XMtype.subject)
             {
                 XMsubject xms = (XMsubject)sbj;
                 rez.Add(xms.name);
@@ -467,7 +464,7 @@ public class IMSmenuScript : MonoBehaviour
     /// Chapters of every chapter group of the subject, flattened in order; an index past the last
     /// subject gives an empty list.
     /// </summary>
-    public static List<string> allCahpters(int subjectIndex, XmlMenuParser xmp)
+    public static List<string> allChapters(int subjectIndex, XmlMenuParser xmp)
     {
         List<string> rez = new List<string>();
         List<string> subjects = allSubjects(xmp);
@@ -476,7 +473,7 @@ public class IMSmenuScript : MonoBehaviour
             string subjTxt = subjects[subjectIndex];
             foreach (XMElement subj in xmp.tree.chileds)
             {
-                if ((int)(subj.type) == (int)(XMElement.XMtype.subject))
+                if (subj.type == XMElement.XMtype.subject)
                 {
                     XMsubject xms = (XMsubject)subj;
                     if (xms.name == subjTxt)
@@ -505,7 +502,7 @@ public class IMSmenuScript : MonoBehaviour
         if (subjectIndex < subjects.Count)
         {
             string subjTxt = subjects[subjectIndex];
-            List<XMsubject> subjElements = allSubjectesElemtes(xmp);
+            List<XMsubject> subjElements = allSubjectElements(xmp);
             foreach (XMsubject subj in subjElements)
             {
                 if (subj.name == subjTxt)
@@ -525,7 +522,7 @@ public class IMSmenuScript : MonoBehaviour
 
 
     /// <summary>
-    /// Same order as allCahpters, so entries line up by index.
+    /// Same order as allChapters, so entries line up by index.
     /// </summary>
     public List<bool> allLocked(int subjectIndex)
     {
@@ -534,7 +531,7 @@ public class IMSmenuScript : MonoBehaviour
         if (subjectIndex < subjects.Count)
         {
             string subjTxt = subjects[subjectIndex];
-            List<XMsubject> subjElements = allSubjectesElemtes(xmp);
+            List<XMsubject> subjElements = allSubjectElements(xmp);
             foreach (XMsubject subj in subjElements)
             {
                 if (subj.name == subjTxt)
@@ -552,12 +549,12 @@ public class IMSmenuScript : MonoBehaviour
         return rez;
     }
 
-    private List<XMsubject> allSubjectesElemtes(XmlMenuParser xmp)
+    private List<XMsubject> allSubjectElements(XmlMenuParser xmp)
     {
         List<XMsubject> rez = new List<XMsubject>();
         foreach (XMElement sbj in xmp.tree.chileds)
         {
-            if ((int)(sbj.type) == (int)(XMElement.XMtype.subject))
+            if (sbj.type == XMElement.XMtype.subject)
             {
                 rez.Add((XMsubject)sbj);
             }
@@ -571,7 +568,7 @@ public class IMSmenuScript : MonoBehaviour
 
         for (int j = 0; j < subSize; j++)
         {
-            List<string> allChap = allCahpters(j, xmp);
+            List<string> allChap = allChapters(j, xmp);
             for (int i = 0; i < allChap.Count; i++)
             {
                 changeLock(j, i, false);
@@ -581,7 +578,7 @@ public class IMSmenuScript : MonoBehaviour
 
     public void openAllLocks(int subjectIndex)
     {
-        List<string> allChap = allCahpters(subjectIndex, xmp);
+        List<string> allChap = allChapters(subjectIndex, xmp);
         for (int i = 0; i < allChap.Count; i++)
         {
             changeLock(subjectIndex, i, false);
@@ -596,7 +593,7 @@ public class IMSmenuScript : MonoBehaviour
     {
         for (int j = 0; j < allSubjects(xmp).Count; j++)
         {
-            List<string> allChap = allCahpters(j, xmp);
+            List<string> allChap = allChapters(j, xmp);
             for (int i = 0; i < allChap.Count; i++)
             {
                 if (allChap[i] == ID)
@@ -613,7 +610,7 @@ public class IMSmenuScript : MonoBehaviour
     {
         for (int j = 0; j < allSubjects(xmp).Count; j++)
         {
-            List<string> allChap = allCahpters(j, xmp);
+            List<string> allChap = allChapters(j, xmp);
             for (int i = 0; i < allChap.Count; i++)
             {
                 if (allChap[i] == txt)
@@ -633,7 +630,7 @@ public class IMSmenuScript : MonoBehaviour
     {
         for (int j = 0; j < allSubjects(xmp).Count; j++)
         {
-            List<string> allChap = allCahpters(j, xmp);
+            List<string> allChap = allChapters(j, xmp);
             for (int i = 0; i < allChap.Count; i++)
             {
                 if (allChap[i] == txt)
@@ -648,7 +645,7 @@ public class IMSmenuScript : MonoBehaviour
     /// <summary>
     /// chapIndex counts within one chapter group, and the first group holding more than chapIndex
     /// chapters is changed. For groups of 3 and 5, chapIndex 4 changes the second group's fifth
-    /// chapter, while flattened index 4 from allCahpters is its second.
+    /// chapter, while flattened index 4 from allChapters is its second.
     /// </summary>
     public bool changeLock(int subjectIndex, int chapIndex, bool val)
     {
@@ -704,7 +701,7 @@ public class IMSmenuScript : MonoBehaviour
             if (fi.Name != Config.keyName)
                 fi.Delete(); // this deletes the file          
         }
-        Config.serial.claerAll();
+        Config.serial.clearAll();
         TextAsset txt_resource = (TextAsset)Resources.Load("Text/ver");
         Config.serial.get_settings().version = txt_resource.text;
         Config.serial.save();

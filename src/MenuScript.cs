@@ -27,7 +27,7 @@ public class MenuScript :MonoBehaviour {
 
     string xmlSource;
 
-    Client clinet = new Client();
+    Client client = new Client();
 
     public string AllTimeLog = string.Empty;
     public string CurWeakLog = string.Empty;
@@ -125,7 +125,7 @@ public class MenuScript :MonoBehaviour {
 
         if (CurWeakLog != string.Empty && !thisWeakBtn.activeSelf)
             thisWeakBtn.SetActive(true);
-        if (clinet.serverOk)
+        if (client.serverOk)
             FeedBackBtn.SetActive(true);
 
            setMsgActive();
@@ -153,7 +153,7 @@ public class MenuScript :MonoBehaviour {
 
     void OnApplicationQuit()
     {
-        clinet.terminated = true;
+        client.terminated = true;
         if (serverTest)
             st.terminated = true;
     }
@@ -168,7 +168,7 @@ public class MenuScript :MonoBehaviour {
             TextAsset t1 = (TextAsset)Resources.Load("Text/pass");
             Config.hash = t1.text;
 
-            Config.client = clinet;
+            Config.client = client;
 
             allTimeBtn.SetActive(false);
             thisWeakBtn.SetActive(false);
@@ -284,7 +284,7 @@ public class MenuScript :MonoBehaviour {
     }
 
 
-    void SetReultion()
+    void SetResolution()
     {
         float targetaspect = 16.0f / 9.0f;
         Camera.main.aspect = targetaspect;
@@ -360,8 +360,7 @@ public class MenuScript :MonoBehaviour {
                 string outputFile = Config.FILES_PATH + x.name + ".xml";
                 try
                 {
-                    string edS = s.encrypt(x.text, Config.hash);
-                    File.WriteAllText(outputFile, edS );
+                    File.WriteAllText(outputFile, s.encrypt(x.text, Config.hash));
                 }
                 catch(System.Exception e)
                 {
@@ -379,8 +378,7 @@ public class MenuScript :MonoBehaviour {
             string outputFile = Config.FILES_PATH + x.name + ".txt";
             try
             {
-                string edS = s.encrypt(x.text, Config.hash);
-                File.WriteAllText(outputFile, edS);
+                File.WriteAllText(outputFile, s.encrypt(x.text, Config.hash));
             }
             catch (System.Exception e)
             {
@@ -418,11 +416,11 @@ public class MenuScript :MonoBehaviour {
 
     private void GetRecordThread()
     {
-        clinet.ConnectToServer();
-        AllTimeLog = clinet.SendRequestCheckRecord(true);
-        CurWeakLog = clinet.SendRequestCheckRecord(false);
-        AllTimeLog = ident(AllTimeLog);
-        CurWeakLog = ident(CurWeakLog);
+        client.ConnectToServer();
+        AllTimeLog = client.SendRequestCheckRecord(true);
+        CurWeakLog = client.SendRequestCheckRecord(false);
+        AllTimeLog = alignColumns(AllTimeLog);
+        CurWeakLog = alignColumns(CurWeakLog);
 
         if (AllTimeLog != string.Empty)
         {
@@ -434,7 +432,7 @@ public class MenuScript :MonoBehaviour {
 
         try
         {
-            string minRecordTxt = clinet.SendRequestCheckMinRecord();
+            string minRecordTxt = client.SendRequestCheckMinRecord();
             if (minRecordTxt != string.Empty)
             {
                 Config.ServerMinRecord = Convert.ToDouble(minRecordTxt.Split('\n')[0], System.Globalization.CultureInfo.InvariantCulture);
@@ -447,13 +445,13 @@ public class MenuScript :MonoBehaviour {
             GMscript.print("server error on GetRecordThread");
         }
 
-        clinet.hasUpdates(this.version);
+        client.hasUpdates(this.version);
 
-        clinet.Disconnect();
+        client.Disconnect();
 
     }
 
-    private string ident(string input)
+    private string alignColumns(string input)
     {
         if (input == string.Empty) return input;
 
@@ -494,7 +492,7 @@ public class MenuScript :MonoBehaviour {
             foreach (string file in files)
             {
                 string outputFile = Config.FILES_PATH + System.IO.Path.GetFileName(file);
-                string fileContent = clinet.updateFile(System.IO.Path.GetFileName(file));
+                string fileContent = client.updateFile(System.IO.Path.GetFileName(file));
                 string destination = Config.FILES_PATH + System.IO.Path.GetFileName(file);
                 try
                 {
@@ -571,7 +569,7 @@ public class MenuScript :MonoBehaviour {
 
     private void lockTry()
     {
-        List<string> txt = MenuScript.allCahpters(0, xmp);
+        List<string> txt = MenuScript.allChapters(0, xmp);
         changeLock(txt[0], true);
     }
 
@@ -589,7 +587,7 @@ public class MenuScript :MonoBehaviour {
         return rslt;
     }
 
-    static private List<string> allCahpters(int subjectIndex, XmlMenuParser xmp)
+    static private List<string> allChapters(int subjectIndex, XmlMenuParser xmp)
     {
         List<string> rslt = new List<string>();
 
@@ -620,7 +618,7 @@ public class MenuScript :MonoBehaviour {
         return rslt;
     }
 
-    private List<XMsubject> allSubjectesElemtes(XmlMenuParser xmp)
+    private List<XMsubject> allSubjectElements(XmlMenuParser xmp)
     {
         List<XMsubject> rslt = new List<XMsubject>();
         foreach (XMElement e in xmp.tree.chileds)
@@ -637,7 +635,7 @@ public class MenuScript :MonoBehaviour {
     {
         for (int i = 0; i < allSubjects(xmp).Count; i++)
         {
-            List<string> c = MenuScript.allCahpters(i, xmp);
+            List<string> c = MenuScript.allChapters(i, xmp);
             for (int j = 0; j < c.Count; j++)
             {
                 changeLock(i, j, false);
@@ -647,7 +645,7 @@ public class MenuScript :MonoBehaviour {
 
     public void openAllLocks(int subjectIndex)
     {
-        List<string> c = MenuScript.allCahpters(subjectIndex, xmp);
+        List<string> c = MenuScript.allChapters(subjectIndex, xmp);
         for (int j = 0; j < c.Count; j++)
         {
             changeLock(subjectIndex, j, false);
@@ -659,7 +657,7 @@ public class MenuScript :MonoBehaviour {
     {
         for (int i = 0; i < allSubjects(xmp).Count; i++)
         {
-            List<string> c = MenuScript.allCahpters(i, xmp);
+            List<string> c = MenuScript.allChapters(i, xmp);
             for (int j = 0; j < c.Count; j++)
             {
                 if (c[j] == ID)
@@ -677,7 +675,7 @@ public class MenuScript :MonoBehaviour {
     {
         for (int i = 0; i < allSubjects(xmp).Count; i++)
         {
-            List<string> c = MenuScript.allCahpters(i, xmp);
+            List<string> c = MenuScript.allChapters(i, xmp);
             for (int j = 0; j < c.Count; j++)
             {
                 if (c[j] == txt)
@@ -694,7 +692,7 @@ public class MenuScript :MonoBehaviour {
     {
         for (int i = 0; i < allSubjects(xmp).Count; i++)
         {
-            List<string> c = MenuScript.allCahpters(i, xmp);
+            List<string> c = MenuScript.allChapters(i, xmp);
             for (int j = 0; j < c.Count; j++)
             {
                 if (c[j] == txt)
@@ -716,7 +714,7 @@ public class MenuScript :MonoBehaviour {
         {
             string nm = subj[subjectIndex];
 
-            foreach (XMsubject s in allSubjectesElemtes(xmp))
+            foreach (XMsubject s in allSubjectElements(xmp))
             {
                 if (s.name == nm)
                 {
@@ -760,7 +758,7 @@ public class MenuScript :MonoBehaviour {
         {
             string nm = subj[subjectIndex];
 
-            foreach (XMsubject s in allSubjectesElemtes(xmp))
+            foreach (XMsubject s in allSubjectElements(xmp))
             {
                 if (s.name == nm)
                 {
@@ -787,7 +785,7 @@ public class MenuScript :MonoBehaviour {
         {
             string nm = subj[subjectIndex];
 
-            foreach (XMsubject s in allSubjectesElemtes(xmp))
+            foreach (XMsubject s in allSubjectElements(xmp))
             {
                 if (s.name == nm)
                 {
@@ -819,7 +817,7 @@ public class MenuScript :MonoBehaviour {
                 }
 
                 RightBoardScript r = chaptersBoard.GetComponentInChildren<RightBoardScript>();
-                List<string> chpts = MenuScript.allCahpters(indx, xmp);
+                List<string> chpts = MenuScript.allChapters(indx, xmp);
                 List<bool> locks = allLocked(indx);
                 List<string> files = allFiles(indx);
                 r.buildRows(chpts, files, locks, indx);
