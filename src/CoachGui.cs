@@ -6,19 +6,19 @@ using UnityEngine;
 /// </summary>
 public class CoachGui
 {
-    private GameObject cohachImage;
+    private GameObject coachImage;
     private GameObject coachOldGuyImage;
     private GameObject coachYoungImage;
     private GameObject coachTextBoard;
     private GameObject coachText;
     public GameObject coachBtn;
-    private GameObject couchBtnImage;
+    private GameObject coachBtnImage;
     public CoachText script;
 
     private Vector3 coachTextBoardOrgPos;
     private Vector3 coachTextOrgPos;
     private Vector3 coachTextBoardOrgScale;
-    private bool change = false;
+    private bool boardStretched = false;
     public bool coachEn;
 
     private GameObject HandTxt;
@@ -30,12 +30,12 @@ public class CoachGui
 	{
         coachOldGuyImage = GameObject.Find("coach/coachImage");
         coachYoungImage = GameObject.Find("coach/coachBoyImage");
-        cohachImage = coachOldGuyImage;
+        coachImage = coachOldGuyImage;
 
         coachTextBoard = GameObject.Find("coach/coachTextBoard");
         coachText = GameObject.Find("coach/coachText");
         coachBtn = GameObject.Find("cbutton");
-        couchBtnImage = GameObject.Find("cbutton/couchSmall");
+        coachBtnImage = GameObject.Find("cbutton/couchSmall");
 
         HandTxt = GameObject.Find("HandTxt");
 
@@ -66,11 +66,11 @@ public class CoachGui
         switch (indx)
         {
             case 0:// young
-                cohachImage = coachYoungImage;
+                coachImage = coachYoungImage;
                 break;
 
             case 1:// old
-                cohachImage = coachOldGuyImage;
+                coachImage = coachOldGuyImage;
                 break;
         }
     }
@@ -78,14 +78,14 @@ public class CoachGui
     public void showBtn()
     {
         coachBtn.GetComponent<Renderer>().enabled = true;
-        couchBtnImage.GetComponent<Renderer>().enabled = true;
+        coachBtnImage.GetComponent<Renderer>().enabled = true;
         coachEn = true;
     }
 
     public void hideBtn()
     {
         coachBtn.GetComponent<Renderer>().enabled = false;
-        couchBtnImage.GetComponent<Renderer>().enabled = false;
+        coachBtnImage.GetComponent<Renderer>().enabled = false;
         coachEn = false;
     }
 
@@ -120,16 +120,16 @@ public class CoachGui
             targetScale = new Vector3(coachTextBoard.transform.localPosition.x, coachTextBoard.transform.localPosition.y + (newBottom - oldBottom),0);
             coachTextBoard.transform.localPosition = targetScale;
 
-            change = true;
+            boardStretched = true;
         }
-        else if(change )
+        else if(boardStretched )
         {
             coachTextBoard.transform.localPosition = coachTextBoardOrgPos;
             coachTextBoard.transform.localScale = coachTextBoardOrgScale;
             coachText.transform.localPosition = coachTextOrgPos;
-            change = false;
+            boardStretched = false;
         }
-        cohachImage.GetComponent<Renderer>().enabled = true;
+        coachImage.GetComponent<Renderer>().enabled = true;
         coachTextBoard.GetComponent<Renderer>().enabled = true;
         coachText.GetComponent<Renderer>().enabled = true;
 
@@ -145,7 +145,7 @@ public class CoachGui
 
     public void hide()
     {
-        cohachImage.GetComponent<Renderer>().enabled = false;
+        coachImage.GetComponent<Renderer>().enabled = false;
         coachTextBoard.GetComponent<Renderer>().enabled = false;
         coachText.GetComponent<Renderer>().enabled = false;
 
@@ -154,6 +154,6 @@ public class CoachGui
 
     public bool visible()
     {
-        return cohachImage.GetComponent<Renderer>().enabled;
+        return coachImage.GetComponent<Renderer>().enabled;
     }
 }
