@@ -19,7 +19,7 @@ namespace Coaching
 
         private enum HandStrength { Nothing, SmallPair, Medium, BigCards, MedPair, Monster }
 
-        private class FlopRow
+        private class BetSizingRow
         {
             private HandStrength _handStrangth;
 
@@ -43,7 +43,7 @@ namespace Coaching
 
             public bool _parsed { get; private set; }
 
-            public FlopRow(string str, int indx)
+            public BetSizingRow(string str, int indx)
             {
                 _parsed = parse(str, indx);
             }
@@ -223,15 +223,15 @@ namespace Coaching
 
         private class Table
         {
-            private List<FlopRow> rows;
+            private List<BetSizingRow> rows;
 
             public Table(List<string> tableList)
             {
-                rows = new List<FlopRow>();
+                rows = new List<BetSizingRow>();
                 int counter = 0;
                 foreach (var tbl in tableList)
                 {
-                    FlopRow tRow = new FlopRow(tbl, counter);
+                    BetSizingRow tRow = new BetSizingRow(tbl, counter);
                     if (tRow._parsed)
                     {
                         rows.Add(tRow);
@@ -248,7 +248,7 @@ namespace Coaching
                                   int activePlayers)
             {
                 List<int> rslt = new List<int>();
-                foreach (FlopRow row in rows)
+                foreach (BetSizingRow row in rows)
                 {
                     if (row.match(handStrangth, size, allIn, raises, pos, activePlayers))
                     {
