@@ -96,12 +96,10 @@ public class CoachText : MonoBehaviour
     /// </summary>
     public int lineCount(string text)
     {
-        int c = 0;
         int cl = 1;
         int cr = 1;
         foreach (char letter in text.ToCharArray())
         {
-            c++;
             if (cl >= newLine)
             {
                 if (letter == '\r' || letter == ' ')

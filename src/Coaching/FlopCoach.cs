@@ -90,14 +90,11 @@ namespace Coaching
             }
 
             hand = new PokerBot.Game.HandRec().rec(hand);
-            var handType = hand.kind_val;
            
             var commonData = draw.rec(hand.hole_cards, hand.commons_crds);
-            var numOfActivePlayers = dlrPtr.activePlayersCount();
             var numOfRaises = dlrPtr.numOfRaisersInStreert + dlrPtr.NumOfCallsAfterLastRaise;
             var lastRaiserLead = dlrPtr.lastRaiserPrvStreet == userAction.p_index;
             var commonType = draw.recCommon(hand.commons_crds);
-            var userInfo = dlrPtr.getPlayerById(userAction.p_index);
             var position = dlrPtr.getPosition(userAction.p_index);
             var preFlopCal = false; 
 
@@ -322,7 +319,6 @@ namespace Coaching
         {
             var offsuit = hand.commons_crds[0].series != hand.commons_crds[1].series && hand.commons_crds[1].series != hand.commons_crds[2].series && hand.commons_crds[0].series != hand.commons_crds[2].series;
             var commons = hand.sort_by_val(hand.commons_crds);
-            int diff= commons[2].value- commons[0].value;
             // All three values must differ and span more than 3. For example, 2-7-K spans 11 and
             // passes, while 8-9-J spans 3 and fails.
             var paired = commons[2].value != commons[1].value &&commons[1].value != commons[0].value && commons[2].value - commons[0].value > 3;

@@ -410,10 +410,8 @@ namespace Coaching
                                BoolType allIn)
          {
             List<int> rslt = new List<int>();
-            int cntr = 0;
             foreach (PreFlopRow row in rows)
             {
-               cntr++;
                if (row.match(handStrangth, playerAction, numOfRaise, numOfCalls, nunOfAcrivePlayer, pos, _raiserPos, allIn))
                {
                   rslt.Add(row._row);

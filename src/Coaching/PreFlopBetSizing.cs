@@ -120,8 +120,6 @@ namespace Coaching
                 //remove spaces form the end of line
                 str = System.Text.RegularExpressions.Regex.Replace(str, @"\s+$", String.Empty);
                 string[] words = str.Split('\t');
-                // Never used.
-                int len6 = words.Length - 1;
                 if (words.Length != 6)
                 {
                     GMscript.print("error in line " + indx.ToString() + " " + str);

@@ -36,9 +36,7 @@ namespace Coaching {
 
             public List<int> find(HandStrength handStrangth, PlayerAction playerAction, int numOfPlayer, int raisesInStreet, Position position, BoolType lead, int raisesInTurn, int raisesInFlop, BoardTexture boardTexture, bool riverHitDraw, bool improvedNow, BoolType allIn) {
                 List<int> lst = new List<int>();
-                int indx = 0;
 	            foreach(RiverRow ln in rows) {
-		            indx++;
 		            if(ln.match(handStrangth, playerAction, numOfPlayer, raisesInStreet, position, lead, raisesInTurn, raisesInFlop, boardTexture, riverHitDraw, improvedNow, allIn)) {
 			            lst.Add(ln._row);
 		            }
@@ -280,17 +278,13 @@ namespace Coaching {
 		        hand.add_card(cd, true);
 	        }
             hand = new HandRec().rec(hand);
-            int handChar = hand.kind_val;
 
             PostFlopRec postFlopRec = new PostFlopRec();
             DrawType pairType = postFlopRec.rec(hand.hole_cards, hand.commons_crds);
         
-            int numOfActivePlayers = dlrPtr.activePlayersCount();
-            int numOfRaisersandCalls = dlrPtr.numOfRaisersInStreert + dlrPtr.NumOfCallsAfterLastRaise;
             bool lead = dlrPtr.lastRaiserPrvStreet == userAction.p_index;
 
             CommonType commonType = postFlopRec.recCommon(hand.commons_crds);
-            PlayerInfo player = dlrPtr.getPlayerById(userAction.p_index);
             Global.Enums.Position position = dlrPtr.getPosition(userAction.p_index);
 
             bool check = false;
@@ -334,7 +328,6 @@ namespace Coaching {
 
             int numOfPlayers = dlrPtr.activePlayersCount();
             BoolType isLead = (lead)? BoolType.True : BoolType.False;
-            int raisesInStreet = numOfRaisersandCalls;
             // The player also counts as acting last when the previous street's last raiser has
             // already checked on this street.
             Position isLast = (position == Global.Enums.Position.LAST || check)? Position.Last : Position.First;

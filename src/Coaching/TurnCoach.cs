@@ -55,20 +55,13 @@ namespace Coaching
             // common lists below come from its output.
             hand = hndRec.rec(hand);
 
-            int myHand = hand.kind_val;
-
             PostFlopRec pfr = new PostFlopRec();
             DrawType draw = pfr.rec(hand.hole_cards, hand.commons_crds);
 
-            int activeCount = dlrPtr.activePlayersCount();
-            // Counts raisers plus calls after the last raise; this value is not passed to the
-            // table, which receives raisers alone.
-            int raisesInStreet = dlrPtr.numOfRaisersInStreert + dlrPtr.NumOfCallsAfterLastRaise;
             bool isLead = dlrPtr.lastRaiserPrvStreet == userAction.p_index;
 
             CommonType commonType = pfr.recCommon(hand.commons_crds);
 
-            PlayerInfo player = dlrPtr.getPlayerById(userAction.p_index);
             Global.Enums.Position position = dlrPtr.getPosition(userAction.p_index);
 
             bool checkThenBet = false;
@@ -123,7 +116,6 @@ namespace Coaching
                                          (userAction.action_type == Global.Enums.Action.AllInCall) ? PlayerAction.Call : (userAction.action_type == Global.Enums.Action.AllInRaise) ? PlayerAction.Raise : PlayerAction.Check;
             int numOfPlayer = dlrPtr.activePlayersCount();
             BoolType lead = isLead ? BoolType.True : BoolType.False;
-            int raisesStreet = dlrPtr.numOfRaisersInStreert + dlrPtr.NumOfCallsAfterLastRaise;
             // Only the game's LAST position, or the check-then-bet case, maps to Last; every other
             // seat is First.
             Position position1 = (position == Global.Enums.Position.LAST || checkThenBet) ? Position.Last : Position.First;
@@ -557,12 +549,8 @@ namespace Coaching
                                 BoardTexture boardTexture, BoolType TurnIsHigher, int numOfHighCards, int potOdds, BoolType allIn)
             {
                 var r = new List<int>();
-                int i = 0;
                 foreach (TurnRow row in rows)
                 {
-                    // The counter is advanced but not used; the returned values are the rows' own
-                    // coach numbers.
-                    i++;
                     if (row.match(handStrangth, playerAction, numOfPlayer, lead, raisesInStreet,raisesInFlop, position,
                                 boardTexture, TurnIsHigher, numOfHighCards, potOdds, allIn))
                     {
