@@ -280,27 +280,27 @@ namespace Coaching {
             hand = new HandRec().rec(hand);
 
             PostFlopRec postFlopRec = new PostFlopRec();
-            DrawType pairType = postFlopRec.rec(hand.hole_cards, hand.commons_crds);
+            DrawType draw = postFlopRec.rec(hand.hole_cards, hand.commons_crds);
         
             bool lead = dlrPtr.lastRaiserPrvStreet == userAction.p_index;
 
             CommonType commonType = postFlopRec.recCommon(hand.commons_crds);
             Global.Enums.Position position = dlrPtr.getPosition(userAction.p_index);
 
-            bool check = false;
+            bool leaderChecked = false;
             foreach(ActionInfo info in dlrPtr.allActionsInStreet) {
                 if(info.action == Action.Check && info.id == dlrPtr.lastRaiserPrvStreet) {
-                    check = true;
+                    leaderChecked = true;
                 }
             }
 
             // The tests run in order and the first that holds wins; a hand that fits none is rated
             // Nothing.
-            HandStrength hs = ((pairType.handVal <= 1 && pairType.pairType != PairType.over && pairType.pairType != PairType.high && pairType.pairType != PairType.middle)) ? HandStrength.Nothing
-                    : (pairType.handVal == 1 && pairType.pairType == PairType.middle || (pairType.pairType == PairType.high && pairType.kicker != PokerBot.Strategy.Kicker.high && pairType.kicker != PokerBot.Strategy.Kicker.med) || pairType.towPairsType == TowPairsType.bad) ? HandStrength.Middle
-                    : (pairType.niceHand && pairType.handVal == 1 || (pairType.towPairsType == TowPairsType.topPairGoodKicker || pairType.towPairsType == TowPairsType.topPairBadKicker)) ? HandStrength.TopPair
-                    : (pairType.niceHand && (pairType.towPairsType == TowPairsType.low || pairType.pairType == PairType.over || (pairType.threeType == ThreeType.Trips && pairType.kicker == PokerBot.Strategy.Kicker.low))) ? HandStrength.Over2Pair
-                    : (pairType.niceHand && (pairType.towPairsType == TowPairsType.high || pairType.handVal >= 3)) ? HandStrength.Monster
+            HandStrength hs = ((draw.handVal <= 1 && draw.pairType != PairType.over && draw.pairType != PairType.high && draw.pairType != PairType.middle)) ? HandStrength.Nothing
+                    : (draw.handVal == 1 && draw.pairType == PairType.middle || (draw.pairType == PairType.high && draw.kicker != PokerBot.Strategy.Kicker.high && draw.kicker != PokerBot.Strategy.Kicker.med) || draw.towPairsType == TowPairsType.bad) ? HandStrength.Middle
+                    : (draw.niceHand && draw.handVal == 1 || (draw.towPairsType == TowPairsType.topPairGoodKicker || draw.towPairsType == TowPairsType.topPairBadKicker)) ? HandStrength.TopPair
+                    : (draw.niceHand && (draw.towPairsType == TowPairsType.low || draw.pairType == PairType.over || (draw.threeType == ThreeType.Trips && draw.kicker == PokerBot.Strategy.Kicker.low))) ? HandStrength.Over2Pair
+                    : (draw.niceHand && (draw.towPairsType == TowPairsType.high || draw.handVal >= 3)) ? HandStrength.Monster
                     : HandStrength.Nothing;
             // Monster is refined by a simulated loss rate against every other active player: below
             // 3% it becomes Nuts, above 30% Nothing, above 10% Middle, and from 3% to 10% it stays
@@ -330,37 +330,37 @@ namespace Coaching {
             BoolType isLead = (lead)? BoolType.True : BoolType.False;
             // The player also counts as acting last when the previous street's last raiser has
             // already checked on this street.
-            Position isLast = (position == Global.Enums.Position.LAST || check)? Position.Last : Position.First;
+            Position isLast = (position == Global.Enums.Position.LAST || leaderChecked)? Position.Last : Position.First;
             // The board is wet when at least four cards share a suit or forStright equals 1.
             BoardTexture isWet = (commonType.sameColor >= 4 || commonType.forStright == 1)? BoardTexture.Wet : BoardTexture.Dry;
             bool riverHitDraw = false;
             bool improvedNow;
-            PokerBot.Game.Hand hand21 = new PokerBot.Game.Hand();
+            PokerBot.Game.Hand handBeforeRiver = new PokerBot.Game.Hand();
             // Rebuilds the hand from the first six cards, treating indexes 0 and 1 as hole cards,
             // so it is the hand before the river card.
             for(int i = 0; i < 6; i++){
-                hand21.add_card(hand.Cards[i], i>1);
+                handBeforeRiver.add_card(hand.Cards[i], i>1);
             }
-            hand21 = new HandRec().rec(hand21);
+            handBeforeRiver = new HandRec().rec(handBeforeRiver);
             // A lower kind_val on six cards than on seven is read as the river having improved the
             // hand.
-            improvedNow = (hand21.kind_val < hand.kind_val);
+            improvedNow = (handBeforeRiver.kind_val < hand.kind_val);
         
             // The board's most common suit on the flop, the turn and the river (the hole cards come
             // first in hand.Cards): 2, 2, then 3 means the river completed a flush draw.
-            int seriesOnBoard = numOfMostCommonSeries(hand.Cards.GetRange(2, 3));
-            int seriesOnBoardPrev = numOfMostCommonSeries(hand.Cards.GetRange(2, 4));
-            int seriesOnBoardPrev2 = numOfMostCommonSeries(hand.Cards.GetRange(2, 5));
-            if(seriesOnBoard == 2 && seriesOnBoardPrev == 2 && seriesOnBoardPrev2 == 3) {
+            int seriesOnFlop = numOfMostCommonSeries(hand.Cards.GetRange(2, 3));
+            int seriesOnTurn = numOfMostCommonSeries(hand.Cards.GetRange(2, 4));
+            int seriesOnRiver = numOfMostCommonSeries(hand.Cards.GetRange(2, 5));
+            if(seriesOnFlop == 2 && seriesOnTurn == 2 && seriesOnRiver == 3) {
                 riverHitDraw = true;
             }
 
             int raisesOnRiver = dlrPtr.numOfRaisersInStreert;
-            int raisesOnTurn = dlrPtr.NumOfRaisesPerStreet[1];
-            int raisesOnFlop = dlrPtr.NumOfRaisesPerStreet[2];
-            bool useraction = dlrPtr.allInAfterBet(userAction);
-            BoolType allIn = (useraction)? BoolType.True : BoolType.False;
-            List<int> lst = table.find(hs, pa, numOfPlayers, raisesOnRiver, isLast, isLead, raisesOnFlop, raisesOnTurn, isWet, riverHitDraw, improvedNow, allIn);
+            int raisesOnFlop = dlrPtr.NumOfRaisesPerStreet[1];
+            int raisesOnTurn = dlrPtr.NumOfRaisesPerStreet[2];
+            bool isAllIn = dlrPtr.allInAfterBet(userAction);
+            BoolType allIn = (isAllIn)? BoolType.True : BoolType.False;
+            List<int> lst = table.find(hs, pa, numOfPlayers, raisesOnRiver, isLast, isLead, raisesOnTurn, raisesOnFlop, isWet, riverHitDraw, improvedNow, allIn);
             int lstIndx = 0;
             if(lst.Count > 0) {
                 if(lst.Count > 1) {
@@ -377,9 +377,9 @@ namespace Coaching {
                 }
             } 
             // Any special case found by correction() replaces the table result.
-            CoachingRslt correction1 = correction(dlrPtr, lstIndx, pa, hs, hand, userAction, pairType, rslt);
-            if(correction1 != null) {
-                rslt = correction1;
+            CoachingRslt correctionRslt = correction(dlrPtr, lstIndx, pa, hs, hand, userAction, draw, rslt);
+            if(correctionRslt != null) {
+                rslt = correctionRslt;
             }
 
             return rslt;
