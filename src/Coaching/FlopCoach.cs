@@ -96,19 +96,19 @@ namespace Coaching
             var lastRaiserLead = dlrPtr.lastRaiserPrvStreet == userAction.p_index;
             var commonType = draw.recCommon(hand.commons_crds);
             var position = dlrPtr.getPosition(userAction.p_index);
-            var preFlopCal = false; 
+            var leaderChecked = false; 
 
             foreach (var l in dlrPtr.allActionsInStreet)
             {
                 if (l.action == Global.Enums.Action.Check &
                     l.id == dlrPtr.lastRaiserPrvStreet)
-                    preFlopCal = true;
+                    leaderChecked = true;
             }
 
             // Chained ternaries are tested top to bottom, so the first matching band wins. A board
             // pair counts as Nothing unless the outs land in 8..10, and anything unmatched falls
             // back to Nothing.
-            var str = commonData.handVal == 0 && !commonData.niceHand && commonData.outs < 8 || commonData.pairType == PokerBot.Strategy.PairType.OnTable ? HandStrength.Nothing
+            var strength = commonData.handVal == 0 && !commonData.niceHand && commonData.outs < 8 || commonData.pairType == PokerBot.Strategy.PairType.OnTable ? HandStrength.Nothing
                       : (commonData.handVal == 0 || commonData.pairType == PokerBot.Strategy.PairType.OnTable) &&
                         commonData.outs <= 10 && commonData.outs >= 8 ? HandStrength.Drawing
                             : commonData.handVal <= 1 && commonData.pairType != PokerBot.Strategy.PairType.high && commonData.pairType != PokerBot.Strategy.PairType.low && commonData.outs >= 12 ? HandStrength.StrongDraw
@@ -124,24 +124,24 @@ namespace Coaching
                                                     : HandStrength.Nothing;
             // Only a top pair with a weak kicker is split out, and only when the player holds a
             // hole ace (value 14).
-            if (str == HandStrength.TopPairBadKicker)
+            if (strength == HandStrength.TopPairBadKicker)
             {
                 if (hand.hole_cards[0].value == 14 || hand.hole_cards[1].value == 14)
                 {
-                    str = HandStrength.AceBadKicker;
+                    strength = HandStrength.AceBadKicker;
                 }
             }
             // A hand rated Nothing is upgraded by its outs alone: 12 or more gives StrongDraw, 8
             // to 11 gives Drawing.
-            if (str == HandStrength.Nothing)
+            if (strength == HandStrength.Nothing)
             {
                 if (commonData.outs >= 12)
                 {
-                    str = HandStrength.StrongDraw;
+                    strength = HandStrength.StrongDraw;
                 }
                 else if (commonData.outs >= 8)
                 {
-                    str = HandStrength.Drawing;
+                    strength = HandStrength.Drawing;
                 }
             }
 
@@ -156,9 +156,9 @@ namespace Coaching
             // Equity overrides the rule-based rating. Above 0.8 the hand forces Monster, below 0.1
             // it forces Nothing, and between the two the rating stands.
             if (sr.win > 0.8)
-                str = HandStrength.Monster;
+                strength = HandStrength.Monster;
             if (sr.win < 0.1)
-                str = HandStrength.Nothing;
+                strength = HandStrength.Nothing;
 
             // All-in calls and raises fold into plain Call and Raise. Any other action type is
             // treated as Check.
@@ -172,13 +172,13 @@ namespace Coaching
             var numOfPlayer = dlrPtr.activePlayersCount();
             var lead = lastRaiserLead ? Lead.Yes : Lead.No;
 
-            var num = dlrPtr.numOfRaisersInStreert + dlrPtr.NumOfCallsAfterLastRaise;
+            var raisesAndCalls = dlrPtr.numOfRaisersInStreert + dlrPtr.NumOfCallsAfterLastRaise;
             // Once there has been a raise this street, position is judged against the last
             // raiser's seat order. With no raise, it comes from the dealer position, or counts as
             // Last if the previous-street raiser checked.
             var pos = numOfRaises > 0 ? (dlrPtr.playerIndexInGame(dlrPtr.lastRaiser) <
                                          dlrPtr.playerIndexInGame(userAction.p_index) ? Position.Last
-                                             : Position.First) : position == Global.Enums.Position.LAST || preFlopCal ? Position.Last : Position.First;
+                                             : Position.First) : position == Global.Enums.Position.LAST || leaderChecked ? Position.Last : Position.First;
             var texture = commonType.wet ? BoardTexture.Wet : BoardTexture.Dry;
             // Counts board cards of ten or higher, from 0 to 3, to compare against the table's
             // board-height column.
@@ -192,7 +192,7 @@ namespace Coaching
             var allIn = dlrPtr.allInAfterBet(userAction);
             // Returns every matching table row index. An empty list leaves the result as empty
             // text with rating 0.
-            var row = table.find(str, action, numOfPlayer, lead, num, pos, texture, board, outs, allIn ? BoolType.True : BoolType.False);
+            var row = table.find(strength, action, numOfPlayer, lead, raisesAndCalls, pos, texture, board, outs, allIn ? BoolType.True : BoolType.False);
             var rndRow = 0;
             if (row.Count > 0)
             {
@@ -217,13 +217,13 @@ namespace Coaching
             }
             var cBetCorrection = dlrPtr.NumOfRaisesPerStreet[0] <= 1 &&
                                  dlrPtr.numOfRaisersInStreert == 1 && dlrPtr.activePlayersCount() == 2 && !lastRaiserLead &&
-                                 str == HandStrength.Nothing && !commonType.wet && commonType.highCards < 13 &&
+                                 strength == HandStrength.Nothing && !commonType.wet && commonType.highCards < 13 &&
                                  (hand.card0.value == 14 || hand.card1.value == 14);
 
-            var cBetCorrection1 = !lastRaiserLead && !preFlopCal;
+            var waitsForLeader = !lastRaiserLead && !leaderChecked;
             // Corrections run after the table lookup, and a non-null correction replaces the table
             // result completely.
-            var correctionRslt = correction(dlrPtr, rndRow, action, str, hand, commonData, allIn, userAction, cBetCorrection, commonType, cBetCorrection1, rslt);
+            var correctionRslt = correction(dlrPtr, rndRow, action, strength, hand, commonData, allIn, userAction, cBetCorrection, commonType, waitsForLeader, rslt);
             if (correctionRslt != null)
             {
                 rslt = correctionRslt;
@@ -236,20 +236,20 @@ namespace Coaching
         /// keep the table advice. Because later branches are never reached once an earlier one
         /// fires, reordering changes the outcome. It assumes at least three board cards.
         /// </summary>
-        private CoachingRslt correction(PokerBot.Dealer dlrPtr, int rIndx, PlayerAction playerAction, HandStrength handStrangth, PokerBot.Game.Hand hand, PokerBot.Strategy.DrawType draw, bool allIN, XPlayer_action xAction, bool canCall, PokerBot.Strategy.CommonType flopType, bool waitsForLeader, CoachingRslt sorce)
+        private CoachingRslt correction(PokerBot.Dealer dlrPtr, int rIndx, PlayerAction playerAction, HandStrength handStrangth, PokerBot.Game.Hand hand, PokerBot.Strategy.DrawType draw, bool allIN, XPlayer_action xAction, bool canCall, PokerBot.Strategy.CommonType flopType, bool waitsForLeader, CoachingRslt source)
         {
             CoachingRslt rslt = null;
             var maxBet = dlrPtr.getPlayerById(xAction.p_index).betInfo.maxBet;
             // True only when all three flop cards share one series, which means a monotone board.
-            var rainbow = hand.commons_crds[0].series == hand.commons_crds[1].series &&
+            var monotone = hand.commons_crds[0].series == hand.commons_crds[1].series &&
                           hand.commons_crds[0].series == hand.commons_crds[2].series;
             // On a flop of this kind, any table advice is suppressed for every action except a
             // fold.
-            if (rainbow && sorce.text != string.Empty && xAction.action_type != Global.Enums.Action.Fold)
+            if (monotone && source.text != string.Empty && xAction.action_type != Global.Enums.Action.Fold)
                 rslt = new CoachingRslt(string.Empty, 0);
             else if (dlrPtr.RaisesPerStreet[0] == 0 && xAction.action_type == Global.Enums.Action.Raise && rIndx > 0)
                 rslt = new CoachingRslt(correction14, 0);
-            else if (dlrPtr.RaisesPerStreet[0] == 0 && (sorce.text.IndexOf("cbet", StringComparison.OrdinalIgnoreCase) >= 0 || sorce.text.IndexOf("c-bet", StringComparison.OrdinalIgnoreCase) >= 0))
+            else if (dlrPtr.RaisesPerStreet[0] == 0 && (source.text.IndexOf("cbet", StringComparison.OrdinalIgnoreCase) >= 0 || source.text.IndexOf("c-bet", StringComparison.OrdinalIgnoreCase) >= 0))
                 rslt = new CoachingRslt(string.Empty, 0);
             else if ((maxBet / dlrPtr.big < 10 || maxBet / dlrPtr.getPot() < 0.3) && xAction.action_type != Global.Enums.Action.Fold)
                 rslt = new CoachingRslt(string.Empty, 1);
@@ -273,7 +273,7 @@ namespace Coaching
                 rslt = new CoachingRslt(correction3, -1);
             else if (handStrangth == HandStrength.MiddlePair && flopHasAce && playerAction == PlayerAction.Raise && dlrPtr.numOfRaisersInStreert == 0)
                 rslt = new CoachingRslt(correction4, 0);
-            else if (sorce.text.IndexOf("Bluffing too many", StringComparison.OrdinalIgnoreCase) >=0 && flopHasAce)
+            else if (source.text.IndexOf("Bluffing too many", StringComparison.OrdinalIgnoreCase) >=0 && flopHasAce)
                 rslt = new CoachingRslt(correction15, 0);
             else if (rIndx == 4 && dlrPtr.activePlayersCount() == 3  && inRange(hand) && !draw.niceHand && draw.outs < 8 && draw.pairType != PokerBot.Strategy.PairType.middle)
                 rslt = new CoachingRslt(correction5, 0);
@@ -285,7 +285,7 @@ namespace Coaching
                 rslt = new CoachingRslt(string.Empty, 1);
             else if (canCall && playerAction == PlayerAction.Fold)
                 rslt = new CoachingRslt(correction10, 0);
-            else if (sorce.text.Contains("defend") && draw.outs >= 8)
+            else if (source.text.Contains("defend") && draw.outs >= 8)
                 rslt = new CoachingRslt(string.Empty, 1);
             else if (playerAction == PlayerAction.Check && flopType.pairsOnTable == 1 && !waitsForLeader && draw.handVal > 1)
                 rslt = new CoachingRslt(correction13, -1);
@@ -300,16 +300,16 @@ namespace Coaching
         /// </summary>
         private bool inRange(PokerBot.Game.Hand hand)
         {
-            var num = 0;
+            var highCards = 0;
             var suited = 0;
             foreach (var c in hand.commons_crds)
             {
                 if (c.value >= 9)
-                    num++;
+                    highCards++;
             }
             if (hand.commons_crds[0].series == hand.commons_crds[1].series || hand.commons_crds[0].series == hand.commons_crds[2].series || hand.commons_crds[1].series == hand.commons_crds[2].series)
                 suited++;
-            return num >= 2 && suited > 0;
+            return highCards >= 2 && suited > 0;
         }
 
         /// <summary>
@@ -321,8 +321,8 @@ namespace Coaching
             var commons = hand.sort_by_val(hand.commons_crds);
             // All three values must differ and span more than 3. For example, 2-7-K spans 11 and
             // passes, while 8-9-J spans 3 and fails.
-            var paired = commons[2].value != commons[1].value &&commons[1].value != commons[0].value && commons[2].value - commons[0].value > 3;
-            return offsuit && paired;
+            var unpairedAndWide = commons[2].value != commons[1].value &&commons[1].value != commons[0].value && commons[2].value - commons[0].value > 3;
+            return offsuit && unpairedAndWide;
         }
 
         /// <summary>
