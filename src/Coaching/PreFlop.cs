@@ -424,7 +424,7 @@ namespace Coaching
       
 		private Table table;
       private Hand hand;
-      private PreFlopBetSizing pfbz;
+      private PreFlopBetSizing betSizing;
 		
 		public PreFlop(UnityEngine.TextAsset coachFile, UnityEngine.TextAsset tableFile) 
 			: base(coachFile, tableFile)
@@ -433,13 +433,13 @@ namespace Coaching
          parseCoahLines();
 		}
 
-      private int prv_num = -1;
+      private int prvGameNum = -1;
 
-      private string correctin1 = "@ is defiantly not an all-in hand.";
+      private string correction1 = "@ is defiantly not an all-in hand.";
 
-      private string correctin2 = "Like before, I'm still not a fan of this way of playing.";
+      private string correction2 = "Like before, I'm still not a fan of this way of playing.";
 
-      private string correctin3 = "You are too short for just making a call";
+      private string correction3 = "You are too short for just making a call";
 
       private string prv_note = String.Empty; //  contains last coaching string
 
@@ -451,9 +451,9 @@ namespace Coaching
 		{
          // prv_note belongs to a single game, so it is cleared when the game number changes. This
          // keeps the "like before" note from carrying over from an earlier hand.
-         if (dlrPtr.gameNum != prv_num)
+         if (dlrPtr.gameNum != prvGameNum)
          {
-            prv_num = dlrPtr.gameNum;
+            prvGameNum = dlrPtr.gameNum;
             prv_note = String.Empty; // reset
          }
 
@@ -468,7 +468,7 @@ namespace Coaching
 			
          CoachingRslt rslt = null;
          
-         HandType handStrangth = hadn2HandType(hand.card0, hand.card1);
+         HandType handStrangth = hand2HandType(hand.card0, hand.card1);
 			
          int numOfRaise = dlrPtr.numOfRaisersInStreert;
          
@@ -531,12 +531,12 @@ namespace Coaching
             {
                if (rslt == null || rslt.text == String.Empty)
                {
-                  if (pfbz == null)
+                  if (betSizing == null)
                   {
-                     pfbz = new PreFlopBetSizing(dlrPtr.gm.pfBetSizeCoach, dlrPtr.gm.pfBetSizeTable);
+                     betSizing = new PreFlopBetSizing(dlrPtr.gm.pfBetSizeCoach, dlrPtr.gm.pfBetSizeTable);
                   }
 
-                  rslt = pfbz.coach(dlrPtr, userAction, toCall, userOnly);
+                  rslt = betSizing.coach(dlrPtr, userAction, toCall, userOnly);
 
                   if (rslt != null && rslt.text != String.Empty)
                   {
@@ -548,7 +548,7 @@ namespace Coaching
          
          if (rslt != null)
          {
-            // '@' is replaced both before and after correction(), because correctin1 introduces a
+            // '@' is replaced both before and after correction(), because correction1 introduces a
             // new '@'. Replacing before also lets the repeated-note check compare the final text.
             rslt.text = rslt.text.Replace(@"@", hand2str(hand));
             correction(rslt, dlrPtr, indx, handStrangth, allIn, userAction);
@@ -605,7 +605,7 @@ namespace Coaching
 			{
                 // Pairs up to 9 read as, for example, "pair of 7"; higher pairs read as, for
                 // example, "pocket Kings".
-                rslt = (card1 <= 9) ? "pair of " + val2str2(card1) : "pocket " + val2str2(card1);
+                rslt = (card1 <= 9) ? "pair of " + val2plural(card1) : "pocket " + val2plural(card1);
 			}
 
 			return rslt;
@@ -613,9 +613,9 @@ namespace Coaching
 
 		/// <summary>
 		/// Builds the enum name from high card then low card, for example Q and J suited gives
-		/// "_QJs". Hands not named in the enum make Enum.Parse throw and fall back to findRslt.
+		/// "_QJs". Hands not named in the enum make Enum.Parse throw and fall back to handClass.
 		/// </summary>
-		private HandType hadn2HandType(Card card1, Card card2)
+		private HandType hand2HandType(Card card1, Card card2)
 		{
 			HandType rslt;
 
@@ -650,13 +650,13 @@ namespace Coaching
 			}
 			catch
 			{
-				rslt = findRslt(card1, card2);
+				rslt = handClass(card1, card2);
 			}
 
 			return rslt;
 		}
 
-		private HandType findRslt(Card card1, Card card2)
+		private HandType handClass(Card card1, Card card2)
 		{
 			int min, max;
 			if (card1.value < card2.value)
@@ -704,7 +704,7 @@ namespace Coaching
 			return rslt;
 		}
 
-        private string val2str2(int val)
+        private string val2plural(int val)
         {
             string rslt = (val <= 9) ? val.ToString() :
                             (val == 10) ? "Tens" :
@@ -727,21 +727,21 @@ namespace Coaching
          double spr = xAction.money_left / dlrPtr.getPot();
          double persent = xAction.bet / dlrPtr.getPot();
          double maxBet = dlrPtr.getPlayerById(xAction.p_index).betInfo.maxBet;
-         double mlb = maxBet / dlrPtr.big;
+         double maxBetInBigs = maxBet / dlrPtr.big;
 
          // If the user's largest bet is under 10 big blinds, or under 30% of the pot, all non-fold
          // advice is dropped.
-         if ((mlb < 10 || maxBet / dlrPtr.getPot() < 0.3) && xAction.action_type != Global.Enums.Action.Fold)
+         if ((maxBetInBigs < 10 || maxBet / dlrPtr.getPot() < 0.3) && xAction.action_type != Global.Enums.Action.Fold)
          {
             rslt.text = String.Empty;
          } 
          else if (spr < 0.5 && xAction.action_type == Global.Enums.Action.Call && !allIn)
 			{
-				rslt.text = correctin3;
+				rslt.text = correction3;
          }
          else if (prv_note == rslt.text && prv_note != String.Empty)
          {
-            rslt.text = correctin2;
+            rslt.text = correction2;
          }
          else if (rslt.text.Contains("slow play AK") &&
                   (dlrPtr.bigIndex == dlrPtr.get_user_index() ||
@@ -754,7 +754,7 @@ namespace Coaching
                   PreFlopEstimation.cardsVal(dlrPtr.getPlayerById(dlrPtr.get_user_index()).card0,
                                              dlrPtr.getPlayerById(dlrPtr.get_user_index()).card1) < 11)
 			{
-				rslt.text = correctin1;
+				rslt.text = correction1;
 			}
          else if (allIn && rslt.text != null &&
                   rslt.text.Contains("position") &&
