@@ -11,7 +11,7 @@ namespace Coaching
         public FlopCoach(TextAsset coachFile, TextAsset tableFile) : base(coachFile, tableFile)
         {
             table = new Table(tableList);
-            parseCoahLines();
+            parseCoachLines();
         }
 
         private Table table;
@@ -340,7 +340,7 @@ namespace Coaching
             return ace == 1 ;
         }
 
-        private void parseCoahLines()
+        private void parseCoachLines()
         {
             // Strips a leading number, a dot and any tabs from each coach line, so "12.\tText"
             // becomes "Text".

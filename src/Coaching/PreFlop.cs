@@ -430,7 +430,7 @@ namespace Coaching
 			: base(coachFile, tableFile)
 		{
          this.table = new Table(this.tableList);
-         parseCoahLines();
+         parseCoachLines();
 		}
 
       private int prvGameNum = -1;
@@ -796,7 +796,7 @@ namespace Coaching
 		/// Removes a leading "N." number and any tabs after it from each coaching line. Table row
 		/// numbers then index straight into coachList.
 		/// </summary>
-		private void parseCoahLines()
+		private void parseCoachLines()
 		{
 			System.Text.RegularExpressions.Regex rgx = new System.Text.RegularExpressions.Regex(@"^\d*\.\t*");
 			for (int i = 0; i < this.coachList.Count; i++)

@@ -272,7 +272,7 @@ namespace Coaching
             : base(coachFile, tableFile)
         {
             this.table = new Table(this.tableList);
-            parseCoahLines();
+            parseCoachLines();
         }
 
         /// <summary>
@@ -390,7 +390,7 @@ namespace Coaching
             return rslt;
         }
 
-        private void parseCoahLines()
+        private void parseCoachLines()
         {
             System.Text.RegularExpressions.Regex rgx = new System.Text.RegularExpressions.Regex(@"^\d*\.\t*");
             for (int i = 0; i < this.coachList.Count; i++)

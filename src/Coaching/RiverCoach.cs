@@ -264,7 +264,7 @@ namespace Coaching {
         /// </summary>
         public RiverCoach(TextAsset coachFile, TextAsset tableFile):base(coachFile, tableFile) {
             table = new Table(tableList);
-            parseCoahLines();
+            parseCoachLines();
         }
         public CoachingRslt coach(Dealer dlrPtr, XPlayer_action userAction, double toCall, bool userOnly){
             if(dlrPtr.getStreet() != Street.RIVER || userOnly && userAction.p_index != dlrPtr.get_user_index()) return new CoachingRslt(String.Empty, 0);
@@ -460,7 +460,7 @@ namespace Coaching {
             return series[series.Length - 1];
         }
 
-        void parseCoahLines() {
+        void parseCoachLines() {
             // Strips a leading number, dot and tabs, so "12.\tText" becomes "Text".
             System.Text.RegularExpressions.Regex rgx = new System.Text.RegularExpressions.Regex(@"^\d*\.\t*");
             for(int i = 0; i < coachList.Count; i++) {

@@ -23,7 +23,7 @@ namespace Coaching
             : base(coachFile, tableFile)
         {
             table = new Table(tableList);
-            parseCoahLines();
+            parseCoachLines();
         }
 
         //----------------------------------------
@@ -214,7 +214,7 @@ namespace Coaching
         }
 
         //----------------------------------------
-        private void parseCoahLines()
+        private void parseCoachLines()
         {
             // Strips a leading line number, a dot and any tabs, so "12.\tText" becomes "Text".
             System.Text.RegularExpressions.Regex rg = new System.Text.RegularExpressions.Regex(@"^\d*\.\t*");
