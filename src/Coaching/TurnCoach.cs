@@ -64,13 +64,13 @@ namespace Coaching
 
             Global.Enums.Position position = dlrPtr.getPosition(userAction.p_index);
 
-            bool checkThenBet = false;
+            bool leaderChecked = false;
             // The lead is treated as acting last when the previous street's last raiser has
             // already checked on this street.
             foreach (ActionInfo ai in dlrPtr.allActionsInStreet)
             {
                 if (ai.action == Action.Check && ai.id == dlrPtr.lastRaiserPrvStreet)
-                    checkThenBet = true;
+                    leaderChecked = true;
             }
 
             bool TurnIsHigher = true;
@@ -116,9 +116,9 @@ namespace Coaching
                                          (userAction.action_type == Global.Enums.Action.AllInCall) ? PlayerAction.Call : (userAction.action_type == Global.Enums.Action.AllInRaise) ? PlayerAction.Raise : PlayerAction.Check;
             int numOfPlayer = dlrPtr.activePlayersCount();
             BoolType lead = isLead ? BoolType.True : BoolType.False;
-            // Only the game's LAST position, or the check-then-bet case, maps to Last; every other
+            // Only the game's LAST position, or the leader-checked case, maps to Last; every other
             // seat is First.
-            Position position1 = (position == Global.Enums.Position.LAST || checkThenBet) ? Position.Last : Position.First;
+            Position pos = (position == Global.Enums.Position.LAST || leaderChecked) ? Position.Last : Position.First;
             // Wet when commonType.forStright is exactly 1 or at least four board cards share a
             // colour; anything else is Dry.
             BoardTexture boardTexture = (commonType.forStright == 1 || commonType.sameColor >= 4) ? BoardTexture.Wet : BoardTexture.Dry;
@@ -150,7 +150,7 @@ namespace Coaching
             int raisesInFlop = dlrPtr.NumOfRaisesPerStreet[1];
             bool isAllIn = dlrPtr.allInAfterBet(userAction);
 
-            List<int> findRowNums = table.find(handStrangth, playerAction, numOfPlayer, lead, raisers, raisesInFlop, position1, boardTexture, (TurnIsHigher) ? BoolType.True : BoolType.False, highCards, potOdds, isAllIn ? BoolType.True : BoolType.False);
+            List<int> findRowNums = table.find(handStrangth, playerAction, numOfPlayer, lead, raisers, raisesInFlop, pos, boardTexture, (TurnIsHigher) ? BoolType.True : BoolType.False, highCards, potOdds, isAllIn ? BoolType.True : BoolType.False);
             if (findRowNums.Count > 0)
             {
                 int actualRowIndex = 0;
