@@ -97,7 +97,7 @@ public class CoachText : MonoBehaviour
     public int lineCount(string text)
     {
         int cl = 1;
-        int cr = 1;
+        int lines = 1;
         foreach (char letter in text.ToCharArray())
         {
             if (cl >= newLine)
@@ -105,14 +105,14 @@ public class CoachText : MonoBehaviour
                 if (letter == '\r' || letter == ' ')
                 {
                     cl = 1;
-                    cr++;
+                    lines++;
                     continue;
                 }
             }
             if (letter == '\r')
             {
                 cl = 1;
-                cr++;
+                lines++;
             }
 
             else
@@ -121,8 +121,8 @@ public class CoachText : MonoBehaviour
         }
         // A trailing "\n" does not start a visible line, so it is not counted.
         if (text.Substring(text.Length-1,1) == "\n")
-            cr -= 1;
-        return cr;
+            lines -= 1;
+        return lines;
     }
 
     /// <summary>
@@ -130,7 +130,7 @@ public class CoachText : MonoBehaviour
     /// brackets are swapped, then lines are wrapped at newLine and each line reversed, so embedded
     /// Latin words read left to right.
     /// </summary>
-    private string newlines(string text)
+    private string rightToLeftLines(string text)
     {
         string result = string.Empty;
         int cl = 1;
@@ -213,7 +213,7 @@ public class CoachText : MonoBehaviour
         bool brk = false;
         string prvLines = string.Empty;
 
-        string newMessage = newlines(message);
+        string newMessage = rightToLeftLines(message);
         string[] lines = Regex.Split(newMessage, "\r\n|\r|\n");
 
         foreach (string s in lines)
