@@ -144,7 +144,7 @@ namespace Coaching
 
             // 1 when the price of the call is below the outs over 46 unseen cards. Example: toCall
             // 20 into pot 80 is 0.2; 10 outs give about 0.217, so potOdds is 1.
-            int potOdds = (((double)toCall / (double)(dlrPtr.getPot() + toCall)) < ((double)draw.outs / 46.0)) ? 1 : 0;
+            int potOdds = ((toCall / (dlrPtr.getPot() + toCall)) < (draw.outs / 46.0)) ? 1 : 0;
             int raisers = dlrPtr.numOfRaisersInStreert;
             // Index 1 of the per-street counts is used as the flop raise count.
             int raisesInFlop = dlrPtr.NumOfRaisesPerStreet[1];
