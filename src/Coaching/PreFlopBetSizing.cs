@@ -15,7 +15,7 @@ namespace Coaching
     {
         private enum Position { First, Last, Any }
 
-        private enum type { Plus, Minus, Exact, Any }
+        private enum IntType { Plus, Minus, Exact, Any }
 
         private enum HandStrength { Nothing, SmallPair, Medium, BigCards, MedPair, Monster }
 
@@ -25,19 +25,19 @@ namespace Coaching
 
             private double _size;
 
-            private type _sizeT;
+            private IntType _sizeT;
 
             private bool _allIn;
 
             private int _raises;
 
-            private type _raisesT;
+            private IntType _raisesT;
 
             private Position _pos;
 
             private int _activePlayers;
 
-            private type _activePlayersT;
+            private IntType _activePlayersT;
 
             public int _row { get; private set; }
 
@@ -66,28 +66,28 @@ namespace Coaching
                 }
 
                 // check size
-                if (this._size == size || this._sizeT == type.Any || (allIn && _allIn))
+                if (this._size == size || this._sizeT == IntType.Any || (allIn && _allIn))
                 {
                     counter++;
                 }
-                else if (size > this._size && this._sizeT == type.Plus && !_allIn)
+                else if (size > this._size && this._sizeT == IntType.Plus && !_allIn)
                 {
                     counter++;
                 }
-                else if (size < this._size && this._sizeT == type.Minus && !_allIn)
+                else if (size < this._size && this._sizeT == IntType.Minus && !_allIn)
                 {
                     counter++;
                 }
 
-                if (this._raises == raises || this._raisesT == type.Any)
+                if (this._raises == raises || this._raisesT == IntType.Any)
                 {
                     counter++;
                 }
-                else if (raises > this._raises && this._raisesT == type.Plus)
+                else if (raises > this._raises && this._raisesT == IntType.Plus)
                 {
                     counter++;
                 }
-                else if (raises < this._raises && this._raisesT == type.Minus)
+                else if (raises < this._raises && this._raisesT == IntType.Minus)
                 {
                     counter++;
                 }
@@ -97,15 +97,15 @@ namespace Coaching
                     counter++;
                 }
 
-                if (this._activePlayers == activePlayers || this._activePlayersT == type.Any)
+                if (this._activePlayers == activePlayers || this._activePlayersT == IntType.Any)
                 {
                     counter++;
                 }
-                else if (activePlayers > this._activePlayers && this._activePlayersT == type.Plus)
+                else if (activePlayers > this._activePlayers && this._activePlayersT == IntType.Plus)
                 {
                     counter++;
                 }
-                else if (activePlayers < this._activePlayers && this._activePlayersT == type.Minus)
+                else if (activePlayers < this._activePlayers && this._activePlayersT == IntType.Minus)
                 {
                     counter++;
                 }
@@ -141,7 +141,7 @@ namespace Coaching
                             case 1: // Bet Size
                                 if (words[i] == "@")
                                 {
-                                    _sizeT = type.Any;
+                                    _sizeT = IntType.Any;
                                 }
                                 else if (words[i] == "AllIn")
                                 {
@@ -154,17 +154,17 @@ namespace Coaching
                                     // strictly above half the pot.
                                     if (words[i][words[i].Length - 1] == '-')
                                     {
-                                        this._sizeT = type.Minus;
+                                        this._sizeT = IntType.Minus;
                                         words[i] = words[i].Remove(words[i].Length - 1, 1);
                                     }
                                     else if (words[i][words[i].Length - 1] == '+')
                                     {
-                                        this._sizeT = type.Plus;
+                                        this._sizeT = IntType.Plus;
                                         words[i] = words[i].Remove(words[i].Length - 1, 1);
                                     }
                                     else
                                     {
-                                        this._sizeT = type.Exact;
+                                        this._sizeT = IntType.Exact;
                                     }
                                     this._size = Convert.ToDouble(words[i], System.Globalization.CultureInfo.InvariantCulture);
                                 }
@@ -172,12 +172,12 @@ namespace Coaching
                             case 2: // Num Of Raises
                                 if (words[i] == "@")
                                 {
-                                    this._raisesT = type.Any;
+                                    this._raisesT = IntType.Any;
                                 }
                                 else
                                 {
                                     this._raises = (int)Char.GetNumericValue(words[i][0]);
-                                    this._raisesT = (words[i].Length == 1) ? type.Exact : (words[i][1] == '+') ? type.Plus : type.Minus;
+                                    this._raisesT = (words[i].Length == 1) ? IntType.Exact : (words[i][1] == '+') ? IntType.Plus : IntType.Minus;
                                 }
                                 break;
                             case 3: // position
@@ -193,12 +193,12 @@ namespace Coaching
                             case 4: // ActivePlayer
                                 if (words[i] == "@")
                                 {
-                                    this._activePlayersT = type.Any;
+                                    this._activePlayersT = IntType.Any;
                                 }
                                 else
                                 {
                                     this._activePlayers = (int)Char.GetNumericValue(words[i][0]);
-                                    this._activePlayersT = (words[i].Length == 1) ? type.Exact : (words[i][1] == '+') ? type.Plus : type.Minus;
+                                    this._activePlayersT = (words[i].Length == 1) ? IntType.Exact : (words[i][1] == '+') ? IntType.Plus : IntType.Minus;
                                 }
                                 break;
                             case 5: // row number
