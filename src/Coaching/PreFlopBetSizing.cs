@@ -15,35 +15,35 @@ namespace Coaching
     {
         private enum Position { First, Last, Any }
 
-        private enum type { Plus, Minus, Exact, Any }
+        private enum IntType { Plus, Minus, Exact, Any }
 
         private enum HandStrength { Nothing, SmallPair, Medium, BigCards, MedPair, Monster }
 
-        private class FlopRow
+        private class BetSizingRow
         {
             private HandStrength _handStrangth;
 
             private double _size;
 
-            private type _sizeT;
+            private IntType _sizeT;
 
             private bool _allIn;
 
             private int _raises;
 
-            private type _raisesT;
+            private IntType _raisesT;
 
             private Position _pos;
 
             private int _activePlayers;
 
-            private type _activePlayersT;
+            private IntType _activePlayersT;
 
             public int _row { get; private set; }
 
             public bool _parsed { get; private set; }
 
-            public FlopRow(string str, int indx)
+            public BetSizingRow(string str, int indx)
             {
                 _parsed = parse(str, indx);
             }
@@ -66,28 +66,28 @@ namespace Coaching
                 }
 
                 // check size
-                if (this._size == size || this._sizeT == type.Any || (allIn && _allIn))
+                if (this._size == size || this._sizeT == IntType.Any || (allIn && _allIn))
                 {
                     counter++;
                 }
-                else if (size > this._size && this._sizeT == type.Plus && !_allIn)
+                else if (size > this._size && this._sizeT == IntType.Plus && !_allIn)
                 {
                     counter++;
                 }
-                else if (size < this._size && this._sizeT == type.Minus && !_allIn)
+                else if (size < this._size && this._sizeT == IntType.Minus && !_allIn)
                 {
                     counter++;
                 }
 
-                if (this._raises == raises || this._raisesT == type.Any)
+                if (this._raises == raises || this._raisesT == IntType.Any)
                 {
                     counter++;
                 }
-                else if (raises > this._raises && this._raisesT == type.Plus)
+                else if (raises > this._raises && this._raisesT == IntType.Plus)
                 {
                     counter++;
                 }
-                else if (raises < this._raises && this._raisesT == type.Minus)
+                else if (raises < this._raises && this._raisesT == IntType.Minus)
                 {
                     counter++;
                 }
@@ -97,15 +97,15 @@ namespace Coaching
                     counter++;
                 }
 
-                if (this._activePlayers == activePlayers || this._activePlayersT == type.Any)
+                if (this._activePlayers == activePlayers || this._activePlayersT == IntType.Any)
                 {
                     counter++;
                 }
-                else if (activePlayers > this._activePlayers && this._activePlayersT == type.Plus)
+                else if (activePlayers > this._activePlayers && this._activePlayersT == IntType.Plus)
                 {
                     counter++;
                 }
-                else if (activePlayers < this._activePlayers && this._activePlayersT == type.Minus)
+                else if (activePlayers < this._activePlayers && this._activePlayersT == IntType.Minus)
                 {
                     counter++;
                 }
@@ -120,8 +120,6 @@ namespace Coaching
                 //remove spaces form the end of line
                 str = System.Text.RegularExpressions.Regex.Replace(str, @"\s+$", String.Empty);
                 string[] words = str.Split('\t');
-                // Never used.
-                int len6 = words.Length - 1;
                 if (words.Length != 6)
                 {
                     GMscript.print("error in line " + indx.ToString() + " " + str);
@@ -143,7 +141,7 @@ namespace Coaching
                             case 1: // Bet Size
                                 if (words[i] == "@")
                                 {
-                                    _sizeT = type.Any;
+                                    _sizeT = IntType.Any;
                                 }
                                 else if (words[i] == "AllIn")
                                 {
@@ -156,17 +154,17 @@ namespace Coaching
                                     // strictly above half the pot.
                                     if (words[i][words[i].Length - 1] == '-')
                                     {
-                                        this._sizeT = type.Minus;
+                                        this._sizeT = IntType.Minus;
                                         words[i] = words[i].Remove(words[i].Length - 1, 1);
                                     }
                                     else if (words[i][words[i].Length - 1] == '+')
                                     {
-                                        this._sizeT = type.Plus;
+                                        this._sizeT = IntType.Plus;
                                         words[i] = words[i].Remove(words[i].Length - 1, 1);
                                     }
                                     else
                                     {
-                                        this._sizeT = type.Exact;
+                                        this._sizeT = IntType.Exact;
                                     }
                                     this._size = Convert.ToDouble(words[i], System.Globalization.CultureInfo.InvariantCulture);
                                 }
@@ -174,12 +172,12 @@ namespace Coaching
                             case 2: // Num Of Raises
                                 if (words[i] == "@")
                                 {
-                                    this._raisesT = type.Any;
+                                    this._raisesT = IntType.Any;
                                 }
                                 else
                                 {
                                     this._raises = (int)Char.GetNumericValue(words[i][0]);
-                                    this._raisesT = (words[i].Length == 1) ? type.Exact : (words[i][1] == '+') ? type.Plus : type.Minus;
+                                    this._raisesT = (words[i].Length == 1) ? IntType.Exact : (words[i][1] == '+') ? IntType.Plus : IntType.Minus;
                                 }
                                 break;
                             case 3: // position
@@ -195,12 +193,12 @@ namespace Coaching
                             case 4: // ActivePlayer
                                 if (words[i] == "@")
                                 {
-                                    this._activePlayersT = type.Any;
+                                    this._activePlayersT = IntType.Any;
                                 }
                                 else
                                 {
                                     this._activePlayers = (int)Char.GetNumericValue(words[i][0]);
-                                    this._activePlayersT = (words[i].Length == 1) ? type.Exact : (words[i][1] == '+') ? type.Plus : type.Minus;
+                                    this._activePlayersT = (words[i].Length == 1) ? IntType.Exact : (words[i][1] == '+') ? IntType.Plus : IntType.Minus;
                                 }
                                 break;
                             case 5: // row number
@@ -223,15 +221,15 @@ namespace Coaching
 
         private class Table
         {
-            private List<FlopRow> rows;
+            private List<BetSizingRow> rows;
 
             public Table(List<string> tableList)
             {
-                rows = new List<FlopRow>();
+                rows = new List<BetSizingRow>();
                 int counter = 0;
                 foreach (var tbl in tableList)
                 {
-                    FlopRow tRow = new FlopRow(tbl, counter);
+                    BetSizingRow tRow = new BetSizingRow(tbl, counter);
                     if (tRow._parsed)
                     {
                         rows.Add(tRow);
@@ -248,7 +246,7 @@ namespace Coaching
                                   int activePlayers)
             {
                 List<int> rslt = new List<int>();
-                foreach (FlopRow row in rows)
+                foreach (BetSizingRow row in rows)
                 {
                     if (row.match(handStrangth, size, allIn, raises, pos, activePlayers))
                     {
@@ -274,7 +272,7 @@ namespace Coaching
             : base(coachFile, tableFile)
         {
             this.table = new Table(this.tableList);
-            parseCoahLines();
+            parseCoachLines();
         }
 
         /// <summary>
@@ -392,7 +390,7 @@ namespace Coaching
             return rslt;
         }
 
-        private void parseCoahLines()
+        private void parseCoachLines()
         {
             System.Text.RegularExpressions.Regex rgx = new System.Text.RegularExpressions.Regex(@"^\d*\.\t*");
             for (int i = 0; i < this.coachList.Count; i++)

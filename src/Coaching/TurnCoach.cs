@@ -23,7 +23,7 @@ namespace Coaching
             : base(coachFile, tableFile)
         {
             table = new Table(tableList);
-            parseCoahLines();
+            parseCoachLines();
         }
 
         //----------------------------------------
@@ -55,29 +55,22 @@ namespace Coaching
             // common lists below come from its output.
             hand = hndRec.rec(hand);
 
-            int myHand = hand.kind_val;
-
             PostFlopRec pfr = new PostFlopRec();
             DrawType draw = pfr.rec(hand.hole_cards, hand.commons_crds);
 
-            int activeCount = dlrPtr.activePlayersCount();
-            // Counts raisers plus calls after the last raise; this value is not passed to the
-            // table, which receives raisers alone.
-            int raisesInStreet = dlrPtr.numOfRaisersInStreert + dlrPtr.NumOfCallsAfterLastRaise;
             bool isLead = dlrPtr.lastRaiserPrvStreet == userAction.p_index;
 
             CommonType commonType = pfr.recCommon(hand.commons_crds);
 
-            PlayerInfo player = dlrPtr.getPlayerById(userAction.p_index);
             Global.Enums.Position position = dlrPtr.getPosition(userAction.p_index);
 
-            bool checkThenBet = false;
+            bool leaderChecked = false;
             // The lead is treated as acting last when the previous street's last raiser has
             // already checked on this street.
             foreach (ActionInfo ai in dlrPtr.allActionsInStreet)
             {
                 if (ai.action == Action.Check && ai.id == dlrPtr.lastRaiserPrvStreet)
-                    checkThenBet = true;
+                    leaderChecked = true;
             }
 
             bool TurnIsHigher = true;
@@ -123,10 +116,9 @@ namespace Coaching
                                          (userAction.action_type == Global.Enums.Action.AllInCall) ? PlayerAction.Call : (userAction.action_type == Global.Enums.Action.AllInRaise) ? PlayerAction.Raise : PlayerAction.Check;
             int numOfPlayer = dlrPtr.activePlayersCount();
             BoolType lead = isLead ? BoolType.True : BoolType.False;
-            int raisesStreet = dlrPtr.numOfRaisersInStreert + dlrPtr.NumOfCallsAfterLastRaise;
-            // Only the game's LAST position, or the check-then-bet case, maps to Last; every other
+            // Only the game's LAST position, or the leader-checked case, maps to Last; every other
             // seat is First.
-            Position position1 = (position == Global.Enums.Position.LAST || checkThenBet) ? Position.Last : Position.First;
+            Position pos = (position == Global.Enums.Position.LAST || leaderChecked) ? Position.Last : Position.First;
             // Wet when commonType.forStright is exactly 1 or at least four board cards share a
             // colour; anything else is Dry.
             BoardTexture boardTexture = (commonType.forStright == 1 || commonType.sameColor >= 4) ? BoardTexture.Wet : BoardTexture.Dry;
@@ -152,13 +144,13 @@ namespace Coaching
 
             // 1 when the price of the call is below the outs over 46 unseen cards. Example: toCall
             // 20 into pot 80 is 0.2; 10 outs give about 0.217, so potOdds is 1.
-            int potOdds = (((double)toCall / (double)(dlrPtr.getPot() + toCall)) < ((double)draw.outs / 46.0)) ? 1 : 0;
+            int potOdds = ((toCall / (dlrPtr.getPot() + toCall)) < (draw.outs / 46.0)) ? 1 : 0;
             int raisers = dlrPtr.numOfRaisersInStreert;
             // Index 1 of the per-street counts is used as the flop raise count.
             int raisesInFlop = dlrPtr.NumOfRaisesPerStreet[1];
             bool isAllIn = dlrPtr.allInAfterBet(userAction);
 
-            List<int> findRowNums = table.find(handStrangth, playerAction, numOfPlayer, lead, raisers, raisesInFlop, position1, boardTexture, (TurnIsHigher) ? BoolType.True : BoolType.False, highCards, potOdds, isAllIn ? BoolType.True : BoolType.False);
+            List<int> findRowNums = table.find(handStrangth, playerAction, numOfPlayer, lead, raisers, raisesInFlop, pos, boardTexture, (TurnIsHigher) ? BoolType.True : BoolType.False, highCards, potOdds, isAllIn ? BoolType.True : BoolType.False);
             if (findRowNums.Count > 0)
             {
                 int actualRowIndex = 0;
@@ -222,7 +214,7 @@ namespace Coaching
         }
 
         //----------------------------------------
-        private void parseCoahLines()
+        private void parseCoachLines()
         {
             // Strips a leading line number, a dot and any tabs, so "12.\tText" becomes "Text".
             System.Text.RegularExpressions.Regex rg = new System.Text.RegularExpressions.Regex(@"^\d*\.\t*");
@@ -557,12 +549,8 @@ namespace Coaching
                                 BoardTexture boardTexture, BoolType TurnIsHigher, int numOfHighCards, int potOdds, BoolType allIn)
             {
                 var r = new List<int>();
-                int i = 0;
                 foreach (TurnRow row in rows)
                 {
-                    // The counter is advanced but not used; the returned values are the rows' own
-                    // coach numbers.
-                    i++;
                     if (row.match(handStrangth, playerAction, numOfPlayer, lead, raisesInStreet,raisesInFlop, position,
                                 boardTexture, TurnIsHigher, numOfHighCards, potOdds, allIn))
                     {
