@@ -103,7 +103,7 @@ public class BetBottuns
         // branches.
         if (toCall == 0)
         {
-            Text txt = Config.OldGui ? callBtn.GetComponentInChildren<Text>() : GameObject.Find("CallCheckTxt").GetComponent<Text>() as Text;
+            Text txt = Config.OldGui ? callBtn.GetComponentInChildren<Text>() : GameObject.Find("CallCheckTxt").GetComponent<Text>();
             txt.text = "Check";
 
             if (!Config.OldGui)
@@ -162,14 +162,14 @@ public class BetBottuns
 
         if (!Config.OldGui)
         {
-            Text txt2 = GameObject.Find("CallCheckTxt").GetComponent<Text>() as Text;
+            Text txt2 = GameObject.Find("CallCheckTxt").GetComponent<Text>();
             txt2.text = "Call";
         }
     }
 
     public void updateBet(double num, double small)
     {
-        Text txt = GameObject.Find("BetSum").GetComponent<Text>() as Text;
+        Text txt = GameObject.Find("BetSum").GetComponent<Text>();
         // Subtracting the remainder modulo small snaps the amount down to a multiple of small: num
         // 2.7, small 2 gives 5.4 - 1.4 = 4.
         num = num * small- num*small % small;  // round down for min increase

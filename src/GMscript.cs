@@ -308,7 +308,7 @@ public class GMscript : MonoBehaviour
 				    if (!Config.TryGame) {
 				    // Outside try mode, the lesson resumes at the chapter saved for this file. In
 				    // try mode xml_start_chap stays 0.
-				    xml_start_chap = (int)Config.serial.get_level().xmlFiles[xmlFileIndex].chapterIndex;
+				    xml_start_chap = Config.serial.get_level().xmlFiles[xmlFileIndex].chapterIndex;
 				    }
 				    roundCount =xml_start_chap;
 					break;
@@ -689,7 +689,7 @@ public class GMscript : MonoBehaviour
 					if(xmlFiles.Count > xmlFileIndex + 1)//we have more xml files on the xml plist
 					{
 						xmlFile = xmlFiles[++xmlFileIndex];
-						if(!Config.TryGame) xml_start_chap = (int)Config.serial.get_level().xmlFiles[xmlFileIndex].chapterIndex;
+						if(!Config.TryGame) xml_start_chap = Config.serial.get_level().xmlFiles[xmlFileIndex].chapterIndex;
 						Debug.Log(xmlFile.name);
 						backToMenu = false;
 						callBack = xml2gui;
@@ -1386,7 +1386,7 @@ public class GMscript : MonoBehaviour
 		// A pot-sized bet is used when it exceeds the minimum bet. Otherwise the minimum bet is
 		// used.
 		if(ub.min_bet < total)
-			slider.setVal(((float)total)/((float)small));
+			slider.setVal(total/((float)small));
 		else
 			slider.setVal(minReq/((float)small));
 	}
@@ -1394,7 +1394,7 @@ public class GMscript : MonoBehaviour
 		if(slider == null)
 			slider = GameObject.Find("Slider").GetComponent<Scroll>();
 		float minReq = (float)ub.min_bet;
-		float val = (float)total/ 2;
+		float val = total/ 2;
 		//round to a multiple of the small blind
 		val = (float)(small *(Math.Round((val/small))));
 		if(ub.min_bet < val)
@@ -1517,7 +1517,7 @@ public class GMscript : MonoBehaviour
 		
 		int grade =0;//how musch chips stacks : red=1 , blue+green=2 , black=3
 		for(int i = 0 ; i < red ; i++){
-			GameObject go =  (GameObject) GameObject.Instantiate(chip);
+			GameObject go =  GameObject.Instantiate(chip);
 			go.transform.parent = PlyrPtr.player.transform;
 			go.transform.position = new Vector3(chip.transform.position.x,chip.transform.position.y,chip.transform.position.z);
 			go.transform.localScale = new Vector3(chip.transform.localScale.x,chip.transform.localScale.y,chip.transform.localScale.z);
@@ -1531,7 +1531,7 @@ public class GMscript : MonoBehaviour
 		if(green > 0)
 			grade ++;
 		for(int i = 0 ; i < green ; i++){
-			GameObject go =  (GameObject) GameObject.Instantiate(chip,chip.transform.position,chip.transform.rotation);
+			GameObject go =  GameObject.Instantiate(chip,chip.transform.position,chip.transform.rotation);
 			go.transform.parent = PlyrPtr.player.transform;
 			go.transform.localScale = new Vector3(chip.transform.localScale.x,chip.transform.localScale.y,chip.transform.localScale.z);
 			SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
@@ -1542,7 +1542,7 @@ public class GMscript : MonoBehaviour
 		if(blue > 0)
 			grade ++;
 		for(int i = 0 ; i < blue ; i++){
-			GameObject go =  (GameObject) GameObject.Instantiate(chip,chip.transform.position,chip.transform.rotation);
+			GameObject go =  GameObject.Instantiate(chip,chip.transform.position,chip.transform.rotation);
 			go.transform.parent = PlyrPtr.player.transform;
 			go.transform.localScale = new Vector3(chip.transform.localScale.x,chip.transform.localScale.y,chip.transform.localScale.z);
 			SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
@@ -1556,7 +1556,7 @@ public class GMscript : MonoBehaviour
 		if(black > 0)
 			grade ++;
 		for(int i = 0 ; i < black ; i++){
-			GameObject go =  (GameObject) GameObject.Instantiate(chip,chip.transform.position,chip.transform.rotation);
+			GameObject go =  GameObject.Instantiate(chip,chip.transform.position,chip.transform.rotation);
 			go.transform.parent = PlyrPtr.player.transform;
 			go.transform.localScale = new Vector3(chip.transform.localScale.x,chip.transform.localScale.y,chip.transform.localScale.z);
 			SpriteRenderer sr = go.GetComponent<SpriteRenderer>();

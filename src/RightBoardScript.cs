@@ -47,19 +47,19 @@ public class RightBoardScript : MonoBehaviour {
         {
             // Each row child needs at least one TextMesh and one SpriteRenderer below it,
             // otherwise the [0] index throws.
-            allRowsTM.Add((TextMesh)((GameObject)t.gameObject).GetComponentsInChildren(typeof(TextMesh))[0]);
-            allRowsS.Add((SpriteRenderer)((GameObject)t.gameObject).GetComponentsInChildren(typeof(SpriteRenderer))[0]);
+            allRowsTM.Add((TextMesh)t.gameObject.GetComponentsInChildren(typeof(TextMesh))[0]);
+            allRowsS.Add((SpriteRenderer)t.gameObject.GetComponentsInChildren(typeof(SpriteRenderer))[0]);
         }
         foreach (Transform t in alt) 
         {
-            allRC.Add((rowClicked)((GameObject)t.gameObject).GetComponentsInChildren(typeof(rowClicked))[0]);
+            allRC.Add((rowClicked)t.gameObject.GetComponentsInChildren(typeof(rowClicked))[0]);
         }
     }
 
     private void RightBoardVis(bool val) 
     {
-        SpriteRenderer[] spriteRenderers = gameObject.GetComponentsInChildren<SpriteRenderer>() as SpriteRenderer[];
-        MeshRenderer[] meshRenderers = gameObject.GetComponentsInChildren<MeshRenderer>() as MeshRenderer[];
+        SpriteRenderer[] spriteRenderers = gameObject.GetComponentsInChildren<SpriteRenderer>();
+        MeshRenderer[] meshRenderers = gameObject.GetComponentsInChildren<MeshRenderer>();
         foreach (SpriteRenderer s in spriteRenderers) 
         {
             s.enabled = val;
@@ -229,7 +229,7 @@ public class RightBoardScript : MonoBehaviour {
         if (Config.serial.get_level().record[line_indx].record > 0)
         {
             string name = "record" + line_indx.ToString();
-            var go = (GameObject)GameObject.Find(name);
+            var go = GameObject.Find(name);
             MeshRenderer mr = go.GetComponentInChildren<MeshRenderer>();
             mr.enabled = true;
             TextMesh tm = go.GetComponentInChildren<TextMesh>();

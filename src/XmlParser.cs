@@ -464,8 +464,8 @@ public class XPlayer_action : XElement
                             pot = Convert.ToDouble(ch_node.InnerText, CultureInfo.InvariantCulture);
                             break;
                         case "action_type":
-                            action_type = (Global.Enums.Action)((ch_node.InnerText == "Fall") ? Global.Enums.Action.Fold
-                                              : (Global.Enums.Action)Enum.Parse(typeof(Global.Enums.Action), ch_node.InnerText));
+                            action_type = (ch_node.InnerText == "Fall") ? Global.Enums.Action.Fold
+                                              : (Global.Enums.Action)Enum.Parse(typeof(Global.Enums.Action), ch_node.InnerText);
                             break;
                     }
                 }
