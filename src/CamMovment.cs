@@ -40,8 +40,7 @@ public class CamMovment : MonoBehaviour
     {
         // Exact float equality; SmoothDamp may approach the target without reaching it, in which
         // case playing stays true and updates continue.
-        bool done = (this.transform.position.y == targetPosition.y);
-        return done;
+        return (this.transform.position.y == targetPosition.y);
     }
    
     public void play(bool toNew)

@@ -998,8 +998,7 @@ public class GMscript : MonoBehaviour
 		if(!progressBarGO.activeSelf)
 			progressBarGO.SetActive(true);
 		potOddsPanel.enabled = false;
-		float val = (float)(EngineConfig.optionPbVal * 100);
-		progressBar.value = val;
+		progressBar.value = (float)(EngineConfig.optionPbVal * 100);
 	}
 	public void newChap(){
 
@@ -1262,7 +1261,6 @@ public class GMscript : MonoBehaviour
 		// The card is cloned so that the ace remap below does not change the caller's card.
 		if(card != null) card = card.clone();
 		string path = "New/Table/Cards/";
-		Sprite spr;
 		string name="";
 		// An ace value of 14 becomes 1, so it falls into the card_<n> branch. Suits 0 to 3 add h,
 		// d, c or s to the sprite name.
@@ -1299,8 +1297,7 @@ public class GMscript : MonoBehaviour
 			return null;
 		}
 
-		spr = Resources.Load(name,typeof(Sprite)) as Sprite;
-		return spr;
+		return Resources.Load(name,typeof(Sprite)) as Sprite;
 	}
 	//XML + PotOdds -?
 	public void engAnswer()//für xml

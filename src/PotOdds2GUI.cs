@@ -372,8 +372,7 @@ public class PotOdds2GUI
             }
             else
             {
-                XReset reset = new XReset();
-                gm.actionS.Add(reset);
+                gm.actionS.Add(new XReset());
                 nextOk = false;
             }
 

@@ -174,11 +174,7 @@ public class Xml2Gui : IUserCallBack
                 XOptions xop = (XOptions)x;
                 options = xop;
                 PokerBot.BetInfo bi = dealer.getBetInfo(xop.p_index);
-                double max = bi.maxBet;
-                double min = bi.minBet;
-                double toCall = bi.toCall;
-                Xuser_bet pb = new Xuser_bet(this, xop.p_index, min, max, toCall,dealer.small);
-                gm.actionS.Add(pb);
+                gm.actionS.Add(new Xuser_bet(this, xop.p_index, bi.minBet, bi.maxBet, bi.toCall,dealer.small));
                 return true;
             }
             else
@@ -331,8 +327,7 @@ public class Xml2Gui : IUserCallBack
         {
             gm.updateChapNum(0);
         }
-        XElement reset = new XReset();
-        gm.actionS.Add(reset);
+        gm.actionS.Add(new XReset());
         if (Config.gameType == Enums.GameType.Seassion)
             gm.run_game(false);
         return false;
