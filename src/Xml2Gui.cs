@@ -37,7 +37,7 @@ public class Xml2Gui : IUserCallBack
     private XOptions options;
     private PokerBot.Dealer dealer;
     GMscript gm;
-    List<PokerBot.PlayerInfo> epl;
+    List<PokerBot.PlayerInfo> enginePlayers;
     private bool updatePoints = true;
     bool allChapsMode;
 
@@ -45,7 +45,7 @@ public class Xml2Gui : IUserCallBack
     {
         if (replay)
             return;
-        int ot_val = 0;
+        int optionIndex = 0;
         bool every_bet_allin = false;
         if (allIn)
         {
@@ -93,11 +93,11 @@ public class Xml2Gui : IUserCallBack
 
                     break;
                 }
-                ot_val++;
+                optionIndex++;
             }
         }
 
-        if (ot_val == options.theAnswer || options.theAnswer == -1)
+        if (optionIndex == options.theAnswer || options.theAnswer == -1)
         {
 			gm.rightAnswer();
             updatePoints = true;
@@ -109,16 +109,16 @@ public class Xml2Gui : IUserCallBack
                 XElement x = chap.chileds[iterator_index];
                 if (x.GetType() == typeof(XPlayer_action))
                 {
-                    XPlayer_action psa = (XPlayer_action)x;
-                    foreach (EnginePlayer e in epl)
+                    XPlayer_action nextAction = (XPlayer_action)x;
+                    foreach (EnginePlayer e in enginePlayers)
                     {
-                        if (e.id == psa.p_index)
+                        if (e.id == nextAction.p_index)
                         {
-                            if (psa.action_type == Enums.Action.Raise && bet > 0)
+                            if (nextAction.action_type == Enums.Action.Raise && bet > 0)
                             {
-                                psa.bet = bet;
+                                nextAction.bet = bet;
                             }
-                            psa.userBet = true;
+                            nextAction.userBet = true;
                         }
                     }
                 }
@@ -226,18 +226,18 @@ public class Xml2Gui : IUserCallBack
                      if (x.type == XElement.Xtype.init_table)
                 {
                     XInitTable tab = (XInitTable)x;
-                    epl = new List<PokerBot.PlayerInfo>();
+                    enginePlayers = new List<PokerBot.PlayerInfo>();
                     int ind = 0;
                     foreach (XPlayer xp in tab.chileds)
                     {
 
                         EnginePlayer p = new EnginePlayer(xp.p_index, dealer, (tab.char_index == ind));
                         p.money = xp.p_money;
-                        epl.Add(p);
+                        enginePlayers.Add(p);
                         ind++;
                     }
                     userCards.Clear();
-                    dealer.init(epl, tab.dealerIndex, tab.smallBlind, tab.bigBlind);
+                    dealer.init(enginePlayers, tab.dealerIndex, tab.smallBlind, tab.bigBlind);
                     gm.actionS.Add(x);
                     foreach (XPlayer xp in tab.chileds)
                     {
@@ -254,7 +254,7 @@ public class Xml2Gui : IUserCallBack
                     {
                         XPlayer_action xpa = (XPlayer_action)x;
                         XPlayer_action log = new XPlayer_action(null);
-                        foreach (EnginePlayer p in epl)
+                        foreach (EnginePlayer p in enginePlayers)
                         {
                             if (p.id == xpa.p_index)
                             {
