@@ -125,11 +125,11 @@ public class PotOdds2GUI
 
     void oneRound()
     {
-        Thread t = new Thread(roundTherad);
+        Thread t = new Thread(roundThread);
         t.Start();
     }
 
-    private void roundTherad()
+    private void roundThread()
     {
         gm.runProgressBar();
         OddsCoachingEngine oe = new OddsCoachingEngine();
@@ -191,11 +191,11 @@ public class PotOdds2GUI
             gm.actionS.Add(it);
             gm.actionS.Add(dc);
 
-            XPlayer_action pl = new XPlayer_action(0, oi.p1.totalBet, oi.p1.totalBet, oi.pot - oi.p2.totalBet, oi.p1.money, false, Global.Enums.Action.Raise, -1);
-            gm.actionS.Add(pl);
+            XPlayer_action userAction = new XPlayer_action(0, oi.p1.totalBet, oi.p1.totalBet, oi.pot - oi.p2.totalBet, oi.p1.money, false, Global.Enums.Action.Raise, -1);
+            gm.actionS.Add(userAction);
 
-            XPlayer_action plop = new XPlayer_action(4, oi.p2.totalBet, oi.pot, oi.p2.totalBet, 0, false, Global.Enums.Action.Raise, -1);
-            gm.actionS.Add(plop);
+            XPlayer_action opponentAction = new XPlayer_action(4, oi.p2.totalBet, oi.pot, oi.p2.totalBet, 0, false, Global.Enums.Action.Raise, -1);
+            gm.actionS.Add(opponentAction);
 
             XPotOdds pot = new XPotOdds(oi.coach, oi.options.optionsToString(false));
             gm.actionS.Add(pot);
@@ -240,11 +240,11 @@ public class PotOdds2GUI
                 gm.actionS.Add(com);
             }
 
-            XPlayer_action pl = new XPlayer_action(0, oi.p1.totalBet, oi.pot - oi.p2.totalBet, oi.p1.totalBet, oi.p1.money, false, Global.Enums.Action.Raise, -1);
-            gm.actionS.Add(pl);
+            XPlayer_action userAction = new XPlayer_action(0, oi.p1.totalBet, oi.pot - oi.p2.totalBet, oi.p1.totalBet, oi.p1.money, false, Global.Enums.Action.Raise, -1);
+            gm.actionS.Add(userAction);
 
-            XPlayer_action plop = new XPlayer_action(4, oi.p2.totalBet, oi.pot, oi.p2.totalBet, 0, false, Global.Enums.Action.Raise, -1);
-            gm.actionS.Add(plop);
+            XPlayer_action opponentAction = new XPlayer_action(4, oi.p2.totalBet, oi.pot, oi.p2.totalBet, 0, false, Global.Enums.Action.Raise, -1);
+            gm.actionS.Add(opponentAction);
 
             XPotOdds pot = new XPotOdds(oi.coach, oi.options.optionsToString(false));
             gm.actionS.Add(pot);
