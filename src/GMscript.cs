@@ -1082,7 +1082,7 @@ public class GMscript : MonoBehaviour
 		int NUM_OF_PLAYERS = players.Count;
 		wait = true;
 		for(int i = 0; i < NUM_OF_PLAYERS; i++) {
-			if(players[index].enable()){
+			if(players[index].isActive()){
 				players[index].dealCard();
 				if(players[index].isUser || showAll || debugMode){
 					players[index].showCards();
@@ -1102,7 +1102,7 @@ public class GMscript : MonoBehaviour
 		wait = true;
 		int NUM_OF_PLAYERS = players.Count;
 		for(int i = 0; i < NUM_OF_PLAYERS; i++) {
-			if(players[index].enable()){
+			if(players[index].isActive()){
 				players[index].dealCard();
 				if(players[index].isUser || debugMode || showAll){
 					players[index].showCards();

@@ -13,8 +13,8 @@ public class PlayerGui
         get;
         set;
     }
-    private GameObject tableCards, moenyLeftText, betButton, betText, dButton, actionBullet, ActionSymbol, bullet, frame;
-    private TextMesh monetLeftTextMesh, betTextMesh, actionTextMesh;
+    private GameObject tableCards, moneyLeftText, betButton, betText, dButton, actionBullet, ActionSymbol, bullet, frame;
+    private TextMesh moneyLeftTextMesh, betTextMesh, actionTextMesh;
     public List<GameObject> allGo;
     public double TotalBetInStreet;
     public List<GameObject> allChips = new List<GameObject>();
@@ -42,7 +42,7 @@ public class PlayerGui
             this.frame_bg.GetComponentInChildren<SpriteRenderer>().enabled = true;
         }
         this.tableCards = GameObject.Find(player_name + "tableCards");
-        this.moenyLeftText = GameObject.Find(player_name + "MoneyLeft");
+        this.moneyLeftText = GameObject.Find(player_name + "MoneyLeft");
         this.betButton = GameObject.Find(player_name + "BetB");
         this.betText = GameObject.Find(player_name + "BetB/BetText");
         this.dButton = GameObject.Find(player_name + "DealerB");
@@ -54,7 +54,7 @@ public class PlayerGui
 
         // Takes the first TextMesh found on the object or its children. The constructor fails if
         // there is none.
-        this.monetLeftTextMesh = (TextMesh)this.moenyLeftText.GetComponentsInChildren(typeof(TextMesh))[0];
+        this.moneyLeftTextMesh = (TextMesh)this.moneyLeftText.GetComponentsInChildren(typeof(TextMesh))[0];
         this.betTextMesh = (TextMesh)this.betText.GetComponentsInChildren(typeof(TextMesh))[0];
         this.actionTextMesh = (TextMesh)this.actionBullet.GetComponentsInChildren(typeof(TextMesh))[0];
         this.card0S = (SpriteRenderer)this.openCard0.GetComponentsInChildren(typeof(SpriteRenderer))[0];
@@ -73,7 +73,7 @@ public class PlayerGui
             this.allGo.Add(this.tableCards);
         }
 
-        this.allGo.Add(this.moenyLeftText);
+        this.allGo.Add(this.moneyLeftText);
         this.allGo.Add(this.betButton);
         this.allGo.Add(this.betText);
         this.allGo.Add(this.dButton);
@@ -85,7 +85,7 @@ public class PlayerGui
         // sprites.
         this.hideAll();
 
-        this.monetLeftTextMesh.GetComponent<Renderer>().sortingOrder = 1;
+        this.moneyLeftTextMesh.GetComponent<Renderer>().sortingOrder = 1;
         this.betTextMesh.GetComponent<Renderer>().sortingOrder = 1;
         this.actionTextMesh.GetComponent<Renderer>().sortingOrder = 10;
         // The bet amount is drawn on the "player" layer. The other text keeps its layer, and its
@@ -99,7 +99,7 @@ public class PlayerGui
     /// <summary>
     /// Returns false when either the seat or any of its parents is inactive.
     /// </summary>
-    public bool enable() {
+    public bool isActive() {
         return this.player.activeInHierarchy;
     }
 
@@ -122,7 +122,7 @@ public class PlayerGui
         {
             this.tableCards.SetActive(show);
         }
-        this.moenyLeftText.SetActive(show);
+        this.moneyLeftText.SetActive(show);
         this.actionBullet.SetActive(show);
         this.ActionSymbol.SetActive(show);
         
@@ -150,7 +150,7 @@ public class PlayerGui
     }
 
     public void hideMoneyLeft() {
-        this.moenyLeftText.SetActive(false);
+        this.moneyLeftText.SetActive(false);
     }
 
     public void changeDealerB(bool show) {
@@ -158,8 +158,8 @@ public class PlayerGui
     }
 
     public void updateMoney(double curSum) {
-        this.monetLeftTextMesh.text = doubleToStr(curSum) + "$";
-        this.monetLeftTextMesh.GetComponent<Renderer>().enabled = true;
+        this.moneyLeftTextMesh.text = doubleToStr(curSum) + "$";
+        this.moneyLeftTextMesh.GetComponent<Renderer>().enabled = true;
     } 
 
     public void updateCards(XCard card0, XCard card1) {
@@ -210,7 +210,7 @@ public class PlayerGui
         {
             this.tableCards.GetComponent<Renderer>().enabled = true;
         }
-        this.moenyLeftText.SetActive(true);
+        this.moneyLeftText.SetActive(true);
     }
 
     /// <summary>
@@ -225,7 +225,7 @@ public class PlayerGui
         }
         this.betButton.GetComponent<Renderer>().enabled = false;
         this.betText.GetComponent<Renderer>().enabled = false;
-        this.moenyLeftText.SetActive(false);
+        this.moneyLeftText.SetActive(false);
 
         if (GMptr.audioEnable && GMptr.FallSound)
             GMptr.GetComponent<AudioSource>().PlayOneShot(GMptr.FallSound);
