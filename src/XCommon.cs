@@ -68,39 +68,39 @@ public class XCommon : XElement
                         case "card":
                             // A card is written as "val,seria". Any other number of parts leaves
                             // the card unset without an error.
-                            string[] ccs = Regex.Split(child.InnerText, @",");
-                            if (ccs.Length == 2)
+                            string[] parts = Regex.Split(child.InnerText, @",");
+                            if (parts.Length == 2)
                             {
                                 card0 = new XCard();
-                                card0.val = Convert.ToInt32(ccs[0]);
-                                card0.seria = Convert.ToInt32(ccs[1]);
+                                card0.val = Convert.ToInt32(parts[0]);
+                                card0.seria = Convert.ToInt32(parts[1]);
                             }
                             break;
                         case "card_0":
-                            ccs = Regex.Split(child.InnerText, @",");
-                            if (ccs.Length == 2)
+                            parts = Regex.Split(child.InnerText, @",");
+                            if (parts.Length == 2)
                             {
                                 card0 = new XCard();
-                                card0.val = Convert.ToInt32(ccs[0]);
-                                card0.seria = Convert.ToInt32(ccs[1]);
+                                card0.val = Convert.ToInt32(parts[0]);
+                                card0.seria = Convert.ToInt32(parts[1]);
                             }
                             break;
                         case "card_1":
-                            ccs = Regex.Split(child.InnerText, @",");
-                            if (ccs.Length == 2)
+                            parts = Regex.Split(child.InnerText, @",");
+                            if (parts.Length == 2)
                             {
                                 card1 = new XCard();
-                                card1.val = Convert.ToInt32(ccs[0]);
-                                card1.seria = Convert.ToInt32(ccs[1]);
+                                card1.val = Convert.ToInt32(parts[0]);
+                                card1.seria = Convert.ToInt32(parts[1]);
                             }
                             break;
                         case "card_2":
-                            ccs = Regex.Split(child.InnerText, @",");
-                            if (ccs.Length == 2)
+                            parts = Regex.Split(child.InnerText, @",");
+                            if (parts.Length == 2)
                             {
                                 card2 = new XCard();
-                                card2.val = Convert.ToInt32(ccs[0]);
-                                card2.seria = Convert.ToInt32(ccs[1]);
+                                card2.val = Convert.ToInt32(parts[0]);
+                                card2.seria = Convert.ToInt32(parts[1]);
                             }
                             break;
                     }

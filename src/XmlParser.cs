@@ -315,23 +315,23 @@ public class XPlayer : XElement
                         break;
                     case "card_0":
                         {
-                            string[] sparce = System.Text.RegularExpressions.Regex.Split(ch_node.InnerText, ",");
-                            if (sparce.Length == 2)
+                            string[] parts = System.Text.RegularExpressions.Regex.Split(ch_node.InnerText, ",");
+                            if (parts.Length == 2)
                             {
                                 card0 = new XCard();
-                                card0.val = Convert.ToInt32(sparce[0]);
-                                card0.seria = Convert.ToInt32(sparce[1]);
+                                card0.val = Convert.ToInt32(parts[0]);
+                                card0.seria = Convert.ToInt32(parts[1]);
                             }
                         }
                         break;
                     case "card_1":
                         {
-                            string[] sparce = System.Text.RegularExpressions.Regex.Split(ch_node.InnerText, ",");
-                            if (sparce.Length == 2)
+                            string[] parts = System.Text.RegularExpressions.Regex.Split(ch_node.InnerText, ",");
+                            if (parts.Length == 2)
                             {
                                 card1 = new XCard();
-                                card1.val = Convert.ToInt32(sparce[0]);
-                                card1.seria = Convert.ToInt32(sparce[1]);
+                                card1.val = Convert.ToInt32(parts[0]);
+                                card1.seria = Convert.ToInt32(parts[1]);
                             }
                         }
                         break;
