@@ -709,7 +709,7 @@ public class GMscript : MonoBehaviour
 					if(res.win)
 						headsUpWin();
 					else
-						headsUpLoose();
+						headsUpLose();
 					break;
 				}//switch(....
 				}// if action count > 0
@@ -789,10 +789,10 @@ public class GMscript : MonoBehaviour
 		Vector3 wp = Camera.main.ScreenToWorldPoint(p);
 		wp.z = 0;
 		GameObject opCol = GameObject.Find("menuColider");
-		Bounds boundsTmp = opCol.GetComponent<BoxCollider2D>().bounds;
+		Bounds menuBounds = opCol.GetComponent<BoxCollider2D>().bounds;
 		// The collider centre is flattened to z 0 so that it matches the flattened click point.
-		boundsTmp.center = new Vector3(boundsTmp.center.x,boundsTmp.center.y,0);//z center 0 for checking OnClick()
-		if(boundsTmp.Contains(wp))
+		menuBounds.center = new Vector3(menuBounds.center.x,menuBounds.center.y,0);//z center 0 for checking OnClick()
+		if(menuBounds.Contains(wp))
 			return true;
 		return false;
 	}
@@ -1010,19 +1010,19 @@ public class GMscript : MonoBehaviour
 		// positive multiple of 100, the rounded BB-per-100 figure is sent. It is sent only when it
 		// is above 0.
 		if((Config.gameType == GameType.RecordGame)&& ((Config.userStat.get_HANDS() % 100) == 1) && (Config.userStat.get_HANDS() > 1 || forceRecordSend)){
-			double tmpRes = Convert.ToDouble((Mathf.Round((float)(Config.userStat.get_BBP100()))));
+			double record = Convert.ToDouble((Mathf.Round((float)(Config.userStat.get_BBP100()))));
 			if(forceRecordSend)
-				tmpRes = Config.ServerMinRecord + 22;
-			if(tmpRes > 0)
-				updateRecordInServer(tmpRes);
+				record = Config.ServerMinRecord + 22;
+			if(record > 0)
+				updateRecordInServer(record);
 		}
 
 
 
 		reset();
-		foreach(XElement info_me in info.chileds){
-			if(info_me.type == XElement.Xtype.player){//XPlayer
-				XPlayer xp = (XPlayer)info_me;
+		foreach(XElement child in info.chileds){
+			if(child.type == XElement.Xtype.player){//XPlayer
+				XPlayer xp = (XPlayer)child;
 				enablePlayer(xp.p_index,xp.p_money);
 			}
 		}
@@ -1416,9 +1416,9 @@ public class GMscript : MonoBehaviour
 	public void sliderChanged(float val){
 		// The slider value is in small-blind units, and the bet is rounded down to a whole number
 		// of small blinds. For example, small 1 and val 7.5 give 7.5 - 0.5 = 7.
-		double tmp_sum = small*val - ((small*val)%small);
+		double bet = small*val - ((small*val)%small);
 		userBetMngr.updateBet(val , ub.smallSize);
-		cur_slider = tmp_sum;
+		cur_slider = bet;
 	}
 
 	public XmlParser getParser(){
@@ -1738,13 +1738,13 @@ public class GMscript : MonoBehaviour
 			return;
 		// val is expected in 0..1 and lights round(val*13) of the 13 segments. RoundToInt rounds
 		// halves to even, so val 0.5 gives 6.5, which becomes 6, and val 1 lights all 13.
-		int indxOfAM = Mathf.RoundToInt(val*13);
+		int litSegments = Mathf.RoundToInt(val*13);
 	 	foreach(GameObject go in agrArray) {
 			SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
 			sr.sprite = barSpritesArray[0];
 		}
 		if(val > 0) {
-				for(int i = 0 ; i < indxOfAM ; i++){
+				for(int i = 0 ; i < litSegments ; i++){
 					// Segments 0 to 2 use sprite 1, 3 to 5 use 2, 6 to 8 use 3, 9 and 10 use 4,
 					// and 11 and 12 use 5. Sprite 0 is the unlit state that every segment is reset
 					// to first.
@@ -1765,17 +1765,17 @@ public class GMscript : MonoBehaviour
 		try {
 			if(xmlFiles.Count == 0)
 				loadFiles();
-			XmlFile xmfile = null;
+			XmlFile trainingFile = null;
 			foreach(XmlFile xmlFile in xmlFiles) {
 				if(xmlFile.name == Config.XmlTrainingFileName) {
-					xmfile = xmlFile;
+					trainingFile = xmlFile;
 					break;
 				}
 			}
-			if(xmfile != null) {
+			if(trainingFile != null) {
 				xml2gui = new Xml2Gui(this,false);
 				callBack = xml2gui;
-				xml2gui.parse_file(xmfile.val,xmlChap());
+				xml2gui.parse_file(trainingFile.val,xmlChap());
 				xml2gui.oneChap(xmlChap(),getParser());
 			} else {
 				print("Can't find xml "+Config.XmlTrainingFileName);
@@ -1855,11 +1855,11 @@ public class GMscript : MonoBehaviour
 		// set. Any exception, such as a timeout, is swallowed so play goes on.
 		if(Config.useServer && record > Config.ServerMinRecord && Config.serial.get_level().userName != ""){
 			try{
-				string[] serrecordStr =  Config.client.SendRequestCheckMinRecord().Split('\n');
+				string[] minRecordLines =  Config.client.SendRequestCheckMinRecord().Split('\n');
 				// Only the first line of the reply is parsed as the minimum record. An empty reply
 				// sets the minimum to 0.
-				if(serrecordStr.Length > 0 && serrecordStr[0] != "")
-					Config.ServerMinRecord =  Convert.ToDouble(serrecordStr[0], System.Globalization.CultureInfo.InvariantCulture);//"x\n" - STATUS_CML
+				if(minRecordLines.Length > 0 && minRecordLines[0] != "")
+					Config.ServerMinRecord =  Convert.ToDouble(minRecordLines[0], System.Globalization.CultureInfo.InvariantCulture);//"x\n" - STATUS_CML
 				else 
 					Config.ServerMinRecord = 0;
 				if(record > Config.ServerMinRecord){
@@ -1899,7 +1899,7 @@ public class GMscript : MonoBehaviour
 		Config.generalMessage = "You Win!";
 		SceneManager.LoadScene("HeadsUpMessage",LoadSceneMode.Additive);
 	}
-	public void headsUpLoose(){
+	public void headsUpLose(){
 		GetComponent<AudioSource>().PlayOneShot(HeadsUpLoseSound);
 		Config.serial.get_level().HeadsUpScoreLose++;
 		Config.serial.save();
