@@ -66,12 +66,12 @@ public class BetBottuns
         canvas.enabled = true;
         if (max_bet > min_bet)
         {
-            Scroll arc = slider.GetComponentInChildren<Scroll>();
+            Scroll scroll = slider.GetComponentInChildren<Scroll>();
             if (Config.OldGui)
-                arc.show();
+                scroll.show();
             // Convert.ToInt32 rounds to the nearest integer, so bets that are not whole multiples
             // of small are rounded rather than truncated.
-            arc.numOfSteps(System.Convert.ToInt32(min_bet / small), System.Convert.ToInt32(max_bet / small));
+            scroll.numOfSteps(System.Convert.ToInt32(min_bet / small), System.Convert.ToInt32(max_bet / small));
             allInState = false;
             enDisAll(true);
         }
@@ -108,8 +108,8 @@ public class BetBottuns
 
             if (!Config.OldGui)
             {
-                Text txt3 = callBtn.GetComponentInChildren<Text>();
-                txt3.text = "C";
+                Text callBtnTxt = callBtn.GetComponentInChildren<Text>();
+                callBtnTxt.text = "C";
             }
         }
         else
@@ -162,8 +162,8 @@ public class BetBottuns
 
         if (!Config.OldGui)
         {
-            Text txt2 = GameObject.Find("CallCheckTxt").GetComponent<Text>();
-            txt2.text = "Call";
+            Text callCheckTxt = GameObject.Find("CallCheckTxt").GetComponent<Text>();
+            callCheckTxt.text = "Call";
         }
     }
 

@@ -35,22 +35,22 @@ public class RightBoardScript : MonoBehaviour {
         // The start position is kept with z forced to 0, so hiding always returns to this point on
         // that plane.
         sourceT = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, 0f);
-        List<Transform> alt = new List<Transform>();
+        List<Transform> rowObjects = new List<Transform>();
         foreach (Transform t in transform) 
         {
-            alt.Add(t);
+            rowObjects.Add(t);
         }
         // Rows are ordered by tag, so the tags decide which child becomes row 0, row 1 and so on;
         // all three lists below share this order.
-        alt.Sort((Transform x, Transform y) => { return x.tag.CompareTo(y.tag); });
-        foreach (Transform t in alt) 
+        rowObjects.Sort((Transform x, Transform y) => { return x.tag.CompareTo(y.tag); });
+        foreach (Transform t in rowObjects) 
         {
             // Each row child needs at least one TextMesh and one SpriteRenderer below it,
             // otherwise the [0] index throws.
             allRowsTM.Add((TextMesh)t.gameObject.GetComponentsInChildren(typeof(TextMesh))[0]);
             allRowsS.Add((SpriteRenderer)t.gameObject.GetComponentsInChildren(typeof(SpriteRenderer))[0]);
         }
-        foreach (Transform t in alt) 
+        foreach (Transform t in rowObjects) 
         {
             allRC.Add((rowClicked)t.gameObject.GetComponentsInChildren(typeof(rowClicked))[0]);
         }

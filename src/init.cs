@@ -17,8 +17,8 @@ public class init : MonoBehaviour
   {
     Config.client = new Client();
     // The server connection runs on its own thread, so startup does not wait for it.
-    Thread t1 = new Thread(new ThreadStart(Config.client.ConnectToServer));
-    t1.Start();
+    Thread connectThread = new Thread(new ThreadStart(Config.client.ConnectToServer));
+    connectThread.Start();
     Config.InitConfig();
     Config.serial.load();
     // A changed version file wipes saved data and then stores the new version, so the reset
