@@ -247,7 +247,7 @@ public static class Config
 
             // This local FILES_PATH has no trailing slash; Config.FILES_PATH below is the same
             // path with one.
-            string FILES_PATH = PDP.persistentDataPath + "/ObdeTec";
+            string FILES_PATH = Application.persistentDataPath + "/ObdeTec";
 
             Odds2FlopPath2 = FILES_PATH + "/stat2flop.bytes";
             InfoPath = FILES_PATH + "/data.gm";
