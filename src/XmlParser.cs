@@ -158,7 +158,7 @@ public class Xchapter : XElement
     public Xchapter(XmlNode node)
         : base(node)
     {
-        type = (Xtype)Enum.Parse(typeof(Xtype), "chapter");
+        type = Xtype.chapter;
     }
 
     public string chapNum { get; set; }
@@ -182,7 +182,7 @@ public class XInitTable : XElement
 {
     public XInitTable(int dealerIndex, int char_index, double smallBlind, double bigBlind)
     {
-        type = (Xtype)Enum.Parse(typeof(Xtype), "init_table");
+        type = Xtype.init_table;
         this.dealerIndex = dealerIndex;
         this.char_index = char_index;
         this.smallBlind = smallBlind;
@@ -192,7 +192,7 @@ public class XInitTable : XElement
     public XInitTable(XmlNode node)
         : base(node)
     {
-        type = (Xtype)Enum.Parse(typeof(Xtype), "init_table");
+        type = Xtype.init_table;
         if (smallBlind == 0 || bigBlind == 0)
         {
             smallBlind = 1;
@@ -266,12 +266,12 @@ public class XPlayer : XElement
     public XPlayer(XmlNode node)
         : base(node)
     {
-        type = (Xtype)Enum.Parse(typeof(Xtype), "player");
+        type = Xtype.player;
     }
 
 	public XPlayer(int p_index, double p_money, int p_level, string p_type, bool cards_visible, XCard card0, XCard card1)
 	{
-		type = (Xtype)Enum.Parse(typeof(Xtype), "player");
+		type = Xtype.player;
 		this.p_index=p_index;
 		this.p_money=p_money;
 		this.p_level=p_level;
@@ -351,13 +351,13 @@ class XPost_blinds : XElement
     public XPost_blinds(XmlNode node)
         : base(node)
     {
-        type = (Xtype)Enum.Parse(typeof(Xtype), "post_blinds");
+        type = Xtype.post_blinds;
     }
 
     public XPost_blinds(int small_index, int big_index, double small_size,
                         double big_size, double big_money_left, double small_money_left)
     {
-        type = (Xtype)Enum.Parse(typeof(Xtype), "post_blinds");
+        type = Xtype.post_blinds;
         this.small_index = small_index;
         this.big_index = big_index;
         this.small_size = small_size;
@@ -417,11 +417,11 @@ public class XPlayer_action : XElement
     public XPlayer_action(XmlNode node)
         : base(node)
     {
-        type = (Xtype)Enum.Parse(typeof(Xtype), "player_action");
+        type = Xtype.player_action;
     }
     public XPlayer_action(int p_index, double bet, double pot, double total_bet, double money_left, bool userBet, Global.Enums.Action action_type,float agrBarVal)
     {
-        type = (Xtype)Enum.Parse(typeof(Xtype), "player_action");
+        type = Xtype.player_action;
         this.p_index = p_index;
         this.bet = bet;
         this.pot = pot;
@@ -487,7 +487,7 @@ class XOptions : XElement
     public XOptions(XmlNode node)
         : base(node)
     {
-        type = (Xtype)Enum.Parse(typeof(Xtype), "options");
+        type = Xtype.options;
     }
 
     public int p_index { get; set; }
@@ -539,7 +539,7 @@ public class XOption : XElement
     public XOption(XmlNode node)
         : base(node)
     {
-        type = (Xtype)Enum.Parse(typeof(Xtype), "option");
+        type = Xtype.option;
     }
 
     public int points { get; set; }
