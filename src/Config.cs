@@ -79,7 +79,7 @@ public static class Config
     /// </summary>
     public static string Odds2FlopPath = "log/stat2flop";
 
-    public static string Odds2FlopPath2;
+    public static string Odds2FlopSavePath;
 
     /// <summary>
     /// Icon image
@@ -249,7 +249,7 @@ public static class Config
             // path with one.
             string FILES_PATH = Application.persistentDataPath + "/ObdeTec";
 
-            Odds2FlopPath2 = FILES_PATH + "/stat2flop.bytes";
+            Odds2FlopSavePath = FILES_PATH + "/stat2flop.bytes";
             InfoPath = FILES_PATH + "/data.gm";
             LockPath = FILES_PATH + "/hs.gm";
             Config.FILES_PATH = FILES_PATH + "/";

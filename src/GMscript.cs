@@ -151,8 +151,8 @@ public class GMscript : MonoBehaviour
 		chapterTM.text = Config.SubjectName;
 		ClickSound2 = Resources.Load("sound/click2") as AudioClip;
 		//---------------(づ￣ ³￣)づ----------------
-		Canvas generalCanvsa = GameObject.Find("general").GetComponent<Canvas>();
- 		generalCanvsa.enabled = true;
+		Canvas generalCanvas = GameObject.Find("general").GetComponent<Canvas>();
+ 		generalCanvas.enabled = true;
 		//---------------¯\_(ツ)_/¯----------------
 		mainRoot = GameObject.Find("MainRoot");
 		skipRoundBtn = GameObject.Find("general/SkipBtn");
@@ -334,8 +334,8 @@ public class GMscript : MonoBehaviour
 
 		//Stat canvas
 		statCanvas.enabled = false;
-		Renderer CanvsBg = GameObject.Find("CanvasBg").GetComponent<Renderer>();
-		CanvsBg.enabled = false;
+		Renderer CanvasBg = GameObject.Find("CanvasBg").GetComponent<Renderer>();
+		CanvasBg.enabled = false;
 
 		updateLevelAndStat(0);
 	}
@@ -923,7 +923,7 @@ public class GMscript : MonoBehaviour
 	public void StatClicked(){
 		if(!statCanvas.enabled && Config.gameType != GameType.Seassion && Config.gameType != GameType.RecordGame)
 			return;
-		Renderer CanvsBg = GameObject.Find("CanvasBg").GetComponent<Renderer>();
+		Renderer CanvasBg = GameObject.Find("CanvasBg").GetComponent<Renderer>();
 
 		if(!statCanvas.enabled){
 			GameObject stc = GameObject.Find("StatCanvas");
@@ -974,11 +974,11 @@ public class GMscript : MonoBehaviour
 			}
 			optionCanvas.enabled = false;
 			statCanvas.enabled = true;
-			CanvsBg.enabled = true;
+			CanvasBg.enabled = true;
 		}
 		else{
 			statCanvas.enabled = false;
-			CanvsBg.enabled = false;
+			CanvasBg.enabled = false;
 		}
 	}
 	public void runProgressBar(){//used in option example

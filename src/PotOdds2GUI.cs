@@ -54,7 +54,7 @@ public class PotOdds2GUI
     void serilize()
     {
         IFormatter formatter = new BinaryFormatter();
-        Stream stream = new FileStream(Config.Odds2FlopPath2, FileMode.Create, FileAccess.ReadWrite, FileShare.None);
+        Stream stream = new FileStream(Config.Odds2FlopSavePath, FileMode.Create, FileAccess.ReadWrite, FileShare.None);
         formatter.Serialize(stream, oil);
         stream.Close();
     }
