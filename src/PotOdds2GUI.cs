@@ -39,7 +39,7 @@ public class PotOdds2GUI
     private List<PokerBot.OdssINfo> oil = new List<PokerBot.OdssINfo>();
 
     private TextAsset asset;
-    bool ser = true;
+    bool unsaved = true;
 
     public Global.Enums.Street endStreet { get; set; }
 
@@ -116,9 +116,9 @@ public class PotOdds2GUI
             GMscript.printList.Add("fillOptionsThread " + oil.Count);
         }
 
-        if (ser)
+        if (unsaved)
         {
-            ser = false;
+            unsaved = false;
             serilize();
         }
     }
