@@ -66,12 +66,12 @@ public class BetBottuns
         canvas.enabled = true;
         if (max_bet > min_bet)
         {
-            Scroll arc = slider.GetComponentInChildren<Scroll>();
+            Scroll scroll = slider.GetComponentInChildren<Scroll>();
             if (Config.OldGui)
-                arc.show();
+                scroll.show();
             // Convert.ToInt32 rounds to the nearest integer, so bets that are not whole multiples
             // of small are rounded rather than truncated.
-            arc.numOfSteps(System.Convert.ToInt32(min_bet / small), System.Convert.ToInt32(max_bet / small));
+            scroll.numOfSteps(System.Convert.ToInt32(min_bet / small), System.Convert.ToInt32(max_bet / small));
             allInState = false;
             enDisAll(true);
         }
@@ -103,13 +103,13 @@ public class BetBottuns
         // branches.
         if (toCall == 0)
         {
-            Text txt = Config.OldGui ? callBtn.GetComponentInChildren<Text>() : GameObject.Find("CallCheckTxt").GetComponent<Text>() as Text;
+            Text txt = Config.OldGui ? callBtn.GetComponentInChildren<Text>() : GameObject.Find("CallCheckTxt").GetComponent<Text>();
             txt.text = "Check";
 
             if (!Config.OldGui)
             {
-                Text txt3 = callBtn.GetComponentInChildren<Text>();
-                txt3.text = "C";
+                Text callBtnTxt = callBtn.GetComponentInChildren<Text>();
+                callBtnTxt.text = "C";
             }
         }
         else
@@ -162,14 +162,14 @@ public class BetBottuns
 
         if (!Config.OldGui)
         {
-            Text txt2 = GameObject.Find("CallCheckTxt").GetComponent<Text>() as Text;
-            txt2.text = "Call";
+            Text callCheckTxt = GameObject.Find("CallCheckTxt").GetComponent<Text>();
+            callCheckTxt.text = "Call";
         }
     }
 
     public void updateBet(double num, double small)
     {
-        Text txt = GameObject.Find("BetSum").GetComponent<Text>() as Text;
+        Text txt = GameObject.Find("BetSum").GetComponent<Text>();
         // Subtracting the remainder modulo small snaps the amount down to a multiple of small: num
         // 2.7, small 2 gives 5.4 - 1.4 = 4.
         num = num * small- num*small % small;  // round down for min increase

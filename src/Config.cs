@@ -79,7 +79,7 @@ public static class Config
     /// </summary>
     public static string Odds2FlopPath = "log/stat2flop";
 
-    public static string Odds2FlopPath2;
+    public static string Odds2FlopSavePath;
 
     /// <summary>
     /// Icon image
@@ -247,9 +247,9 @@ public static class Config
 
             // This local FILES_PATH has no trailing slash; Config.FILES_PATH below is the same
             // path with one.
-            string FILES_PATH = PDP.persistentDataPath + "/ObdeTec";
+            string FILES_PATH = Application.persistentDataPath + "/ObdeTec";
 
-            Odds2FlopPath2 = FILES_PATH + "/stat2flop.bytes";
+            Odds2FlopSavePath = FILES_PATH + "/stat2flop.bytes";
             InfoPath = FILES_PATH + "/data.gm";
             LockPath = FILES_PATH + "/hs.gm";
             Config.FILES_PATH = FILES_PATH + "/";

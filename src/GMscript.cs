@@ -151,8 +151,8 @@ public class GMscript : MonoBehaviour
 		chapterTM.text = Config.SubjectName;
 		ClickSound2 = Resources.Load("sound/click2") as AudioClip;
 		//---------------(づ￣ ³￣)づ----------------
-		Canvas generalCanvsa = GameObject.Find("general").GetComponent<Canvas>();
- 		generalCanvsa.enabled = true;
+		Canvas generalCanvas = GameObject.Find("general").GetComponent<Canvas>();
+ 		generalCanvas.enabled = true;
 		//---------------¯\_(ツ)_/¯----------------
 		mainRoot = GameObject.Find("MainRoot");
 		skipRoundBtn = GameObject.Find("general/SkipBtn");
@@ -308,7 +308,7 @@ public class GMscript : MonoBehaviour
 				    if (!Config.TryGame) {
 				    // Outside try mode, the lesson resumes at the chapter saved for this file. In
 				    // try mode xml_start_chap stays 0.
-				    xml_start_chap = (int)Config.serial.get_level().xmlFiles[xmlFileIndex].chapterIndex;
+				    xml_start_chap = Config.serial.get_level().xmlFiles[xmlFileIndex].chapterIndex;
 				    }
 				    roundCount =xml_start_chap;
 					break;
@@ -334,8 +334,8 @@ public class GMscript : MonoBehaviour
 
 		//Stat canvas
 		statCanvas.enabled = false;
-		Renderer CanvsBg = GameObject.Find("CanvasBg").GetComponent<Renderer>();
-		CanvsBg.enabled = false;
+		Renderer CanvasBg = GameObject.Find("CanvasBg").GetComponent<Renderer>();
+		CanvasBg.enabled = false;
 
 		updateLevelAndStat(0);
 	}
@@ -689,7 +689,7 @@ public class GMscript : MonoBehaviour
 					if(xmlFiles.Count > xmlFileIndex + 1)//we have more xml files on the xml plist
 					{
 						xmlFile = xmlFiles[++xmlFileIndex];
-						if(!Config.TryGame) xml_start_chap = (int)Config.serial.get_level().xmlFiles[xmlFileIndex].chapterIndex;
+						if(!Config.TryGame) xml_start_chap = Config.serial.get_level().xmlFiles[xmlFileIndex].chapterIndex;
 						Debug.Log(xmlFile.name);
 						backToMenu = false;
 						callBack = xml2gui;
@@ -709,7 +709,7 @@ public class GMscript : MonoBehaviour
 					if(res.win)
 						headsUpWin();
 					else
-						headsUpLoose();
+						headsUpLose();
 					break;
 				}//switch(....
 				}// if action count > 0
@@ -789,10 +789,10 @@ public class GMscript : MonoBehaviour
 		Vector3 wp = Camera.main.ScreenToWorldPoint(p);
 		wp.z = 0;
 		GameObject opCol = GameObject.Find("menuColider");
-		Bounds boundsTmp = opCol.GetComponent<BoxCollider2D>().bounds;
+		Bounds menuBounds = opCol.GetComponent<BoxCollider2D>().bounds;
 		// The collider centre is flattened to z 0 so that it matches the flattened click point.
-		boundsTmp.center = new Vector3(boundsTmp.center.x,boundsTmp.center.y,0);//z center 0 for checking OnClick()
-		if(boundsTmp.Contains(wp))
+		menuBounds.center = new Vector3(menuBounds.center.x,menuBounds.center.y,0);//z center 0 for checking OnClick()
+		if(menuBounds.Contains(wp))
 			return true;
 		return false;
 	}
@@ -923,7 +923,7 @@ public class GMscript : MonoBehaviour
 	public void StatClicked(){
 		if(!statCanvas.enabled && Config.gameType != GameType.Seassion && Config.gameType != GameType.RecordGame)
 			return;
-		Renderer CanvsBg = GameObject.Find("CanvasBg").GetComponent<Renderer>();
+		Renderer CanvasBg = GameObject.Find("CanvasBg").GetComponent<Renderer>();
 
 		if(!statCanvas.enabled){
 			GameObject stc = GameObject.Find("StatCanvas");
@@ -974,11 +974,11 @@ public class GMscript : MonoBehaviour
 			}
 			optionCanvas.enabled = false;
 			statCanvas.enabled = true;
-			CanvsBg.enabled = true;
+			CanvasBg.enabled = true;
 		}
 		else{
 			statCanvas.enabled = false;
-			CanvsBg.enabled = false;
+			CanvasBg.enabled = false;
 		}
 	}
 	public void runProgressBar(){//used in option example
@@ -998,8 +998,7 @@ public class GMscript : MonoBehaviour
 		if(!progressBarGO.activeSelf)
 			progressBarGO.SetActive(true);
 		potOddsPanel.enabled = false;
-		float val = (float)(EngineConfig.optionPbVal * 100);
-		progressBar.value = val;
+		progressBar.value = (float)(EngineConfig.optionPbVal * 100);
 	}
 	public void newChap(){
 
@@ -1011,19 +1010,19 @@ public class GMscript : MonoBehaviour
 		// positive multiple of 100, the rounded BB-per-100 figure is sent. It is sent only when it
 		// is above 0.
 		if((Config.gameType == GameType.RecordGame)&& ((Config.userStat.get_HANDS() % 100) == 1) && (Config.userStat.get_HANDS() > 1 || forceRecordSend)){
-			double tmpRes = Convert.ToDouble((Mathf.Round((float)(Config.userStat.get_BBP100()))));
+			double record = Convert.ToDouble((Mathf.Round((float)(Config.userStat.get_BBP100()))));
 			if(forceRecordSend)
-				tmpRes = Config.ServerMinRecord + 22;
-			if(tmpRes > 0)
-				updateRecordInServer(tmpRes);
+				record = Config.ServerMinRecord + 22;
+			if(record > 0)
+				updateRecordInServer(record);
 		}
 
 
 
 		reset();
-		foreach(XElement info_me in info.chileds){
-			if(info_me.type == XElement.Xtype.player){//XPlayer
-				XPlayer xp = (XPlayer)info_me;
+		foreach(XElement child in info.chileds){
+			if(child.type == XElement.Xtype.player){//XPlayer
+				XPlayer xp = (XPlayer)child;
 				enablePlayer(xp.p_index,xp.p_money);
 			}
 		}
@@ -1083,7 +1082,7 @@ public class GMscript : MonoBehaviour
 		int NUM_OF_PLAYERS = players.Count;
 		wait = true;
 		for(int i = 0; i < NUM_OF_PLAYERS; i++) {
-			if(players[index].enable()){
+			if(players[index].isActive()){
 				players[index].dealCard();
 				if(players[index].isUser || showAll || debugMode){
 					players[index].showCards();
@@ -1103,7 +1102,7 @@ public class GMscript : MonoBehaviour
 		wait = true;
 		int NUM_OF_PLAYERS = players.Count;
 		for(int i = 0; i < NUM_OF_PLAYERS; i++) {
-			if(players[index].enable()){
+			if(players[index].isActive()){
 				players[index].dealCard();
 				if(players[index].isUser || debugMode || showAll){
 					players[index].showCards();
@@ -1262,7 +1261,6 @@ public class GMscript : MonoBehaviour
 		// The card is cloned so that the ace remap below does not change the caller's card.
 		if(card != null) card = card.clone();
 		string path = "New/Table/Cards/";
-		Sprite spr;
 		string name="";
 		// An ace value of 14 becomes 1, so it falls into the card_<n> branch. Suits 0 to 3 add h,
 		// d, c or s to the sprite name.
@@ -1299,8 +1297,7 @@ public class GMscript : MonoBehaviour
 			return null;
 		}
 
-		spr = Resources.Load(name,typeof(Sprite)) as Sprite;
-		return spr;
+		return Resources.Load(name,typeof(Sprite)) as Sprite;
 	}
 	//XML + PotOdds -?
 	public void engAnswer()//für xml
@@ -1386,7 +1383,7 @@ public class GMscript : MonoBehaviour
 		// A pot-sized bet is used when it exceeds the minimum bet. Otherwise the minimum bet is
 		// used.
 		if(ub.min_bet < total)
-			slider.setVal(((float)total)/((float)small));
+			slider.setVal(total/((float)small));
 		else
 			slider.setVal(minReq/((float)small));
 	}
@@ -1394,7 +1391,7 @@ public class GMscript : MonoBehaviour
 		if(slider == null)
 			slider = GameObject.Find("Slider").GetComponent<Scroll>();
 		float minReq = (float)ub.min_bet;
-		float val = (float)total/ 2;
+		float val = total/ 2;
 		//round to a multiple of the small blind
 		val = (float)(small *(Math.Round((val/small))));
 		if(ub.min_bet < val)
@@ -1419,9 +1416,9 @@ public class GMscript : MonoBehaviour
 	public void sliderChanged(float val){
 		// The slider value is in small-blind units, and the bet is rounded down to a whole number
 		// of small blinds. For example, small 1 and val 7.5 give 7.5 - 0.5 = 7.
-		double tmp_sum = small*val - ((small*val)%small);
+		double bet = small*val - ((small*val)%small);
 		userBetMngr.updateBet(val , ub.smallSize);
-		cur_slider = tmp_sum;
+		cur_slider = bet;
 	}
 
 	public XmlParser getParser(){
@@ -1517,7 +1514,7 @@ public class GMscript : MonoBehaviour
 		
 		int grade =0;//how musch chips stacks : red=1 , blue+green=2 , black=3
 		for(int i = 0 ; i < red ; i++){
-			GameObject go =  (GameObject) GameObject.Instantiate(chip);
+			GameObject go =  GameObject.Instantiate(chip);
 			go.transform.parent = PlyrPtr.player.transform;
 			go.transform.position = new Vector3(chip.transform.position.x,chip.transform.position.y,chip.transform.position.z);
 			go.transform.localScale = new Vector3(chip.transform.localScale.x,chip.transform.localScale.y,chip.transform.localScale.z);
@@ -1531,7 +1528,7 @@ public class GMscript : MonoBehaviour
 		if(green > 0)
 			grade ++;
 		for(int i = 0 ; i < green ; i++){
-			GameObject go =  (GameObject) GameObject.Instantiate(chip,chip.transform.position,chip.transform.rotation);
+			GameObject go =  GameObject.Instantiate(chip,chip.transform.position,chip.transform.rotation);
 			go.transform.parent = PlyrPtr.player.transform;
 			go.transform.localScale = new Vector3(chip.transform.localScale.x,chip.transform.localScale.y,chip.transform.localScale.z);
 			SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
@@ -1542,7 +1539,7 @@ public class GMscript : MonoBehaviour
 		if(blue > 0)
 			grade ++;
 		for(int i = 0 ; i < blue ; i++){
-			GameObject go =  (GameObject) GameObject.Instantiate(chip,chip.transform.position,chip.transform.rotation);
+			GameObject go =  GameObject.Instantiate(chip,chip.transform.position,chip.transform.rotation);
 			go.transform.parent = PlyrPtr.player.transform;
 			go.transform.localScale = new Vector3(chip.transform.localScale.x,chip.transform.localScale.y,chip.transform.localScale.z);
 			SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
@@ -1556,7 +1553,7 @@ public class GMscript : MonoBehaviour
 		if(black > 0)
 			grade ++;
 		for(int i = 0 ; i < black ; i++){
-			GameObject go =  (GameObject) GameObject.Instantiate(chip,chip.transform.position,chip.transform.rotation);
+			GameObject go =  GameObject.Instantiate(chip,chip.transform.position,chip.transform.rotation);
 			go.transform.parent = PlyrPtr.player.transform;
 			go.transform.localScale = new Vector3(chip.transform.localScale.x,chip.transform.localScale.y,chip.transform.localScale.z);
 			SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
@@ -1741,13 +1738,13 @@ public class GMscript : MonoBehaviour
 			return;
 		// val is expected in 0..1 and lights round(val*13) of the 13 segments. RoundToInt rounds
 		// halves to even, so val 0.5 gives 6.5, which becomes 6, and val 1 lights all 13.
-		int indxOfAM = Mathf.RoundToInt(val*13);
+		int litSegments = Mathf.RoundToInt(val*13);
 	 	foreach(GameObject go in agrArray) {
 			SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
 			sr.sprite = barSpritesArray[0];
 		}
 		if(val > 0) {
-				for(int i = 0 ; i < indxOfAM ; i++){
+				for(int i = 0 ; i < litSegments ; i++){
 					// Segments 0 to 2 use sprite 1, 3 to 5 use 2, 6 to 8 use 3, 9 and 10 use 4,
 					// and 11 and 12 use 5. Sprite 0 is the unlit state that every segment is reset
 					// to first.
@@ -1768,17 +1765,17 @@ public class GMscript : MonoBehaviour
 		try {
 			if(xmlFiles.Count == 0)
 				loadFiles();
-			XmlFile xmfile = null;
+			XmlFile trainingFile = null;
 			foreach(XmlFile xmlFile in xmlFiles) {
 				if(xmlFile.name == Config.XmlTrainingFileName) {
-					xmfile = xmlFile;
+					trainingFile = xmlFile;
 					break;
 				}
 			}
-			if(xmfile != null) {
+			if(trainingFile != null) {
 				xml2gui = new Xml2Gui(this,false);
 				callBack = xml2gui;
-				xml2gui.parse_file(xmfile.val,xmlChap());
+				xml2gui.parse_file(trainingFile.val,xmlChap());
 				xml2gui.oneChap(xmlChap(),getParser());
 			} else {
 				print("Can't find xml "+Config.XmlTrainingFileName);
@@ -1858,11 +1855,11 @@ public class GMscript : MonoBehaviour
 		// set. Any exception, such as a timeout, is swallowed so play goes on.
 		if(Config.useServer && record > Config.ServerMinRecord && Config.serial.get_level().userName != ""){
 			try{
-				string[] serrecordStr =  Config.client.SendRequestCheckMinRecord().Split('\n');
+				string[] minRecordLines =  Config.client.SendRequestCheckMinRecord().Split('\n');
 				// Only the first line of the reply is parsed as the minimum record. An empty reply
 				// sets the minimum to 0.
-				if(serrecordStr.Length > 0 && serrecordStr[0] != "")
-					Config.ServerMinRecord =  Convert.ToDouble(serrecordStr[0], System.Globalization.CultureInfo.InvariantCulture);//"x\n" - STATUS_CML
+				if(minRecordLines.Length > 0 && minRecordLines[0] != "")
+					Config.ServerMinRecord =  Convert.ToDouble(minRecordLines[0], System.Globalization.CultureInfo.InvariantCulture);//"x\n" - STATUS_CML
 				else 
 					Config.ServerMinRecord = 0;
 				if(record > Config.ServerMinRecord){
@@ -1902,7 +1899,7 @@ public class GMscript : MonoBehaviour
 		Config.generalMessage = "You Win!";
 		SceneManager.LoadScene("HeadsUpMessage",LoadSceneMode.Additive);
 	}
-	public void headsUpLoose(){
+	public void headsUpLose(){
 		GetComponent<AudioSource>().PlayOneShot(HeadsUpLoseSound);
 		Config.serial.get_level().HeadsUpScoreLose++;
 		Config.serial.save();

@@ -39,7 +39,7 @@ public class PotOdds2GUI
     private List<PokerBot.OdssINfo> oil = new List<PokerBot.OdssINfo>();
 
     private TextAsset asset;
-    bool ser = true;
+    bool unsaved = true;
 
     public Global.Enums.Street endStreet { get; set; }
 
@@ -54,7 +54,7 @@ public class PotOdds2GUI
     void serilize()
     {
         IFormatter formatter = new BinaryFormatter();
-        Stream stream = new FileStream(Config.Odds2FlopPath2, FileMode.Create, FileAccess.ReadWrite, FileShare.None);
+        Stream stream = new FileStream(Config.Odds2FlopSavePath, FileMode.Create, FileAccess.ReadWrite, FileShare.None);
         formatter.Serialize(stream, oil);
         stream.Close();
     }
@@ -116,20 +116,20 @@ public class PotOdds2GUI
             GMscript.printList.Add("fillOptionsThread " + oil.Count);
         }
 
-        if (ser)
+        if (unsaved)
         {
-            ser = false;
+            unsaved = false;
             serilize();
         }
     }
 
     void oneRound()
     {
-        Thread t = new Thread(roundTherad);
+        Thread t = new Thread(roundThread);
         t.Start();
     }
 
-    private void roundTherad()
+    private void roundThread()
     {
         gm.runProgressBar();
         OddsCoachingEngine oe = new OddsCoachingEngine();
@@ -191,11 +191,11 @@ public class PotOdds2GUI
             gm.actionS.Add(it);
             gm.actionS.Add(dc);
 
-            XPlayer_action pl = new XPlayer_action(0, oi.p1.totalBet, oi.p1.totalBet, oi.pot - oi.p2.totalBet, oi.p1.money, false, Global.Enums.Action.Raise, -1);
-            gm.actionS.Add(pl);
+            XPlayer_action userAction = new XPlayer_action(0, oi.p1.totalBet, oi.p1.totalBet, oi.pot - oi.p2.totalBet, oi.p1.money, false, Global.Enums.Action.Raise, -1);
+            gm.actionS.Add(userAction);
 
-            XPlayer_action plop = new XPlayer_action(4, oi.p2.totalBet, oi.pot, oi.p2.totalBet, 0, false, Global.Enums.Action.Raise, -1);
-            gm.actionS.Add(plop);
+            XPlayer_action opponentAction = new XPlayer_action(4, oi.p2.totalBet, oi.pot, oi.p2.totalBet, 0, false, Global.Enums.Action.Raise, -1);
+            gm.actionS.Add(opponentAction);
 
             XPotOdds pot = new XPotOdds(oi.coach, oi.options.optionsToString(false));
             gm.actionS.Add(pot);
@@ -240,11 +240,11 @@ public class PotOdds2GUI
                 gm.actionS.Add(com);
             }
 
-            XPlayer_action pl = new XPlayer_action(0, oi.p1.totalBet, oi.pot - oi.p2.totalBet, oi.p1.totalBet, oi.p1.money, false, Global.Enums.Action.Raise, -1);
-            gm.actionS.Add(pl);
+            XPlayer_action userAction = new XPlayer_action(0, oi.p1.totalBet, oi.pot - oi.p2.totalBet, oi.p1.totalBet, oi.p1.money, false, Global.Enums.Action.Raise, -1);
+            gm.actionS.Add(userAction);
 
-            XPlayer_action plop = new XPlayer_action(4, oi.p2.totalBet, oi.pot, oi.p2.totalBet, 0, false, Global.Enums.Action.Raise, -1);
-            gm.actionS.Add(plop);
+            XPlayer_action opponentAction = new XPlayer_action(4, oi.p2.totalBet, oi.pot, oi.p2.totalBet, 0, false, Global.Enums.Action.Raise, -1);
+            gm.actionS.Add(opponentAction);
 
             XPotOdds pot = new XPotOdds(oi.coach, oi.options.optionsToString(false));
             gm.actionS.Add(pot);
@@ -372,8 +372,7 @@ public class PotOdds2GUI
             }
             else
             {
-                XReset reset = new XReset();
-                gm.actionS.Add(reset);
+                gm.actionS.Add(new XReset());
                 nextOk = false;
             }
 
