@@ -258,10 +258,9 @@ namespace PokerBot.Strategy {
             return draw.realOuts;
         }
 
-        private double raiseFactor(List<Card> cards, bool prevStreetRaiser) {
-
-            // Recompute the win estimate when the board grows, a new game starts, or a player
-            // drops out.
+        // Recompute the win estimate when the board grows, a new game starts, or a player
+        // drops out.
+        private void refreshWinEstimate(List<Card> cards) {
             if (sr == null || cards.Count != prv_cards_count || prvGameNum != dlrPtr.gameNum || prv_active_players != dlrPtr.activePlayersCount()) {
                 draw = null;
                 // At least one opponent is always modelled, even when nobody has raised on this
@@ -273,6 +272,11 @@ namespace PokerBot.Strategy {
                 prv_cards_count = cards.Count;
                 prv_active_players = dlrPtr.activePlayersCount();
             }
+        }
+
+        private double raiseFactor(List<Card> cards, bool prevStreetRaiser) {
+
+            refreshWinEstimate(cards);
 
             // Buckets the aggression estimate: 0–2 → 0, 3–5 → 1, 6–8 → 2, 9 and above → 3.
             int agr = pfe.agrresion < 3 ? 0 : pfe.agrresion < 6 ? 1 : pfe.agrresion < 9 ? 2 : 3;
@@ -345,15 +349,7 @@ namespace PokerBot.Strategy {
             if (dlrPtr.numOfRaisersInStreert == 0) { return 1; }
             // sr can still be null, or from an earlier street or game, if callFactor runs without
             // raiseFactor, for example when raising is not allowed; it is recomputed as there.
-            if (sr == null || cards.Count != prv_cards_count || prvGameNum != dlrPtr.gameNum || prv_active_players != dlrPtr.activePlayersCount()) {
-                draw = null;
-                int op = dlrPtr.numOfRaisersInStreert > 1 ? dlrPtr.numOfRaisersInStreert : 1;
-                sr = PostFlopEstimation.calc(cards, op, dlrPtr.NumOfRaisesPerStreet[0] == 0 ? 0 : 4, true);
-
-                prvGameNum = dlrPtr.gameNum;
-                prv_cards_count = cards.Count;
-                prv_active_players = dlrPtr.activePlayersCount();
-            }
+            refreshWinEstimate(cards);
             // Small price with some equity: always call. Example: 5 into 100 is 0.05 < 0.1, so a
             // win chance above 0.2 calls.
             if (potRatio < 0.1 && sr.win > 0.2) { return 1; }
