@@ -1258,14 +1258,14 @@ public class GMscript : MonoBehaviour
 	}
 
 	public static Sprite getCardSprite(XCard card){
-		// The card is cloned so that the ace remap below does not change the caller's card.
-		if(card != null) card = card.clone();
 		string path = "New/Table/Cards/";
 		string name="";
-		// An ace value of 14 becomes 1, so it falls into the card_<n> branch. Suits 0 to 3 add h,
-		// d, c or s to the sprite name.
-		if(card != null && card.val == 14) card.val = 1;// ace is stored as 14, its sprite is card_1
 		if(card != null){
+			// The card is cloned so that the ace remap below does not change the caller's card.
+			card = card.clone();
+			// An ace value of 14 becomes 1, so it falls into the card_<n> branch. Suits 0 to 3 add h,
+			// d, c or s to the sprite name.
+			if(card.val == 14) card.val = 1;// ace is stored as 14, its sprite is card_1
 			if(card.val <11){
 				name = path+"card_"+card.val;}
 			else if(card.val == 11){
